@@ -1,0 +1,108 @@
+using System;
+using Mimenia.SDK;
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.Items;
+using Mimenia.SDK.Plugins;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BuyItemPrefab : ItemPrefab
+{
+	[SerializeField]
+	protected Text price;
+
+	[SerializeField]
+	protected Button buyItemButton;
+
+	[SerializeField]
+	protected Image okImage;
+
+	protected Item myItem;
+
+	protected int gemPrice;
+
+	protected Action refreshParent;
+
+	[SerializeField]
+	private GameObject forItems;
+
+	[SerializeField]
+	private GameObject forCurrency;
+
+	[SerializeField]
+	protected Button ImageButton;
+
+	private StatisticTag myTag;
+
+	private GameObject myObject;
+
+	private void Awake()
+	{
+		if (ImageButton == null)
+		{
+			UnityEngine.Debug.LogWarning("нет кнопки " + base.gameObject.name);
+		}
+		else
+		{
+			ImageButton.onClick.AddListener(delegate
+			{
+				if (myItem.Data.Category >= ItemCategory.Common)
+				{
+					GUIManager.Instance.GetWindow<UIItemHInt>().Init(myItem);
+				}
+			});
+		}
+	}
+
+	private void BuyItem()
+	{
+		Payment.FastPurchaseShortage(myItem, myTag, delegate
+		{
+			CheckEnough();
+			RefreshParent();
+		}, myObject);
+	}
+
+	protected virtual void CheckEnough()
+	{
+		int num = (int)myItem.Count;
+		int num2 = Player.Current.Items.ItemCount(myItem.id);
+		bool flag = num <= num2;
+		countText.color = (flag ? GUIItem.GoodColor : GUIItem.BadColor);
+		if (num2 > 999 || num > 999)
+		{
+			countText.text = num.ToString();
+		}
+		else
+		{
+			countText.text = num2 + "/" + num;
+		}
+		okImage.enabled = flag;
+		buyItemButton.transform.parent.gameObject.SetActive(!flag);
+		buyItemButton.onClick.RemoveAllListeners();
+		if (!flag)
+		{
+			buyItemButton.onClick.AddListener(BuyItem);
+			gemPrice = Payment.GetHardPrice(new Item(myItem.Data, Player.Current.Items.NotEnought(myItem.id, (int)myItem.Count)));
+			price.text = gemPrice.ToString();
+		}
+	}
+
+	private void RefreshParent()
+	{
+		refreshParent.Execute();
+		refreshParent = null;
+	}
+
+	public void Init(Item item, Action refresh, StatisticTag pStatisticTag, GameObject pObject)
+	{
+		myObject = pObject;
+		myTag = pStatisticTag;
+		refreshParent = refresh;
+		myItem = item;
+		Init(item.id);
+		forCurrency.SetActive(item.id == ItemDatabase.instance.basicCurrencyId);
+		forItems.SetActive(!forCurrency.activeSelf);
+		CheckEnough();
+	}
+}

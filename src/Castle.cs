@@ -1,0 +1,39 @@
+using UnityEngine;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK;
+
+public class Castle : MonoBehaviour {
+    Animator animator;
+    [SerializeField]
+    EntityData sleepingPrincess;
+    [SerializeField]
+    EntityData princeData;
+    [SerializeField]
+    public int AreaIndex = 1;
+    [SerializeField]
+    public int Level = 7;
+    void Awake() {
+
+        QuestData[] quests = Player.Current.Quests.QuestsCharacter.Quests;
+        animator = GetComponent<Animator>();
+        if(!Player.Current.Quests.IsComplete(quests[quests.Length - 1]))
+        {
+            Vector3 position = new Vector3(1.8f, 0f, 4.1f);
+            EntityBase ent = EntityBase.Create(sleepingPrincess, position);
+            ent.ViewObjectCreate();
+            ent.StateChange(EntityState.Wait);
+            if (Player.Current.level >= Level && !Player.Current.Quests.IsComplete(quests[0]))  {
+                position = new Vector3(0.7f, 0f, 8.5f);
+                EntityBase ent2 = EntityBase.Create(princeData, position);
+                ent2.ViewObjectCreate();
+                ent2.StateChange(EntityState.Cutscene);
+            }
+        }
+        for (int i = quests.Length - 2; i >= 0; i--) {
+            if (Player.Current.Quests.IsComplete(quests[i])) {
+                animator.CrossFade("broken_" + (i + 1), 0);
+                break;
+            }
+        }
+    }
+}

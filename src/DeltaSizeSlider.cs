@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DeltaSizeSlider : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EntityDefault : Mimenia.SDK.Entities.EntityBase
+{
+    public EntityDefault() : base()
+    {
+    }
+}

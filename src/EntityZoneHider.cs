@@ -1,0 +1,22 @@
+using Mimenia.SDK.Entities;
+using UnityEngine;
+
+[HideEntities]
+public class EntityZoneHider : EntityBase
+{
+    Area Owner;
+
+    protected override void Init()
+    {
+        GetData<ComponentMapObjectData>().IsClickableSet(this, false, 5);
+        if(ComponentMapObject.GetBounds(this, false) == null)
+            return;
+    }
+
+    void Suicide(bool _b)
+    {
+        if(!_b) return;
+        Owner.OnUnlocked -= Suicide;
+        Destroy(false, true);
+    }
+}

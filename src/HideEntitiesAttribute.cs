@@ -1,0 +1,6 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+public class HideEntitiesAttribute : Attribute
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IPet : MonoBehaviour
+{
+    [SerializeField]
+    public Sprite Image;
+    [SerializeField]
+    public string Name;
+}

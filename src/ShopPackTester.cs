@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+
+
+public class ShopPackTester:MonoBehaviour
+{
+}

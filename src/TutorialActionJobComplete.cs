@@ -1,0 +1,28 @@
+using UnityEngine;
+using Mimenia.SDK.Tutorial;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.Items;
+
+public class TutorialActionJobComplete : TutorialAction 
+{
+	public const string Name = "Entities/JobComplete";
+
+	[Tooltip ("Собрать ли полученные предметы сразу после завершения")]
+	public bool CollectDrop;
+
+	protected override void Begin() {
+		foreach (var kvp in Owner.Targets) {
+			var queue = kvp.GetData<ComponentJobQueueData>();
+			if (queue == null)
+				continue;
+
+			while (queue.GotJob())
+				queue.DoCurrentJob();
+
+			if (CollectDrop)
+				queue.ClaimDropAll(false, null, DisplayType.Normal);
+		}
+
+		Complete();
+	}
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Mimenia.SDK.Tutorial;
+using Mimenia.SDK.Utils;
+
+public class TutorialActionShowQuestITem : TutorialAction
+{
+	public const string Name = "CB/ShowQuestItem";
+
+	protected override void Begin()
+	{
+		UIActiveQuest questList = UIActiveQuest.instance;
+		if (questList == null)
+		{
+			Complete();
+			return;
+		}
+
+		if (questList.QuestGuiList.entries.Count < 1)
+		{
+			return;
+		}
+
+		UiActiveQuestButton button = null;
+
+		int i = 0;
+
+		List<QuestActionsOrder> aOrder = new List<QuestActionsOrder>();
+
+		CBQuestManager.QuestList[] lists = Mimenia.SDK.Player.Current.Quests.AllQuests;
+        foreach (var questList1 in lists)
+		{
+			var orders = questList1.GetCurrents();
+            
+            aOrder.AddRange(orders);
+		}
+		
+		for (i = 0; i < aOrder.Count; i++)
+		{
+			UiActiveQuestButton b = (UiActiveQuestButton)questList.QuestGuiList.getElement(i, true);
+
+			if (b.QuestActionsOrder == (this.Root as QuestActions).Orders)
+			{
+				button = b;
+			}
+		}
+		i--;
+
+		if (button == null)
+		{
+			button = (UiActiveQuestButton)questList.QuestGuiList.getElement(0, true);
+			button.Init((this.Root as QuestActions).Orders, false);
+			i = 0;
+		}
+		Owner.UITargets.Add(questList.QuestGuiList.entries[i].gameObject);
+
+		GameCamera.UpdateRestrictions();
+
+		Complete();
+	}
+
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Mimenia.SDK.Items;
+using UnityEngine;
+using UnityEngine.UI;
+using Mimenia.SDK.GUI;
+
+public class UINeedQuestItem : UINeedBuyItem
+{
+    protected List<Item> items;
+
+    protected virtual void SetItems(OtherQuestInfo questInfo)
+    {
+        if (!IsOpened) Open();
+
+        int num = 0;
+        itemsList.Clear();
+        OtherQuestTask[] tasks = questInfo.tasks;
+        
+        items = new List<Item>();
+
+        foreach (OtherQuestTask task in tasks)
+        {
+            (itemsList.getElement(num++, true) as LoadItemPrefab).Init(task, () =>
+                {
+                    SetItems(questInfo);
+                });
+            items.Add(task.State == OtherQuestTask.QuestTaskState.complete ? new Item(task.Item.id, 0) : task.Item);
+        }
+
+        CheckButtonActive(items);
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using Mimenia.SDK.GUI;
+
+public class UITraningAnimation : WindowBase
+{
+	[SerializeField] private Button okButton;
+	[SerializeField] private Text titleText;
+	[SerializeField] private Animator Animator;
+	
+	public override void OnClose()
+	{
+		okButton.onClick.RemoveAllListeners();
+		base.OnClose();
+	}
+	
+	private TraningAnimationEnum _currentState;
+	
+	public override void OnOpen()
+	{
+		base.OnOpen();
+
+		StartCoroutine(WaitForUnblock());
+
+		okButton.onClick.AddListener(Close);
+		titleText.text = Language.Get(_currentState.ToString());
+
+		Animator.CrossFade(_currentState.ToString(), 0.0f);
+
+		GameCamera.Allow(this, GameCamera.Restrictions.None, null, okButton.gameObject);
+	}
+
+    IEnumerator WaitForUnblock() {
+
+        yield return new WaitForSeconds(Animator.GetCurrentAnimatorStateInfo(0).length-2.5f);
+		Animator okAnimator = okButton.GetComponent<Animator>();
+		if (okAnimator != null) {
+			okAnimator.CrossFade("button_appear", 0.0f);
+
+		}
+    }
+
+	public void PlayAnim(TraningAnimationEnum anim)
+	{
+		_currentState = anim;
+		Open ();
+	}
+}
