@@ -1,0 +1,113 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+///     Plays the engine's part: starts the game from GameStart, runs frames and takes input lines.
+/// </summary>
+public static class GameHost
+{
+    public const float FrameTime = 1f / 30f;
+
+    public static GameObject Start()
+    {
+        var go = new GameObject("GameStart", typeof(GameStart));
+        EngineLoop.Frame(FrameTime);
+        return go;
+    }
+
+    public static int Main()
+    {
+        Start();
+        string line;
+        while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+                continue;
+            switch (parts[0])
+            {
+                case "quit":
+                    return 0;
+                case "wait":
+                    EngineLoop.Run(float.Parse(parts[1], CultureInfo.InvariantCulture), FrameTime);
+                    break;
+                case "screen":
+                    Console.Write(Screen());
+                    break;
+                case "click":
+                    Console.WriteLine(Click(line.Trim().Substring(6)) ? "clicked" : "nothing to click at " + line.Trim().Substring(6));
+                    break;
+                case "tap":
+                    Tap(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
+                    break;
+                default:
+                    Console.WriteLine("unknown command: " + parts[0]);
+                    break;
+            }
+            EngineLoop.Frame(FrameTime);
+        }
+        return 0;
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    public static GameObject Find(string path)
+    {
+        foreach (var root in EngineLoop.RootObjects())
+        {
+            if (root.name == path)
+                return root;
+            if (path.StartsWith(root.name + "/"))
+            {
+                var t = root.transform.Find(path.Substring(root.name.Length + 1));
+                if (t != null)
+                    return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>What a player would see: the active objects with texts and buttons, by path.</summary>
+    public static string Screen()
+    {
+        var sb = new StringBuilder();
+        foreach (var root in EngineLoop.RootObjects())
+            foreach (var go in root.GetComponentsInChildren<Transform>().Select(t => t.gameObject))
+            {
+                var text = go.GetComponent<Text>();
+                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+                    sb.AppendLine(PathOf(go.transform) + ": \"" + text.text + "\"");
+                if (go.GetComponent<IPointerClickHandler>() != null)
+                    sb.AppendLine(PathOf(go.transform) + " [button]");
+            }
+        return sb.ToString();
+    }
+
+    /// <summary>A UI click: every pointer-click handler of the object at the path (a Button runs its onClick).</summary>
+    public static bool Click(string path)
+    {
+        var go = Find(path);
+        if (go == null || !go.activeInHierarchy)
+            return false;
+        var handlers = go.GetComponents<IPointerClickHandler>();
+        foreach (var h in handlers)
+            h.OnPointerClick(new PointerEventData(EventSystem.current));
+        return handlers.Length > 0;
+    }
+
+    /// <summary>A touch at a screen point: pressed for a frame, then released.</summary>
+    public static void Tap(float x, float y)
+    {
+        InputFeed.Press(new Vector2(x, y));
+        EngineLoop.Frame(FrameTime);
+        InputFeed.Release();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+///     The game's start: creates the root objects of the main scene in the order the code needs them.
+/// </summary>
+public class GameStart : MonoBehaviour
+{
+    void Awake()
+    {
+        new GameObject("SceneAddLoader", typeof(SceneAddLoader));
+    }
+}
