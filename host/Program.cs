@@ -13,6 +13,14 @@ public static class GameHost
 {
     public const float FrameTime = 1f / 30f;
 
+    /// <summary>Starts the stand-in of the game's servers on loopback and points the game at it.</summary>
+    public static GameServer.GameServer StartServer(string _storageDir)
+    {
+        var server = new GameServer.GameServer(_storageDir);
+        Mimenia.SDK.Networking.ServerConfig.uServer = server.Start();
+        return server;
+    }
+
     public static GameObject Start()
     {
         var go = new GameObject("GameStart", typeof(GameStart));
@@ -22,7 +30,16 @@ public static class GameHost
 
     public static int Main()
     {
+        var server = StartServer(System.IO.Path.Combine(Application.persistentDataPath, "server"));
         Start();
+        Run();
+        EngineLoop.Quit();
+        server.Stop();
+        return 0;
+    }
+
+    static void Run()
+    {
         string line;
         while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -32,7 +49,7 @@ public static class GameHost
             switch (parts[0])
             {
                 case "quit":
-                    return 0;
+                    return;
                 case "wait":
                     EngineLoop.Run(float.Parse(parts[1], CultureInfo.InvariantCulture), FrameTime);
                     break;
@@ -51,7 +68,6 @@ public static class GameHost
             }
             EngineLoop.Frame(FrameTime);
         }
-        return 0;
     }
 
     static string PathOf(Transform t)

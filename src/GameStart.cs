@@ -7,6 +7,9 @@ public class GameStart : MonoBehaviour
 {
     void Awake()
     {
+        new GameObject("DataManager", typeof(DataManager));
+        new GameObject("UIMainInterface", typeof(UIMainInterface));
+        new GameObject("Player", typeof(Player));
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
     }
 }

@@ -12,3 +12,10 @@ namespace Mimenia.SDK.GUI
     {
     }
 }
+
+namespace Mimenia.SDK.Data
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}

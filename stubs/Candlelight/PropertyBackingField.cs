@@ -15,3 +15,11 @@ namespace Candlelight
         public string PropertyName { get; private set; }
     }
 }
+
+namespace Candlelight
+{
+    public interface IPropertyBackingFieldCompatible : System.ICloneable
+    {
+        int GetSerializedPropertiesHash();
+    }
+}

@@ -68,6 +68,15 @@ namespace UnityEngine
                 Frame(deltaTime);
         }
 
+        /// <summary>Ends the player: OnApplicationQuit goes to every behaviour, as Unity sends it before it quits.</summary>
+        public static void Quit()
+        {
+            foreach (var b in behaviours.ToArray())
+                if (!b.destroyed)
+                    SendMessage(b, "OnApplicationQuit");
+            QuitRequested = true;
+        }
+
         /// <summary>Destroys every object of the scene and clears the loop, as a new start of the player.</summary>
         public static void Reset()
         {

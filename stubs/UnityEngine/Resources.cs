@@ -23,6 +23,8 @@ namespace UnityEngine
             if (loaded.TryGetValue(key, out asset) && asset)
                 return asset;
             var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (type == typeof(TextAsset))
+                return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
             JsonElement? data = null;
             if (File.Exists(file))
                 data = JsonDocument.Parse(File.ReadAllText(file)).RootElement;

@@ -161,6 +161,9 @@ namespace UnityEngine
                 else if (typeof(Object).IsAssignableFrom(f.FieldType) && depth < 3 && f.GetValue(target) == null && f.DeclaringType.Assembly != standIn)
                     f.SetValue(target, MakeAsset(f.FieldType, f.Name, null, owner, depth + 1));
             }
+            JsonElement name;
+            if (target is Object && data.HasValue && data.Value.ValueKind == JsonValueKind.Object && data.Value.TryGetProperty("name", out name))
+                ((Object)target).name = name.GetString();
             var receiver = target as ISerializationCallbackReceiver;
             if (receiver != null)
                 receiver.OnAfterDeserialize();

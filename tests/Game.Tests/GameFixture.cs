@@ -4,27 +4,50 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-///     Starts the game as the host does, in a temporary data folder; the game keeps static singletons, so tests run one at a time.
+///     Starts the game as the host does, with the server stand-in and a temporary data folder; the game keeps static
+///     singletons, so tests run one at a time.
 /// </summary>
 public class GameFixture : IDisposable
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    public readonly GameServer.GameServer Server;
 
     public GameFixture()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-        Restart();
+        Server = GameHost.StartServer(ServerDir);
     }
 
-    public void Restart()
+    public string ServerDir
+    {
+        get { return Path.Combine(DataDir, "server"); }
+    }
+
+    /// <summary>Ends the running game (it saves as on quit) and starts it anew; the action runs before the start.</summary>
+    public void Restart(Action _beforeStart = null)
+    {
+        EngineLoop.Quit();
+        EngineLoop.Reset();
+        if (_beforeStart != null)
+            _beforeStart();
+        GameHost.Start();
+        EngineLoop.Run(0.5f);
+    }
+
+    /// <summary>A first start: no PlayerPrefs and nothing on the server.</summary>
+    public void FreshStart()
     {
         EngineLoop.Reset();
-        GameHost.Start();
+        PlayerPrefs.DeleteAll();
+        foreach (var file in Directory.GetFiles(ServerDir))
+            File.Delete(file);
+        Restart();
     }
 
     public void Dispose()
     {
         EngineLoop.Reset();
+        Server.Stop();
         if (Directory.Exists(DataDir))
             Directory.Delete(DataDir, true);
     }

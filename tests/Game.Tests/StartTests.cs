@@ -10,7 +10,7 @@ public class StartTests
     public StartTests(GameFixture _game)
     {
         game = _game;
-        game.Restart();
+        game.FreshStart();
     }
 
     [Fact]
@@ -18,9 +18,9 @@ public class StartTests
     {
         var loader = Object.FindObjectOfType<SceneAddLoader>();
         SceneManager.Requested.Clear();
-        EngineLoop.Run(loader.WaitTime * 0.5f);
+        EngineLoop.Run(loader.WaitTime - Time.time - 0.1f);
         Assert.Empty(SceneManager.Requested);
-        EngineLoop.Run(loader.WaitTime);
+        EngineLoop.Run(0.2f);
         Assert.Equal(new[] { "main_additive" }, SceneManager.Requested);
     }
 }

@@ -6,7 +6,7 @@ public class WidgetTests
 {
     public WidgetTests(GameFixture _game)
     {
-        _game.Restart();
+        _game.FreshStart();
     }
 
     [Fact]

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Mimenia.SDK.Items
+{
+    /// <summary>
+    ///     All items of the game, loaded by the DataManager.
+    /// </summary>
+    public class ItemDatabase : Database
+    {
+        [Serializable]
+        public class CategorySettings
+        {
+            public ItemCategory category;
+            public DisplayType DropEffect;
+            public List<ScriptableObject> Components = new List<ScriptableObject>();
+        }
+
+        public int basicCurrencyId;
+        public int bankCurrencyId;
+        public int expId;
+        public List<CategorySettings> categorySettings = new List<CategorySettings>();
+
+        /// <summary>What a new player starts with</summary>
+        public List<Item> startItems = new List<Item>();
+
+        public static ItemDatabase instance
+        {
+            get { return DataManager.items; }
+        }
+
+        public new ItemData this[int _id]
+        {
+            get { return base[_id] as ItemData; }
+        }
+
+        public override string GetCategory(byte _index)
+        {
+            return ((ItemCategory)_index).ToString();
+        }
+    }
+}

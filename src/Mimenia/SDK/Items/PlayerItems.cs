@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using Mimenia.SDK.Plugins;
+using UnityEngine;
+
+namespace Mimenia.SDK.Items
+{
+    /// <summary>
+    ///     The player's inventory: item counts, their changes and events; saved with the profile.
+    /// </summary>
+    public class PlayerItems : PlayerStored
+    {
+        public new const string NameShort = "it";
+        public new const string NameFull = "Items";
+
+        public delegate void ItemUpdatedEndHandler(int _id, int _count, GameObject _obj, DisplayType _type, bool _isFirst);
+
+        public delegate void ItemUpdatedEndGlobalHandler(Player _player, int _id, int _count, GameObject _obj, DisplayType _type, bool _isFirst);
+
+        /// <summary>Any change of a count: id, change, reason</summary>
+        public event Action<int, int, StatisticTag> ItemsUpdatedEvent;
+
+        /// <summary>A change of a count to show: id, change, source object, display, first item of that id</summary>
+        public event ItemUpdatedEndHandler ItemUpdatedEventEnd;
+
+        public static event ItemUpdatedEndGlobalHandler ItemUpdatedEventEndGlobal;
+
+        private readonly Dictionary<int, long> counts = new Dictionary<int, long>();
+
+        public Item Coins
+        {
+            get { return Get(ItemDatabase.instance.basicCurrencyId); }
+        }
+
+        public Item Gems
+        {
+            get { return Get(ItemDatabase.instance.bankCurrencyId); }
+        }
+
+        public Item Experience
+        {
+            get { return Get(ItemDatabase.instance.expId); }
+        }
+
+        private Item Get(int _id)
+        {
+            return new Item(_id, ItemCount(_id));
+        }
+
+        public int ItemCount(int _id)
+        {
+            long _count;
+            return counts.TryGetValue(_id, out _count) ? (int)_count : 0;
+        }
+
+        public bool AddItem(int _id, int _count, GameObject _source = null, StatisticTag _tag = StatisticTag.NONE,
+            ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Normal)
+        {
+            long _have = ItemCount(_id);
+            if (_have + _count < 0)
+            {
+                return false;
+            }
+
+            counts[_id] = _have + _count;
+            if (ItemsUpdatedEvent != null)
+            {
+                ItemsUpdatedEvent(_id, _count, _tag);
+            }
+            if (_count > 0)
+            {
+                if (ItemUpdatedEventEnd != null)
+                {
+                    ItemUpdatedEventEnd(_id, _count, _source, _display, _have == 0);
+                }
+                if (ItemUpdatedEventEndGlobal != null)
+                {
+                    ItemUpdatedEventEndGlobal(Player, _id, _count, _source, _display, _have == 0);
+                }
+            }
+            if (_id == ItemDatabase.instance.expId && _count > 0 && Player != null && Player.IsCurrent())
+            {
+                PlayerExperience.check();
+            }
+            return true;
+        }
+
+        public bool AddItems(IList<Item> _items, GameObject _source = null, StatisticTag _statisticTag = StatisticTag.NONE,
+            ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Normal)
+        {
+            bool _all = true;
+            foreach (var _item in _items)
+            {
+                _all &= AddItem(_item.id, (int)_item.Count, _source, _statisticTag, _method, _display);
+            }
+            return _all;
+        }
+
+        public bool RemoveItem(int _id, int _count)
+        {
+            return CanRemoveItem(_id, _count) && AddItem(_id, -_count);
+        }
+
+        public bool CanRemoveItem(int _id, int _count)
+        {
+            return ItemCount(_id) >= _count;
+        }
+
+        public bool CanRemoveItems(IList<Item> _items, int _multiplier = 1)
+        {
+            var _need = new Dictionary<int, long>();
+            foreach (var _item in _items)
+            {
+                _need[_item.id] = _need.GetOrDefault(_item.id) + _item.Count * _multiplier;
+            }
+            foreach (var _pair in _need)
+            {
+                if (ItemCount(_pair.Key) < _pair.Value)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public bool RemoveItems(IList<Item> _items, GameObject _source, StatisticTag _tag)
+        {
+            if (!CanRemoveItems(_items))
+            {
+                return false;
+            }
+            foreach (var _item in _items)
+            {
+                AddItem(_item.id, -(int)_item.Count, _source, _tag);
+            }
+            return true;
+        }
+
+        public override JsonObject Serialize()
+        {
+            var _list = new JsonArray(counts.Count);
+            foreach (var _pair in counts)
+            {
+                _list.Add(new Item(_pair.Key, _pair.Value).Serialize());
+            }
+            var _result = new JsonObject();
+            _result.Add("i", _list);
+            return _result;
+        }
+
+        public override void Deserialize(JsonObject _data)
+        {
+            counts.Clear();
+            if (_data == null)
+            {
+                foreach (var _item in ItemDatabase.instance.startItems)
+                {
+                    counts[_item.id] = ItemCount(_item.id) + _item.Count;
+                }
+                return;
+            }
+            foreach (var _entry in JSONHelper.Get<JsonArray>(_data, "i", new JsonArray()))
+            {
+                var _item = new Item(_entry as JsonObject);
+                counts[_item.id] = _item.Count;
+            }
+        }
+    }
+}
