@@ -1,3 +1,4 @@
+using Mimenia.SDK.Tools;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,7 @@ public class GameStart : MonoBehaviour
 {
     void Awake()
     {
+        new GameObject("Clocks", typeof(Clocks));
         new GameObject("DataManager", typeof(DataManager));
         new GameObject("UIMainInterface", typeof(UIMainInterface));
         new GameObject("Player", typeof(Player));
