@@ -70,7 +70,7 @@ public static class GameHost
         }
     }
 
-    static string PathOf(Transform t)
+    public static string PathOf(Transform t)
     {
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
@@ -91,20 +91,34 @@ public static class GameHost
         return null;
     }
 
-    /// <summary>What a player would see: the active objects with texts and buttons, by path.</summary>
+    /// <summary>What a player would see: the open windows, then the HUD, each with its texts and buttons by path.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
-        foreach (var root in EngineLoop.RootObjects())
-            foreach (var go in root.GetComponentsInChildren<Transform>().Select(t => t.gameObject))
-            {
-                var text = go.GetComponent<Text>();
-                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
-                    sb.AppendLine(PathOf(go.transform) + ": \"" + text.text + "\"");
-                if (go.GetComponent<IPointerClickHandler>() != null)
-                    sb.AppendLine(PathOf(go.transform) + " [button]");
-            }
+        foreach (var window in Mimenia.SDK.GUI.WindowBase.Opened)
+        {
+            sb.AppendLine("window " + window.name);
+            Describe(window.gameObject, sb);
+        }
+        var hud = UIMainInterface.MainInterface;
+        var hudLines = new StringBuilder();
+        if (hud != null && hud.gameObject.activeInHierarchy)
+            Describe(hud.gameObject, hudLines);
+        if (hudLines.Length > 0)
+            sb.Append("hud\n").Append(hudLines);
         return sb.ToString();
+    }
+
+    static void Describe(GameObject root, StringBuilder sb)
+    {
+        foreach (var go in root.GetComponentsInChildren<Transform>().Select(t => t.gameObject))
+        {
+            var text = go.GetComponent<Text>();
+            if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+                sb.AppendLine("  " + PathOf(go.transform) + ": \"" + text.text + "\"");
+            if (go.GetComponent<IPointerClickHandler>() != null)
+                sb.AppendLine("  " + PathOf(go.transform) + " [button]");
+        }
     }
 
     /// <summary>A UI click: every pointer-click handler of the object at the path (a Button runs its onClick).</summary>

@@ -10,7 +10,8 @@ public class GameStart : MonoBehaviour
     {
         new GameObject("Clocks", typeof(Clocks));
         new GameObject("DataManager", typeof(DataManager));
-        new GameObject("UIMainInterface", typeof(UIMainInterface));
+        var _gui = new GameObject("GUIManager", typeof(GUIManager));
+        Instantiate(Resources.Load<UIMainInterface>("UIMainInterface"), _gui.transform).name = "UIMainInterface";
         new GameObject("Player", typeof(Player));
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
     }

@@ -6,14 +6,91 @@ namespace Mimenia.SDK.Config
     }
 }
 
-namespace Mimenia.SDK.GUI
+namespace Mimenia.SDK.Data
 {
     internal static class NamespacePlaceholder
     {
     }
 }
 
-namespace Mimenia.SDK.Data
+namespace Mimenia.SDK.Goals
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Forest
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Connectors
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Assets
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Animation
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Utils
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Handlers.Save
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Pings
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Tools
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Enterprise
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace FarmEtap
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace HouseEntity
 {
     internal static class NamespacePlaceholder
     {

@@ -36,6 +36,9 @@ public class UIDefaultNeedItem : UINeedItem
         Open();
         title.text = Language.Get(_titleTag);
         text.text = Language.Get(_textTag);
+        okButton.onClick.RemoveAllListeners();
+        closeButton.onClick.RemoveAllListeners();
+        base.OnOpen();
         okButton.onClick.AddListener(delegate
             {
                 Close();

@@ -13,6 +13,9 @@ public class UIGiftInterface : WindowBase
     {
         Open();
         this.gifts = gifts;
+        for (int i = 0; i < gifts.Count; i++)
+            ((ItemPrefab)items.getElement(i)).Init(gifts[i].id, gifts[i].Count.ToString());
+        items.Clear(gifts.Count);
     }
     public static void Show(IList<Item> gifts)
     {

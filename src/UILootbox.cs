@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Mimenia.SDK;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
-using Mimenia.SDK.Items.PlayerItems;
+using static Mimenia.SDK.Items.PlayerItems;
 using UnityEngine;
 
 public class UILootbox : WindowBase
@@ -227,13 +227,12 @@ public class UILootbox : WindowBase
             _item.LastHit(_actualCount);
         }
 
-        activeElem = null;
         Close();
 
         // Next should await until this is closed
         if (showQueue.Count > 0)
         {
-            PlayNext();
+            Open();
         }
     }
 

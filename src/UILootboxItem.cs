@@ -7,6 +7,16 @@ public class UILootboxItem : ItemPrefab
     public Animator Animations;
     private int visibleCount;
 
+    public Item Source { get; private set; }
+
+    public int CountVisible { get { return visibleCount; } }
+
+    public override void Init(Item _item)
+    {
+        Source = _item;
+        base.Init(_item);
+    }
+
     public void Pause()
     {
         Animations.speed = 0.0f;

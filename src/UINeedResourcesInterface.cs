@@ -22,6 +22,7 @@ public class UINeedResourcesInterface : UINeedItem
 
     protected override void Awake()
     {
+        base.Awake();
         closeButton.onClick.AddListener(delegate
         {
             Close();

@@ -21,7 +21,7 @@ public class UITapJoy : WindowBase
     {
         count.text = countGems.ToString();
 
-        addGems += () => AddGems(countGems);
+        addGems = () => AddGems(countGems);
 
         this.Open();
     }
@@ -29,7 +29,7 @@ public class UITapJoy : WindowBase
     public override void OnOpen()
     {
         GetRewardButton.onClick.AddListener(()=>
-        Close()
+        { addGems.Execute(); Close(); }
         );
 
         CloseButton.onClick.AddListener(()=>Close());
@@ -41,7 +41,6 @@ public class UITapJoy : WindowBase
 
     public override void OnClose()
     {
-        addGems.Execute();
         CloseButton.onClick.RemoveAllListeners();
         GetRewardButton.onClick.RemoveAllListeners();
         addGems = null;

@@ -46,10 +46,7 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            var o = other as Object;
-            if (other != null && o == null)
-                return false;
-            return this == o;
+            return ReferenceEquals(this, other);
         }
 
         public override int GetHashCode()

@@ -1,5 +1,7 @@
 // Stand-in for Unity's serializer (not Unity's code): which fields are serialized, Instantiate's deep copy, and the
-// JSON data files and blank placeholders that Resources.Load gives.
+// JSON data files and blank placeholders that Resources.Load gives. In a data file, a nested object of a component may also
+// say "$type" (a concrete type), "$parent" (the name of a child to put it under), "$active" and "$components" (more
+// components on the same object).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -110,6 +112,13 @@ namespace UnityEngine
             return go;
         }
 
+        static Transform NewChild(Transform owner, string name)
+        {
+            var child = NewAssetObject(name);
+            child.transform.SetParent(owner, false);
+            return child.transform;
+        }
+
         static Type FindType(string name)
         {
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
@@ -135,12 +144,26 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = NewAssetObject(name);
+                JsonElement extra;
+                bool hasData = data.HasValue && data.Value.ValueKind == JsonValueKind.Object;
                 if (owner != null)
-                    go.transform.SetParent(owner.transform, false);
+                {
+                    var parent = owner.transform;
+                    if (hasData && data.Value.TryGetProperty("$parent", out extra))
+                    {
+                        parent = owner.transform.Find(extra.GetString()) ?? NewChild(owner.transform, extra.GetString());
+                    }
+                    go.transform.SetParent(parent, false);
+                }
+                if (hasData && data.Value.TryGetProperty("$active", out extra))
+                    go.SetActiveSilently(extra.GetBoolean());
                 if (type == typeof(GameObject))
                     return go;
                 var c = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
                 Fill(c, data, go, depth);
+                if (hasData && data.Value.TryGetProperty("$components", out extra))
+                    foreach (var e in extra.EnumerateArray())
+                        Fill(go.AddComponent(FindType(e.GetProperty("$type").GetString())), e, go, depth);
                 return c;
             }
             var asset = (Object)NewInstance(type);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Networking;
 using UnityEngine;
@@ -52,6 +53,11 @@ namespace Mimenia.SDK
             get { return GetComponent<PlayerItems>(); }
         }
 
+        public PlayerEntities Entities
+        {
+            get { return GetComponent<PlayerEntities>(); }
+        }
+
         public int level
         {
             get { return currentLevel; }
@@ -78,6 +84,7 @@ namespace Mimenia.SDK
             {
                 ((PlayerStored)gameObject.AddComponent(_type)).Player = this;
             }
+            gameObject.AddComponent<PlayerEntities>();
         }
 
         private IEnumerator Start()

@@ -40,6 +40,11 @@ namespace UnityEngine
             return (int)MathF.Round(f);
         }
 
+        public static float Sqrt(float f)
+        {
+            return (float)Math.Sqrt(f);
+        }
+
         public static float Abs(float f)
         {
             return MathF.Abs(f);

@@ -25,6 +25,8 @@ namespace Mimenia.SDK.Items
 
         public static event ItemUpdatedEndGlobalHandler ItemUpdatedEventEndGlobal;
 
+        private const long BaseSize = 50;
+
         private readonly Dictionary<int, long> counts = new Dictionary<int, long>();
 
         public Item Coins
@@ -42,6 +44,12 @@ namespace Mimenia.SDK.Items
             get { return Get(ItemDatabase.instance.expId); }
         }
 
+        /// <summary>Storage capacity: how many items with weight the player can keep</summary>
+        public long Size
+        {
+            get { return BaseSize; }
+        }
+
         private Item Get(int _id)
         {
             return new Item(_id, ItemCount(_id));
@@ -51,6 +59,38 @@ namespace Mimenia.SDK.Items
         {
             long _count;
             return counts.TryGetValue(_id, out _count) ? (int)_count : 0;
+        }
+
+        /// <summary>How many items with weight the player keeps (weightless ones, like the currencies, don't fill the storage)</summary>
+        public int totalCount()
+        {
+            long _total = 0;
+            foreach (var _pair in counts)
+            {
+                var _data = ItemDatabase.instance[_pair.Key];
+                if (_data != null && !_data.Weightless)
+                {
+                    _total += _pair.Value;
+                }
+            }
+            return (int)_total;
+        }
+
+        /// <summary>Every item type of the category with the player's count of it (0 when the player has none)</summary>
+        public List<Item> GetItemTypesByCategory(ItemCategory _category)
+        {
+            var _result = new List<Item>();
+            foreach (var _entry in ItemDatabase.instance.GetByCategory((byte)_category))
+            {
+                _result.Add(Get(_entry.id));
+            }
+            return _result;
+        }
+
+        /// <summary>How many of the count the player lacks</summary>
+        public int NotEnought(int _id, int _count)
+        {
+            return System.Math.Max(0, _count - ItemCount(_id));
         }
 
         public bool AddItem(int _id, int _count, GameObject _source = null, StatisticTag _tag = StatisticTag.NONE,
@@ -99,6 +139,11 @@ namespace Mimenia.SDK.Items
         public bool RemoveItem(int _id, int _count)
         {
             return CanRemoveItem(_id, _count) && AddItem(_id, -_count);
+        }
+
+        public bool RemoveItem(Item _item, GameObject _source, StatisticTag _tag)
+        {
+            return CanRemoveItem(_item.id, (int)_item.Count) && AddItem(_item.id, -(int)_item.Count, _source, _tag);
         }
 
         public bool CanRemoveItem(int _id, int _count)

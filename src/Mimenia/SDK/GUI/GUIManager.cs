@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Mimenia.SDK.Entities;
+using UnityEngine;
+
+namespace Mimenia.SDK.GUI
+{
+    /// <summary>
+    ///     Holds the windows (its children), opens and closes them and runs what waits for no window to be open.
+    /// </summary>
+    public class GUIManager : MonoBehaviour
+    {
+        public static GUIManager Instance;
+
+        public static event Action<WindowBase> OnWindowOpened;
+        public static event Action<WindowBase> OnWindowClosed;
+
+        private readonly List<Action> waiting = new List<Action>();
+
+        private void Awake()
+        {
+            Instance = this;
+            WindowBase.Opened.RemoveAll(w => w == null);
+        }
+
+        /// <summary>The window of this type under the manager; loaded and put there, unopened, when there is none yet</summary>
+        public T GetWindow<T>() where T : WindowBase
+        {
+            var _window = GetComponentsInChildren<T>(true).FirstOrDefault(w => w.GetType() == typeof(T));
+            if (_window != null)
+            {
+                return _window;
+            }
+            var _prefab = Resources.Load<T>(typeof(T).Name);
+            _prefab.gameObject.SetActive(false);
+            _window = Instantiate(_prefab, transform);
+            _window.name = typeof(T).Name;
+            return _window;
+        }
+
+        public T OpenWindow<T>(params object[] _args) where T : WindowBase
+        {
+            var _window = GetWindow<T>();
+            var _entity = _args.Length > 0 ? _args[0] as EntityBase : null;
+            if (_entity != null)
+            {
+                _window.Open(_entity);
+            }
+            else
+            {
+                _window.Open();
+            }
+            return _window;
+        }
+
+        /// <summary>Opens the window now when no window is open, else after the open ones have closed</summary>
+        public void OpenWindowQueued<T>() where T : WindowBase
+        {
+            CallInQueue(() => OpenWindow<T>());
+        }
+
+        public void CallInQueue(Action _action, bool _ignoreDrag = false, bool _ignorePopup = false, bool _ignoreRestrictions = false)
+        {
+            if (AnyWindowsOpened() || waiting.Count > 0)
+            {
+                waiting.Add(_action);
+            }
+            else
+            {
+                _action();
+            }
+        }
+
+        public bool AnyWindowsOpened()
+        {
+            return WindowBase.Opened.Count > 0;
+        }
+
+        public static bool IsWindowOpened<T>() where T : WindowBase
+        {
+            return WindowBase.Opened.Any(w => w is T);
+        }
+
+        internal void BeforeOpen(WindowBase _window)
+        {
+            foreach (var _open in WindowBase.Opened.ToArray())
+            {
+                if (_open.Settings.IsCloseByAnyOpen()
+                    || (!_window.Settings.IsNoCloseallOnOpen() && !_open.Settings.IsManualCloseOnly()))
+                {
+                    _open.Close();
+                }
+            }
+        }
+
+        internal void CallOpened(WindowBase _window)
+        {
+            RefreshMainInterface();
+            if (OnWindowOpened != null)
+            {
+                OnWindowOpened(_window);
+            }
+        }
+
+        internal void CallClosed(WindowBase _window)
+        {
+            RefreshMainInterface();
+            if (OnWindowClosed != null)
+            {
+                OnWindowClosed(_window);
+            }
+            while (!AnyWindowsOpened() && waiting.Count > 0)
+            {
+                var _next = waiting[0];
+                waiting.RemoveAt(0);
+                _next();
+            }
+        }
+
+        /// <summary>The HUD shows while no window but secondary ones is open</summary>
+        private void RefreshMainInterface()
+        {
+            if (UIMainInterface.MainInterface != null)
+            {
+                UIMainInterface.MainInterface.Show(WindowBase.Opened.All(w => (w.Settings & WindowBase.WindowSettings.Secondary) > 0));
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace Mimenia.SDK.Tools
+{
+    /// <summary>
+    ///     Prices the game computes: the gems that finish a wait at once.
+    /// </summary>
+    public static class GamePricing
+    {
+        private const int SecondsPerGem = 60;
+
+        /// <summary>One gem for each started minute that is left; nothing when no time is left.</summary>
+        public static int SpeedUpPrice(int _seconds)
+        {
+            if (_seconds <= 0)
+            {
+                return 0;
+            }
+            return (_seconds + SecondsPerGem - 1) / SecondsPerGem;
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mimenia.SDK;
+using Mimenia.SDK.GUI;
+using Mimenia.SDK.Items;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class DialogTests
+{
+    public DialogTests(GameFixture _game)
+    {
+        _game.FreshStart();
+    }
+
+    static T Window<T>() where T : WindowBase
+    {
+        return GUIManager.Instance.GetWindow<T>();
+    }
+
+    static bool Click(Component _target)
+    {
+        return GameHost.Click(GameHost.PathOf(_target.transform));
+    }
+
+    [Fact]
+    public void DialogShowsItsPartsAndAButtonRunsItsActionAndCloses()
+    {
+        string pressed = null;
+        UIDialog.Show("Title", new UIDialog.Label("Hello"), new UIDialog.ButtonDefault("Yes", () => pressed = "yes"),
+            new UIDialog.ButtonRed("No", () => pressed = "no"));
+        var dialog = Window<UIDialog>();
+        Assert.True(dialog.IsOpened);
+        var screen = GameHost.Screen();
+        Assert.Contains("\"Title\"", screen);
+        Assert.Contains("\"Hello\"", screen);
+        Assert.Contains("\"Yes\"", screen);
+        Assert.Contains("\"No\"", screen);
+
+        var no = dialog.GetComponentsInChildren<UIDialogButton>().Single(b => b.Text.text == "No");
+        Assert.True(Click(no.Button));
+        Assert.Equal("no", pressed);
+        Assert.False(dialog.IsOpened);
+
+        UIDialog.Show("Empty");
+        Assert.True(dialog.IsOpened);
+        Assert.Empty(dialog.GetComponentsInChildren<UIDialogPart>());
+    }
+
+    [Fact]
+    public void SmallWindowsOpenWithTheirContentAndCloseOnTheirButtons()
+    {
+        bool closed = false;
+        var gift = Window<UIGemsGift>();
+        gift.Init(() => closed = true, ItemDatabase.instance.bankCurrencyId, 5, "FB_FRIENDLY");
+        Assert.True(gift.IsOpened);
+        Assert.Equal("5", gift.count.text);
+        Assert.Equal("Free gems", gift.title.text);
+        Assert.True(Click(gift.CloseButton));
+        Assert.True(closed);
+        Assert.False(gift.IsOpened);
+
+        var info = Window<UISystemInfo>();
+        info.Show("Saved");
+        Assert.Contains("\"Saved\"", GameHost.Screen());
+        var close = info.GetComponentsInChildren<UnityEngine.UI.Button>().Single();
+        Assert.True(Click(close));
+        Assert.False(info.IsOpened);
+
+        UIGiftInterface.Show(new List<Item> { new Item(4, 2), new Item(5, 1) });
+        var gifts = Window<UIGiftInterface>();
+        Assert.True(gifts.IsOpened);
+        Assert.Equal(new[] { "2", "1" }, gifts.GetComponentsInChildren<ItemPrefab>().Select(c => c.GetComponentInChildren<UnityEngine.UI.Text>().text));
+    }
+}
