@@ -9,6 +9,8 @@ public class UIMainInterface : MonoBehaviour
 {
     public static UIMainInterface MainInterface;
 
+    public Canvas myCanvas;
+
     [SerializeField] private Text coinsText;
     [SerializeField] private Text gemsText;
     [SerializeField] private Text levelText;
