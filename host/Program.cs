@@ -133,11 +133,10 @@ public static class GameHost
         return handlers.Length > 0;
     }
 
-    /// <summary>A touch at a screen point: pressed for a frame, then released.</summary>
+    /// <summary>A touch at a screen point: the pointer is there for the next frame.</summary>
     public static void Tap(float x, float y)
     {
         InputFeed.Press(new Vector2(x, y));
         EngineLoop.Frame(FrameTime);
-        InputFeed.Release();
     }
 }

@@ -11,7 +11,6 @@ public class BillboardInterface : WindowBase
 	private void RenameCity()
 	{
 		string cityName = inputField.text;
-		if (CityBillboard.Instance != null) CityBillboard.Instance.SetCityName(cityName);
 		Close();
 	}
 

@@ -93,7 +93,7 @@ public class UINewStorage : WindowBase
             if (items1 != null) itemList.AddRange(items1);
         }
 
-        if (itemList != null) StartCoroutine(LoadItemCoroutine(itemList, new HashSet<EntityData>(entityList).Count));
+        if (itemList != null) StartCoroutine(LoadItemCoroutine(itemList));
     }
 
     public void Refresh()
@@ -101,7 +101,7 @@ public class UINewStorage : WindowBase
         FillItems();
         progressBar.calcProgress(Player.Current.Items.totalCount(), (int)Player.Current.Items.Size);
     }
-    System.Collections.IEnumerator LoadItemCoroutine(IList<Item> itemsArray, int shown)
+    System.Collections.IEnumerator LoadItemCoroutine(IList<Item> itemsArray)
     {
         for (int i = 0; i < itemsArray.Count; i++)
         {
@@ -109,7 +109,7 @@ public class UINewStorage : WindowBase
             int count = (int) item.Count;
             if (count > 0)
             {
-                (items.getElement(shown++) as StorageItem).Init(item);
+                (items.getElement(i) as StorageItem).Init(item);
             }
             yield return new WaitForSeconds(AnimationTime / (itemsArray.Count * 10));
         }

@@ -31,11 +31,12 @@ public class ItemPrefab : GUIItem
             return;
         }
 
-        myId = component.id;
         image.sprite = component.Data.icon;
 
         if (countText == null)
             return;
+
+        myId = component.id;
 
         int max = (int)component.Count;
         int count = Mimenia.SDK.Player.Current.Items.ItemCount(component.id);

@@ -2,27 +2,21 @@ using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
-using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 /// <summary>
 ///     A cell of the storage: icon and count of an item or of a stored building; a click offers it for sale (UISaleItem).
 /// </summary>
-public class StorageItem : GUIItem, IPointerClickHandler
+public class StorageItem : ItemPrefab, IPointerClickHandler
 {
-    [SerializeField] private Image image;
-    [SerializeField] private Text countText;
-
     private Item item;
     private EntityData entity;
 
-    public void Init(Item _item)
+    public override void Init(Item _item)
     {
         item = _item;
         entity = null;
-        image.sprite = _item.Data.icon;
-        countText.text = _item.Count.ToString();
+        Init(_item.id, _item.Count.ToString());
     }
 
     public void Init(EntityData _entity)

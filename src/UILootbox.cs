@@ -227,12 +227,13 @@ public class UILootbox : WindowBase
             _item.LastHit(_actualCount);
         }
 
+        activeElem = null;
         Close();
 
         // Next should await until this is closed
         if (showQueue.Count > 0)
         {
-            Open();
+            PlayNext();
         }
     }
 

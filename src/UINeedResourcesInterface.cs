@@ -22,7 +22,6 @@ public class UINeedResourcesInterface : UINeedItem
 
     protected override void Awake()
     {
-        base.Awake();
         closeButton.onClick.AddListener(delegate
         {
             Close();

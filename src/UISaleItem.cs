@@ -58,7 +58,7 @@ public class UISaleItem : WindowBase
         priceText.text = (result * item.Data.BasicPrice).ToString();
 
         selectedEntity = null;
-        selectedItem = new Item(item);
+        selectedItem = item;
         selectedItem.Count = (int) result;
     }
 
@@ -98,7 +98,7 @@ public class UISaleItem : WindowBase
             {
                 entityCount++;
                 itemForLoadText.text = string.Format("{0}/{1}", entityCount, count);
-                priceText.text = (entityCount * GetEntityPriceCoin()).ToString();
+                priceText.text = GetEntityPriceCoin().ToString();
             }
         }
     }
@@ -122,7 +122,7 @@ public class UISaleItem : WindowBase
             {
                 entityCount--;
                 itemForLoadText.text = string.Format("{0}/{1}", entityCount, count);
-                priceText.text = (entityCount * GetEntityPriceCoin()).ToString();
+                priceText.text = GetEntityPriceCoin().ToString();
             }
         }
     }

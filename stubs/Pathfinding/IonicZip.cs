@@ -6,9 +6,6 @@ namespace Pathfinding.Ionic.Zlib
 {
     public enum CompressionLevel
     {
-        None = 0,
-        BestSpeed = 1,
-        Default = 6,
         BestCompression = 9
     }
 }
@@ -19,9 +16,7 @@ namespace Pathfinding.Ionic.Zip
 
     public enum Zip64Option
     {
-        Never = 0,
-        AsNecessary = 1,
-        Always = 2
+        Never = 0
     }
 
     static class DotNetZipSetup

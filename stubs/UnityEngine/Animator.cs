@@ -24,15 +24,13 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         int stateHash;
-        int pathHash;
         float time;
         float stateLength;
         float stateSpeed;
 
-        internal AnimatorStateInfo(int shortHash, int fullHash, float normalized, float length, float speed)
+        internal AnimatorStateInfo(int shortHash, float normalized, float length, float speed)
         {
             stateHash = shortHash;
-            pathHash = fullHash;
             time = normalized;
             stateLength = length;
             stateSpeed = speed;
@@ -41,11 +39,6 @@ namespace UnityEngine
         public int shortNameHash
         {
             get { return stateHash; }
-        }
-
-        public int fullPathHash
-        {
-            get { return pathHash; }
         }
 
         public float normalizedTime
@@ -63,18 +56,12 @@ namespace UnityEngine
             get { return stateSpeed; }
         }
 
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == stateHash || h == pathHash;
-        }
     }
 
     public class Animator : Behaviour
     {
         // Every state is taken to last this long, as no clips exist in the stand-in.
         internal const float StateLength = 1f;
-        const string LayerPrefix = "Base Layer.";
         static readonly Dictionary<int, string> knownNames = new Dictionary<int, string>();
 
         [NonSerialized] Dictionary<int, Param> values = new Dictionary<int, Param>();
@@ -146,9 +133,6 @@ namespace UnityEngine
 
         void SetState(int hash, float seconds)
         {
-            string n;
-            if (knownNames.TryGetValue(hash, out n) && n.StartsWith(LayerPrefix, StringComparison.Ordinal))
-                hash = StringToHash(n.Substring(LayerPrefix.Length));
             if (hash == stateHash && float.IsNegativeInfinity(seconds))
                 return;
             stateHash = hash;
@@ -176,33 +160,9 @@ namespace UnityEngine
             Play(stateHashName, layer, normalizedTimeOffset);
         }
 
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = float.NegativeInfinity)
-        {
-            SetState(StringToHash(stateName), fixedTimeOffset);
-        }
-
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = float.NegativeInfinity)
-        {
-            SetState(stateHashName, fixedTimeOffset);
-        }
-
-        // No controller lists the states, so every state is taken to exist.
-        public bool HasState(int layerIndex, int stateID)
-        {
-            return true;
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            string n;
-            int full = knownNames.TryGetValue(stateHash, out n) ? StringToHash(LayerPrefix + n) : 0;
-            return new AnimatorStateInfo(stateHash, full, CurrentSeconds() / StateLength, StateLength, speedValue);
-        }
-
-        // There are no transitions, so there is never a next state.
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
-        {
-            return default(AnimatorStateInfo);
+            return new AnimatorStateInfo(stateHash, CurrentSeconds() / StateLength, StateLength, speedValue);
         }
 
         public void Update(float deltaTime)
@@ -246,16 +206,6 @@ namespace UnityEngine
         public void SetTrigger(int id)
         {
             Set(id, AnimatorControllerParameterType.Trigger, 1f);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
-        }
-
-        public void ResetTrigger(int id)
-        {
-            Set(id, AnimatorControllerParameterType.Trigger, 0f);
         }
 
         public void SetBool(string name, bool value)

@@ -187,10 +187,5 @@ namespace UnityEngine
         {
             return EngineLoop.IsInvoking(this, methodName);
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material and Shader (not Unity's code): keep the shader, main texture and its offset and scale.
+// Stand-in for Unity's Material and Shader (not Unity's code): a material keeps its shader; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,7 +14,7 @@ namespace UnityEngine
         public static Shader Find(string name)
         {
             Shader s;
-            if (!found.TryGetValue(name, out s) || !s)
+            if (!found.TryGetValue(name, out s))
                 found[name] = s = new Shader { name = name };
             return s;
         }
@@ -23,9 +23,6 @@ namespace UnityEngine
     public class Material : Object
     {
         Shader m_Shader;
-        Texture m_MainTexture;
-        Vector2 m_MainTextureOffset;
-        Vector2 m_MainTextureScale = new Vector2(1f, 1f);
 
         Material()
         {
@@ -35,39 +32,6 @@ namespace UnityEngine
         {
             m_Shader = shader;
             name = string.Empty;
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            m_Shader = source.m_Shader;
-            m_MainTexture = source.m_MainTexture;
-            m_MainTextureOffset = source.m_MainTextureOffset;
-            m_MainTextureScale = source.m_MainTextureScale;
-        }
-
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
-        }
-
-        public Texture mainTexture
-        {
-            get { return m_MainTexture; }
-            set { m_MainTexture = value; }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return m_MainTextureOffset; }
-            set { m_MainTextureOffset = value; }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return m_MainTextureScale; }
-            set { m_MainTextureScale = value; }
         }
     }
 }

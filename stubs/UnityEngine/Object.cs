@@ -9,14 +9,7 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
+        HideInHierarchy = 1
     }
 
     public class Object
@@ -85,16 +78,6 @@ namespace UnityEngine
             if (!IsAlive(obj))
                 return;
             EngineLoop.ScheduleDestroy(obj, Time.time + t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsAlive(obj))
-                obj.DestroyNow();
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         internal virtual void DestroyNow()

@@ -48,23 +48,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            int v;
-            return int.TryParse(GetString(key, null), out v) ? v : defaultValue;
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            SetString(key, value.ToString());
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             Values.Clear();

@@ -14,23 +14,13 @@ public class DialogTests
         _game.FreshStart();
     }
 
-    static T Window<T>() where T : WindowBase
-    {
-        return GUIManager.Instance.GetWindow<T>();
-    }
-
-    static bool Click(Component _target)
-    {
-        return GameHost.Click(GameHost.PathOf(_target.transform));
-    }
-
     [Fact]
     public void DialogShowsItsPartsAndAButtonRunsItsActionAndCloses()
     {
         string pressed = null;
         UIDialog.Show("Title", new UIDialog.Label("Hello"), new UIDialog.ButtonDefault("Yes", () => pressed = "yes"),
             new UIDialog.ButtonRed("No", () => pressed = "no"));
-        var dialog = Window<UIDialog>();
+        var dialog = Ui.Window<UIDialog>();
         Assert.True(dialog.IsOpened);
         var screen = GameHost.Screen();
         Assert.Contains("\"Title\"", screen);
@@ -39,7 +29,7 @@ public class DialogTests
         Assert.Contains("\"No\"", screen);
 
         var no = dialog.GetComponentsInChildren<UIDialogButton>().Single(b => b.Text.text == "No");
-        Assert.True(Click(no.Button));
+        Assert.True(Ui.Click(no.Button));
         Assert.Equal("no", pressed);
         Assert.False(dialog.IsOpened);
 
@@ -52,24 +42,24 @@ public class DialogTests
     public void SmallWindowsOpenWithTheirContentAndCloseOnTheirButtons()
     {
         bool closed = false;
-        var gift = Window<UIGemsGift>();
+        var gift = Ui.Window<UIGemsGift>();
         gift.Init(() => closed = true, ItemDatabase.instance.bankCurrencyId, 5, "FB_FRIENDLY");
         Assert.True(gift.IsOpened);
         Assert.Equal("5", gift.count.text);
         Assert.Equal("Free gems", gift.title.text);
-        Assert.True(Click(gift.CloseButton));
+        Assert.True(Ui.Click(gift.CloseButton));
         Assert.True(closed);
         Assert.False(gift.IsOpened);
 
-        var info = Window<UISystemInfo>();
+        var info = Ui.Window<UISystemInfo>();
         info.Show("Saved");
         Assert.Contains("\"Saved\"", GameHost.Screen());
         var close = info.GetComponentsInChildren<UnityEngine.UI.Button>().Single();
-        Assert.True(Click(close));
+        Assert.True(Ui.Click(close));
         Assert.False(info.IsOpened);
 
         UIGiftInterface.Show(new List<Item> { new Item(4, 2), new Item(5, 1) });
-        var gifts = Window<UIGiftInterface>();
+        var gifts = Ui.Window<UIGiftInterface>();
         Assert.True(gifts.IsOpened);
         Assert.Equal(new[] { "2", "1" }, gifts.GetComponentsInChildren<ItemPrefab>().Select(c => c.GetComponentInChildren<UnityEngine.UI.Text>().text));
     }

@@ -17,11 +17,6 @@ public class ProfileTests
         game.FreshStart();
     }
 
-    static PlayerItems Items
-    {
-        get { return Player.Current.Items; }
-    }
-
     [Fact]
     public void NewPlayerStartsWithTheStartingItems()
     {
@@ -29,34 +24,34 @@ public class ProfileTests
         Assert.False(Player.HaveSaves);
         Assert.Equal(1, Player.Current.level);
         foreach (var item in ItemDatabase.instance.startItems)
-            Assert.Equal(item.Count, Items.ItemCount(item.id));
+            Assert.Equal(item.Count, Ui.Items.ItemCount(item.id));
     }
 
     [Fact]
     public void ProfileSavedOnQuitIsThereAfterRestart()
     {
-        Items.AddItem(Wheat, 7);
+        Ui.Items.AddItem(Wheat, 7);
         PlayerData.Set("cityname", "Snowtown");
-        int wheat = Items.ItemCount(Wheat);
+        int wheat = Ui.Items.ItemCount(Wheat);
 
         game.Restart();
 
         Assert.True(Player.HaveSaves);
-        Assert.Equal(wheat, Items.ItemCount(Wheat));
+        Assert.Equal(wheat, Ui.Items.ItemCount(Wheat));
         Assert.Equal("Snowtown", PlayerData.Get<string>("cityname"));
     }
 
     [Fact]
     public void WithEmptyPlayerPrefsTheProfileComesBackFromTheServer()
     {
-        Items.AddItem(Wheat, 11);
-        int wheat = Items.ItemCount(Wheat);
+        Ui.Items.AddItem(Wheat, 11);
+        int wheat = Ui.Items.ItemCount(Wheat);
         EngineLoop.Run(61f);
 
         game.Restart(() => PlayerPrefs.DeleteAll());
 
         Assert.True(Player.HaveSaves);
-        Assert.Equal(wheat, Items.ItemCount(Wheat));
+        Assert.Equal(wheat, Ui.Items.ItemCount(Wheat));
     }
 
     [Fact]
@@ -66,31 +61,31 @@ public class ProfileTests
         int levelUps = 0;
         System.Action<Player> onLevelUp = p => levelUps++;
         Player.OnLevelUp += onLevelUp;
-        Items.AddItem(ItemDatabase.instance.expId, need + 3);
+        Ui.Items.AddItem(ItemDatabase.instance.expId, need + 3);
         Player.OnLevelUp -= onLevelUp;
 
         Assert.Equal(2, Player.Current.level);
         Assert.Equal(1, levelUps);
-        Assert.Equal(3, Items.Experience.Count);
+        Assert.Equal(3, Ui.Items.Experience.Count);
 
-        int coins = (int)Items.Coins.Count;
+        int coins = (int)Ui.Items.Coins.Count;
         PlayerExperience.TakeReward();
         var reward = DataManager.levelData.levels[1].reward.Find(i => i.id == ItemDatabase.instance.basicCurrencyId);
-        Assert.Equal(coins + reward.Count, Items.Coins.Count);
+        Assert.Equal(coins + reward.Count, Ui.Items.Coins.Count);
     }
 
     [Fact]
     public void PaymentTakesTheItemsOrDeclinesWhenShort()
     {
-        int wheat = Items.ItemCount(Wheat);
+        int wheat = Ui.Items.ItemCount(Wheat);
         string result = null;
         Payment.Pay(new List<Item> { new Item(Wheat, wheat + 1) }, StatisticTag.DEFAULT, () => result = "paid", () => result = "declined");
         Assert.Equal("declined", result);
-        Assert.Equal(wheat, Items.ItemCount(Wheat));
+        Assert.Equal(wheat, Ui.Items.ItemCount(Wheat));
 
         Payment.Pay(new List<Item> { new Item(Wheat, wheat) }, StatisticTag.DEFAULT, () => result = "paid", () => result = "declined");
         Assert.Equal("paid", result);
-        Assert.Equal(0, Items.ItemCount(Wheat));
+        Assert.Equal(0, Ui.Items.ItemCount(Wheat));
     }
 
     class MigrationTo1 : VCReactor

@@ -17,49 +17,27 @@ public class WindowTests
         _game.FreshStart();
     }
 
-    static PlayerItems Items
-    {
-        get { return Player.Current.Items; }
-    }
-
-    static T Window<T>() where T : WindowBase
-    {
-        return GUIManager.Instance.GetWindow<T>();
-    }
-
-    static bool Click(Component _target)
-    {
-        return GameHost.Click(GameHost.PathOf(_target.transform));
-    }
-
-    static T Field<T>(object _owner, string _name)
-    {
-        var field = _owner.GetType().GetField(_name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
-            ?? _owner.GetType().BaseType.GetField(_name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-        return (T)field.GetValue(_owner);
-    }
-
     [Fact]
     public void StorageListsTheItemsAndSellingOneTakesItAndPaysCoins()
     {
         Assert.True(GameHost.Click("GUIManager/UIMainInterface/storageButton"));
         EngineLoop.Run(0.5f);
-        var storage = Window<UINewStorage>();
+        var storage = Ui.Window<UINewStorage>();
         Assert.True(storage.IsOpened);
         var cells = storage.GetComponentsInChildren<StorageItem>();
         Assert.Single(cells);
-        Assert.Contains(": \"" + Items.ItemCount(Wheat) + "\"", GameHost.Screen());
+        Assert.Contains(": \"" + Ui.Items.ItemCount(Wheat) + "\"", GameHost.Screen());
 
-        int wheat = Items.ItemCount(Wheat), coins = (int)Items.Coins.Count;
-        Assert.True(Click(cells[0]));
-        var sale = Window<UISaleItem>();
+        int wheat = Ui.Items.ItemCount(Wheat), coins = (int)Ui.Items.Coins.Count;
+        Assert.True(Ui.Click(cells[0]));
+        var sale = Ui.Window<UISaleItem>();
         Assert.True(sale.IsOpened);
         Assert.False(storage.IsOpened);
-        Assert.True(Click(Field<UnityEngine.UI.Button>(sale, "saleButton")));
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(sale, "saleButton")));
 
-        int sold = wheat - Items.ItemCount(Wheat);
+        int sold = wheat - Ui.Items.ItemCount(Wheat);
         Assert.True(sold > 0);
-        Assert.Equal(coins + sold * ItemDatabase.instance[Wheat].BasicPrice, Items.Coins.Count);
+        Assert.Equal(coins + sold * ItemDatabase.instance[Wheat].BasicPrice, Ui.Items.Coins.Count);
         Assert.False(sale.IsOpened);
         Assert.True(storage.IsOpened);
     }
@@ -71,23 +49,24 @@ public class WindowTests
         var need = new List<Item> { new Item(Wheat, 2) };
         var dialog = WindowBase.Open<UIDefaultNeedItem>();
         dialog.Set(need, () => result = "paid", () => result = "declined", "build_title", "build_text", StatisticTag.REPAIR, null);
+        dialog.Set(need, () => result = "paid", () => result = "declined", "build_title", "build_text", StatisticTag.REPAIR, null);
         Assert.True(dialog.IsOpened);
-        Assert.True(Click(Field<UnityEngine.UI.Button>(dialog, "okButton")));
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(dialog, "okButton")));
         Assert.Equal("paid", result);
-        Assert.Equal(1, Items.ItemCount(Wheat));
+        Assert.Equal(1, Ui.Items.ItemCount(Wheat));
         Assert.False(dialog.IsOpened);
 
         result = null;
         UINeedItem.Show(new List<Item> { new Item(Bread, 1) }, "build_title", StatisticTag.REPAIR, null);
-        var needItem = Window<UINeedItem>();
+        var needItem = Ui.Window<UINeedItem>();
         Assert.True(needItem.IsOpened);
-        Assert.True(Click(Field<UnityEngine.UI.Button>(needItem, "okButton")));
-        Assert.Equal(0, Items.ItemCount(Bread));
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(needItem, "okButton")));
+        Assert.Equal(0, Ui.Items.ItemCount(Bread));
 
         dialog = WindowBase.Open<UIDefaultNeedItem>();
         dialog.Set(new List<Item> { new Item(Bread, 1) }, () => result = "paid", () => result = "declined", "build_title", "build_text", StatisticTag.REPAIR, null);
-        Assert.True(Click(Field<UnityEngine.UI.Button>(dialog, "okButton")));
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(dialog, "okButton")));
         Assert.Equal("declined", result);
-        Assert.Equal(1, Items.ItemCount(Wheat));
+        Assert.Equal(1, Ui.Items.ItemCount(Wheat));
     }
 }

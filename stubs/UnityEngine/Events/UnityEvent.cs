@@ -22,11 +22,6 @@ namespace UnityEngine.Events
             Calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Calls.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             Calls.Clear();

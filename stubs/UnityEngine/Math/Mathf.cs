@@ -29,11 +29,6 @@ namespace UnityEngine
             return MathF.Floor(f);
         }
 
-        public static int CeilToInt(float f)
-        {
-            return (int)MathF.Ceiling(f);
-        }
-
         // Banker's rounding, as Unity (Math.Round to even).
         public static int RoundToInt(float f)
         {

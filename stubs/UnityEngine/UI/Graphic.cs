@@ -1,4 +1,4 @@
-// Stand-in for Unity's Graphic and MaskableGraphic (not Unity's code): keeps color, material and raycastTarget; nothing is drawn.
+// Stand-in for Unity's Graphic and MaskableGraphic (not Unity's code): keeps color and material; nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,8 +11,6 @@ namespace UnityEngine.UI
         Color m_Color = Color.white;
         [SerializeField]
         Material m_Material;
-        [SerializeField]
-        bool m_RaycastTarget = true;
 
         public static Material defaultGraphicMaterial
         {
@@ -29,17 +27,6 @@ namespace UnityEngine.UI
         {
             get { return m_Material != null ? m_Material : defaultGraphicMaterial; }
             set { m_Material = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
-        }
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
         }
     }
 

@@ -27,12 +27,6 @@ namespace UnityEngine.UI
             get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
-
-        public void SetNativeSize()
-        {
-            if (m_Sprite != null && rectTransform != null)
-                rectTransform.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
-        }
     }
 
     public class RawImage : MaskableGraphic

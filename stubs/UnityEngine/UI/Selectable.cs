@@ -10,12 +10,6 @@ namespace UnityEngine.UI
         [SerializeField]
         bool m_Interactable = true;
 
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
         public virtual bool IsInteractable()
         {
             return m_Interactable;

@@ -53,7 +53,7 @@ namespace Mimenia.SDK.GUI {
 
             if (_text != null)
             {
-                if (data != null && data.Length > 0)
+                if (data != null)
                 {
 	                _text.text = string.Format(Language.Get(_tag), data);
                 }

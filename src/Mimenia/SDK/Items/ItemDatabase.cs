@@ -22,6 +22,9 @@ namespace Mimenia.SDK.Items
         public int expId;
         public List<CategorySettings> categorySettings = new List<CategorySettings>();
 
+        /// <summary>How many items with weight the storage holds</summary>
+        public int storageSize;
+
         /// <summary>What a new player starts with</summary>
         public List<Item> startItems = new List<Item>();
 

@@ -25,8 +25,6 @@ namespace Mimenia.SDK.Items
 
         public static event ItemUpdatedEndGlobalHandler ItemUpdatedEventEndGlobal;
 
-        private const long BaseSize = 50;
-
         private readonly Dictionary<int, long> counts = new Dictionary<int, long>();
 
         public Item Coins
@@ -47,7 +45,7 @@ namespace Mimenia.SDK.Items
         /// <summary>Storage capacity: how many items with weight the player can keep</summary>
         public long Size
         {
-            get { return BaseSize; }
+            get { return ItemDatabase.instance.storageSize; }
         }
 
         private Item Get(int _id)
