@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 /// <summary>
 ///     Plays the engine's part: starts the game from GameStart, runs frames and takes input lines.
@@ -62,6 +64,11 @@ public static class GameHost
                 case "tap":
                     Tap(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
                     break;
+                case "drag":
+                    var points = parts.Skip(2).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+                    if (!Drag(parts[1], Enumerable.Range(0, points.Length / 2).Select(i => new Vector2(points[2 * i], points[2 * i + 1])).ToArray()))
+                        Console.WriteLine("nothing to drag at " + parts[1]);
+                    break;
                 default:
                     Console.WriteLine("unknown command: " + parts[0]);
                     break;
@@ -106,7 +113,33 @@ public static class GameHost
             Describe(hud.gameObject, hudLines);
         if (hudLines.Length > 0)
             sb.Append("hud\n").Append(hudLines);
+        var mapLines = MapLines().ToList();
+        if (mapLines.Count > 0)
+            sb.Append("map\n").Append(string.Concat(mapLines.Select(l => "  " + l + "\n")));
         return sb.ToString();
+    }
+
+    /// <summary>The renderer's part: each visible object on the map that can be touched, with its screen point; map objects
+    /// also with their entity data's name and the entity's state.</summary>
+    static IEnumerable<string> MapLines()
+    {
+        var camera = GameCamera.CameraActive;
+        if (camera == null)
+            yield break;
+        foreach (var collider in Object.FindObjectsOfType<Collider>().OrderBy(c => PathOf(c.transform), StringComparer.Ordinal))
+        {
+            var point = camera.WorldToScreenPoint(collider.transform.position);
+            if (point.x < 0 || point.y < 0 || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
+                continue;
+            var line = collider.name;
+            var view = collider.GetComponent<Mimenia.SDK.Entities.EntityView>();
+            if (collider.GetComponent<Mimenia.SDK.Entities.MapObject>() != null && view != null && view.Entity != null)
+                line += " " + view.Entity.EntityData.name;
+            line += " " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y);
+            if (view != null && view.Entity != null && view.Entity.CurrentEntityState != Mimenia.SDK.Entities.EntityState.NONE)
+                line += " " + view.Entity.CurrentEntityState;
+            yield return line;
+        }
     }
 
     static void Describe(GameObject root, StringBuilder sb)
@@ -133,10 +166,28 @@ public static class GameHost
         return handlers.Length > 0;
     }
 
-    /// <summary>A touch at a screen point: the pointer is there for the next frame.</summary>
+    /// <summary>A touch at a screen point: the finger is down for one frame and lifted for the next.</summary>
     public static void Tap(float x, float y)
     {
         InputFeed.Press(new Vector2(x, y));
         EngineLoop.Frame(FrameTime);
+        InputFeed.Release();
+    }
+
+    /// <summary>A drag that begins on the map object at the path and passes over the screen points, a frame each, then ends.</summary>
+    public static bool Drag(string path, Vector2[] points)
+    {
+        var go = Find(path);
+        if (go == null || !go.activeInHierarchy || GameCamera.CameraActive == null)
+            return false;
+        InputFeed.Press(GameCamera.CameraActive.WorldToScreenPoint(go.transform.position));
+        EngineLoop.Frame(FrameTime);
+        foreach (var point in points)
+        {
+            InputFeed.Move(point);
+            EngineLoop.Frame(FrameTime);
+        }
+        InputFeed.Release();
+        return true;
     }
 }

@@ -12,6 +12,8 @@ public class GameStart : MonoBehaviour
         new GameObject("DataManager", typeof(DataManager));
         var _gui = new GameObject("GUIManager", typeof(GUIManager));
         Instantiate(Resources.Load<UIMainInterface>("UIMainInterface"), _gui.transform).name = "UIMainInterface";
+        new GameObject("Map", typeof(Map));
+        new GameObject("GameCamera", typeof(GameCamera));
         new GameObject("Player", typeof(Player));
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
     }

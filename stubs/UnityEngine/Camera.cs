@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera (not Unity's code): an orthographic mapping from its transform (half view height 5 units) onto Screen.width x Screen.height pixels; nothing is drawn.
+// Stand-in for Unity's Camera (not Unity's code): an orthographic mapping from its transform (orthographicSize = half view height) onto Screen.width x Screen.height pixels; nothing is drawn.
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -17,9 +17,23 @@ namespace UnityEngine
             }
         }
 
+        public float orthographicSize
+        {
+            get { return m_OrthographicSize; }
+            set { m_OrthographicSize = value; }
+        }
+
         public float aspect
         {
             get { return (float)Screen.width / Screen.height; }
+        }
+
+        // x, y in pixels from the bottom left; z is the distance in front of the camera.
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float halfHeight = m_OrthographicSize, halfWidth = m_OrthographicSize * aspect;
+            return new Vector3((v.x / halfWidth * 0.5f + 0.5f) * Screen.width, (v.y / halfHeight * 0.5f + 0.5f) * Screen.height, v.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -1,3 +1,4 @@
+using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
 using UnityEngine;
 
@@ -9,6 +10,7 @@ namespace Mimenia.SDK
     public class DataManager : MonoBehaviour
     {
         public static ItemDatabase items;
+        public static EntityDatabase entities;
         public static PlayerExperience levelData;
 
         private void Awake()
@@ -17,6 +19,11 @@ namespace Mimenia.SDK
             foreach (var _entry in items.entries)
             {
                 _entry.Owner = items;
+            }
+            entities = Resources.Load<EntityDatabase>("Entities");
+            foreach (var _entry in entities.entries)
+            {
+                _entry.Owner = entities;
             }
             levelData = Resources.Load<PlayerExperience>("Levels");
         }

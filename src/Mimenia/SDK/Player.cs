@@ -80,11 +80,10 @@ namespace Mimenia.SDK
         private void Awake()
         {
             Current = this;
-            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData) })
+            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(PlayerEntities) })
             {
                 ((PlayerStored)gameObject.AddComponent(_type)).Player = this;
             }
-            gameObject.AddComponent<PlayerEntities>();
         }
 
         private IEnumerator Start()

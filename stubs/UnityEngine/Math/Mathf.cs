@@ -35,6 +35,22 @@ namespace UnityEngine
             return (int)MathF.Round(f);
         }
 
+        // Banker's rounding, as Unity (Math.Round to even).
+        public static float Round(float f)
+        {
+            return MathF.Round(f);
+        }
+
+        public static int FloorToInt(float f)
+        {
+            return (int)MathF.Floor(f);
+        }
+
+        public static int CeilToInt(float f)
+        {
+            return (int)MathF.Ceiling(f);
+        }
+
         public static float Sqrt(float f)
         {
             return (float)Math.Sqrt(f);

@@ -13,6 +13,7 @@ namespace Mimenia.SDK.Entities
         public iComponent Owner
         {
             get { return owner as iComponent; }
+            set { owner = value as ScriptableObject; }
         }
 
         public void Destroy()

@@ -1,7 +1,7 @@
 namespace Mimenia.SDK.Entities
 {
     /// <summary>
-    ///     A component of the databases: it makes the per-entry settings of its kind.
+    ///     A component of the databases: it makes the per-entry settings and the per-entity data of its kind.
     /// </summary>
     public interface iComponent
     {
@@ -10,5 +10,6 @@ namespace Mimenia.SDK.Entities
         object MakeSettings(DatabaseEntry _entry, Database _owner, string _categoryKey);
         ComponentSettingsBase GetDefaults(string _categoryKey);
         object DuplicateSettings(ComponentSettingsBase _settings, DatabaseEntry _newOwner);
+        ComponentDataBase CreateData(EntityBase _entity, ComponentSettingsBase _settings);
     }
 }

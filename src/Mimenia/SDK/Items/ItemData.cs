@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Mimenia.SDK.Entities;
 using UnityEngine;
 
 namespace Mimenia.SDK.Items
@@ -16,9 +17,7 @@ namespace Mimenia.SDK.Items
 
         public override List<ScriptableObject> ComponentList()
         {
-            var _database = Owner as ItemDatabase;
-            var _settings = _database != null ? _database.categorySettings.Find(s => s.category == Category) : null;
-            return _settings != null ? _settings.Components : null;
+            return EntityConnections.CategoryComponentList(Category);
         }
 
         public override string GetCategoryKey()

@@ -38,6 +38,16 @@ namespace Mimenia.SDK.Items
             get { return base[_id] as ItemData; }
         }
 
+        public ItemData GetItemDataByName(string _name)
+        {
+            return entries.Find(e => e.name == _name) as ItemData;
+        }
+
+        public List<DatabaseEntry> GetByCategory(ItemCategory _category)
+        {
+            return GetByCategory((byte)_category);
+        }
+
         public override string GetCategory(byte _index)
         {
             return ((ItemCategory)_index).ToString();

@@ -1,0 +1,10 @@
+namespace Mimenia.SDK
+{
+    /// <summary>
+    ///     A map object that takes a tap of the camera itself.
+    /// </summary>
+    public interface IClickable
+    {
+        void OnTap();
+    }
+}
