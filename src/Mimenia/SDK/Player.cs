@@ -58,6 +58,11 @@ namespace Mimenia.SDK
             get { return GetComponent<PlayerEntities>(); }
         }
 
+        public PlayerPopulation Population
+        {
+            get { return new PlayerPopulation(this); }
+        }
+
         public int level
         {
             get { return currentLevel; }
