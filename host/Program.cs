@@ -120,7 +120,7 @@ public static class GameHost
     }
 
     /// <summary>The renderer's part: each visible object on the map that can be touched, with its screen point; map objects
-    /// also with their entity data's name and the entity's state.</summary>
+    /// also with their entity data's name and the entity's state, and a sign with its text.</summary>
     static IEnumerable<string> MapLines()
     {
         var camera = GameCamera.CameraActive;
@@ -138,6 +138,9 @@ public static class GameHost
             line += " " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y);
             if (view != null && view.Entity != null && view.Entity.CurrentEntityState != Mimenia.SDK.Entities.EntityState.NONE)
                 line += " " + view.Entity.CurrentEntityState;
+            var sign = collider.GetComponentInChildren<TextMesh>();
+            if (sign != null)
+                line += " \"" + sign.text.Replace("\r\n", " ") + "\"";
             yield return line;
         }
     }

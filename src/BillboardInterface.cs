@@ -11,6 +11,7 @@ public class BillboardInterface : WindowBase
 	private void RenameCity()
 	{
 		string cityName = inputField.text;
+		CityBillboard.Instance.SetCityName(cityName);
 		Close();
 	}
 

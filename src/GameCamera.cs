@@ -70,6 +70,12 @@ public class GameCamera : MonoBehaviour
         get { return instance != null ? instance.cam : null; }
     }
 
+    /// <summary>Where the dragged map object stood when its drag began</summary>
+    public Vector3 DragFrom
+    {
+        get { return dragFrom; }
+    }
+
     public float zoom
     {
         get { return cam.orthographicSize; }

@@ -1,9 +1,12 @@
+using System.Collections;
+using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-///     The HUD: the player's coins, gems and level, and the storage button; hidden while a main window is open.
+///     The HUD: the player's coins, gems and level, the storage and population buttons; hidden while a main window is
+///     open. A map object dragged to a new place is edited: the HUD offers to move it to the storage until the editing ends.
 /// </summary>
 public class UIMainInterface : MonoBehaviour
 {
@@ -15,6 +18,11 @@ public class UIMainInterface : MonoBehaviour
     [SerializeField] private Text gemsText;
     [SerializeField] private Text levelText;
     [SerializeField] private Button storageButton;
+    [SerializeField] private Button populationButton;
+    [SerializeField] private Button inStorageButton;
+
+    private MapObject edited;
+    private Vector3 editedFrom;
 
     /// <summary>False while a level-up has not been shown yet</summary>
     public bool LvlUpWindowCompleted { get; set; } = true;
@@ -23,6 +31,25 @@ public class UIMainInterface : MonoBehaviour
     {
         MainInterface = this;
         storageButton.onClick.AddListener(() => UINewStorage.Show());
+        populationButton.onClick.AddListener(() =>
+        {
+            var _hint = GUIManager.Instance.GetWindow<UIHintInterface>();
+            if (_hint.IsOpened)
+            {
+                _hint.Close();
+            }
+            else
+            {
+                _hint.Open();
+            }
+        });
+        inStorageButton.onClick.AddListener(() => UIMoveBuildingsInStorage.Show(edited.data.Entity));
+        inStorageButton.gameObject.SetActive(false);
+    }
+
+    private void Start()
+    {
+        GameCamera.instance.onDragEnd += OnDragEnd;
     }
 
     private void Update()
@@ -43,5 +70,25 @@ public class UIMainInterface : MonoBehaviour
         {
             _child.gameObject.SetActive(_show);
         }
+        inStorageButton.gameObject.SetActive(_show && edited != null);
+    }
+
+    private void OnDragEnd()
+    {
+        edited = Map.instance.CurrenltyDragged;
+        editedFrom = GameCamera.instance.DragFrom;
+        inStorageButton.gameObject.SetActive(true);
+    }
+
+    /// <summary>Ends the editing of the dragged object; with _reset it goes back where it stood before the drag</summary>
+    public IEnumerator ResetObject(bool _reset)
+    {
+        if (_reset && edited != null)
+        {
+            edited.Place(editedFrom);
+        }
+        edited = null;
+        inStorageButton.gameObject.SetActive(false);
+        yield break;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's serializer (not Unity's code): which fields are serialized, Instantiate's deep copy, and the
 // JSON data files and blank placeholders that Resources.Load gives. In a data file, a nested object of a component may also
 // say "$type" (a concrete type), "$parent" (the name of a child to put it under), "$active" and "$components" (more
-// components on the same object).
+// components on the same object); a GameObject field whose object says a component's "$type" holds that component's object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -200,7 +200,8 @@ namespace UnityEngine
             {
                 if (value.ValueKind == JsonValueKind.String)
                     return MakeAsset(type, value.GetString(), null, owner, depth);
-                return MakeAsset(type, name, value, owner, depth);
+                var asset = MakeAsset(type, name, value, owner, depth);
+                return type == typeof(GameObject) && asset is Component ? ((Component)asset).gameObject : asset;
             }
             if (type == typeof(string))
                 return value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();

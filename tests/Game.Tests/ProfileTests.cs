@@ -31,14 +31,14 @@ public class ProfileTests
     public void ProfileSavedOnQuitIsThereAfterRestart()
     {
         Ui.Items.AddItem(Wheat, 7);
-        PlayerData.Set("cityname", "Snowtown");
+        PlayerData.Set("motto", "Snowtown");
         int wheat = Ui.Items.ItemCount(Wheat);
 
         game.Restart();
 
         Assert.True(Player.HaveSaves);
         Assert.Equal(wheat, Ui.Items.ItemCount(Wheat));
-        Assert.Equal("Snowtown", PlayerData.Get<string>("cityname"));
+        Assert.Equal("Snowtown", PlayerData.Get<string>("motto"));
     }
 
     [Fact]

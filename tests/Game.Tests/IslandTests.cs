@@ -1,0 +1,123 @@
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Game")]
+public class IslandTests
+{
+    const string Hud = "GUIManager/UIMainInterface/";
+    readonly GameFixture game;
+
+    public IslandTests(GameFixture _game)
+    {
+        game = _game;
+        game.FreshStart();
+    }
+
+    static Vector3 ScreenPoint(string _path)
+    {
+        return GameCamera.CameraActive.WorldToScreenPoint(GameHost.Find(_path).transform.position);
+    }
+
+    /// <summary>Drags the building to the screen point, then asks the HUD to move it to the storage</summary>
+    static UIMoveBuildingsInStorage DragAndAskToStore(string _path, float _x, float _y)
+    {
+        Assert.True(GameHost.Drag(_path, new[] { new Vector2(_x, _y) }));
+        EngineLoop.Frame(GameHost.FrameTime);
+        Assert.True(GameHost.Click(Hud + "inStorageButton"));
+        var dialog = Ui.Window<UIMoveBuildingsInStorage>();
+        Assert.True(dialog.IsOpened);
+        return dialog;
+    }
+
+    static void Rename(string _name)
+    {
+        var billboard = ScreenPoint("Map/billboard_40");
+        GameHost.Tap(billboard.x, billboard.y);
+        EngineLoop.Frame(GameHost.FrameTime);
+        var window = Ui.Window<BillboardInterface>();
+        Assert.True(window.IsOpened);
+        Ui.Field<InputField>(window, "inputField").text = _name;
+        Assert.True(Ui.Click(Ui.Field<Button>(window, "okButton")));
+        Assert.False(window.IsOpened);
+    }
+
+    static string BillboardText()
+    {
+        return GameHost.Find("Map/billboard_40").GetComponentInChildren<TextMesh>().text;
+    }
+
+    [Fact]
+    public void BuildingsMovedToStorageLeaveTheMapAndSellFromTheBuildingsTabForTheShownPrice()
+    {
+        foreach (var house in new[] { "Map/house_2", "Map/house_3" })
+        {
+            Assert.True(Ui.Click(Ui.Field<Button>(DragAndAskToStore(house, 400, 200), "okButton")));
+            EngineLoop.Run(0.1f);
+            Assert.Null(GameHost.Find(house));
+            Assert.DoesNotContain(house.Substring(4), GameHost.Screen());
+        }
+
+        Assert.True(GameHost.Click(Hud + "storageButton"));
+        Assert.True(GameHost.Click("GUIManager/UINewStorage/tabs/TabItem0"));
+        EngineLoop.Run(0.5f);
+        var cell = Ui.Window<UINewStorage>().GetComponentInChildren<StorageItem>();
+        Assert.Equal("2", Ui.Field<Text>(cell, "countText").text);
+
+        Assert.True(Ui.Click(cell));
+        var sale = Ui.Window<UISaleItem>();
+        Assert.True(Ui.Click(Ui.Field<Button>(sale, "upButton")));
+        int shown = int.Parse(Ui.Field<Text>(sale, "priceText").text);
+        long coins = Ui.Items.Coins.Count;
+        Assert.True(Ui.Click(Ui.Field<Button>(sale, "saleButton")));
+        Assert.Equal(40, shown); // two houses at half their shop price of 40
+        Assert.Equal(coins + shown, Ui.Items.Coins.Count);
+        Assert.Empty(Player.Current.Entities.GetEntitiesInStorage(EntityCategory.House));
+    }
+
+    [Fact]
+    public void DecliningTheMovePutsTheBuildingBackAndEndsTheEditing()
+    {
+        var from = ScreenPoint("Map/house_2");
+        Assert.False(GameHost.Find(Hud + "inStorageButton").activeSelf);
+        Assert.True(GameHost.Click(Hud + "storageButton"));
+        Ui.Window<UINewStorage>().Close();
+        Assert.False(GameHost.Find(Hud + "inStorageButton").activeSelf);
+
+        var dialog = DragAndAskToStore("Map/house_2", 400, 200);
+        Assert.NotEqual(from, ScreenPoint("Map/house_2"));
+        Assert.True(Ui.Click(Ui.Field<Button>(dialog, "noButton")));
+
+        Assert.Equal(from, ScreenPoint("Map/house_2"));
+        Assert.False(GameHost.Find(Hud + "inStorageButton").activeSelf);
+        Assert.Empty(Player.Current.Entities.GetEntitiesInStorage(EntityCategory.House));
+    }
+
+    [Fact]
+    public void RenamingTheCityChangesTheBillboardAndSurvivesARestartAndAnEmptyNameIsRefused()
+    {
+        Assert.Equal("My Town", BillboardText());
+        Rename("Gull");
+        Assert.Equal("Gull", BillboardText());
+
+        game.Restart();
+        Assert.Equal("Gull", BillboardText());
+        Rename("  ");
+        Assert.Equal("Gull", CityBillboard.Instance.CityName);
+    }
+
+    [Fact]
+    public void PopulationHintShowsTheIslandsPopulationAndLimit()
+    {
+        Assert.True(GameHost.Click(Hud + "populationButton"));
+        var hint = Ui.Window<UIHintInterface>();
+        Assert.True(hint.IsOpened);
+        Assert.Equal("10", Ui.Field<Text>(hint, "currentCountText").text);
+        Assert.Equal("20", Ui.Field<Text>(hint, "maxCountText").text);
+        Assert.Equal("My Town", Ui.Field<Text>(hint, "titleText").text);
+        Assert.True(GameHost.Click(Hud + "populationButton"));
+        Assert.False(hint.IsOpened);
+    }
+}
