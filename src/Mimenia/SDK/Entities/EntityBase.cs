@@ -60,7 +60,7 @@ namespace Mimenia.SDK.Entities
             get { return ViewObjectPosition; }
         }
 
-        /// <summary>A new entity of the entry at the position, for the current player</summary>
+        /// <summary>A new entity of the entry at the position, for the current player; its view is made by ViewObjectCreate</summary>
         public static EntityBase Create(EntityData _data, Vector3 _position)
         {
             return Create(_data, Player.Current, Player.Current.Entities.NewID(), _position, null);
@@ -90,7 +90,6 @@ namespace Mimenia.SDK.Entities
                 _entity.Deserialize(_saved);
             }
             _player.Entities.Add(_entity);
-            _entity.ViewObjectCreate();
             _entity.IsInitializing = false;
             _entity.Start();
             if (OnEntityCreate != null)
@@ -139,19 +138,21 @@ namespace Mimenia.SDK.Entities
         {
         }
 
-        /// <summary>When the entity is made, its view included</summary>
+        /// <summary>When the entity is made</summary>
         public virtual void Start()
         {
         }
 
         public void ViewObjectCreate()
         {
-            ViewObjectCreate(position);
+            ViewObjectCreate(ViewObjectPosition);
         }
 
-        /// <summary>Makes the view object under the Map at the position, with the view parts of the components</summary>
+        /// <summary>Makes the view object under the Map at the position, with the view parts of the components, in place of the
+        ///     view the entity had</summary>
         public void ViewObjectCreate(Vector3 _position)
         {
+            ViewObjectDestroy();
             position = _position;
             var _view = ViewObjectInstantiate(EntityDataActual);
             _view.name = EntityData.name + "_" + ID;

@@ -177,7 +177,7 @@ namespace Mimenia.SDK.Entities
         private void Create(int _dataId, int _id, JsonObject _placed, JsonObject _saved)
         {
             var _position = new Vector3(JSONHelper.Get(_placed, "x", 0f), 0f, JSONHelper.Get(_placed, "z", 0f));
-            EntityBase.Create(EntityDatabase.instance[_dataId], Player, (ushort)_id, _position, _saved);
+            EntityBase.Create(EntityDatabase.instance[_dataId], Player, (ushort)_id, _position, _saved).ViewObjectCreate();
         }
     }
 }
