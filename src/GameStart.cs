@@ -13,6 +13,7 @@ public class GameStart : MonoBehaviour
         var _gui = new GameObject("GUIManager", typeof(GUIManager));
         Instantiate(Resources.Load<UIMainInterface>("UIMainInterface"), _gui.transform).name = "UIMainInterface";
         new GameObject("Map", typeof(Map));
+        Instantiate(Resources.Load<OceanLayer>("Ocean"), Map.instance.transform).name = "Ocean";
         new GameObject("GameCamera", typeof(GameCamera));
         new GameObject("Player", typeof(Player));
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));

@@ -96,3 +96,10 @@ namespace HouseEntity
     {
     }
 }
+
+namespace UnityStandardAssets.ImageEffects
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}

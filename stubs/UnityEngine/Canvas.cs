@@ -1,4 +1,4 @@
-// Stand-in for Unity's Canvas (not Unity's code): keeps the camera; nothing is drawn.
+// Stand-in for Unity's Canvas and CanvasGroup (not Unity's code): keep the camera and the group's alpha; nothing is drawn.
 namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
@@ -10,6 +10,18 @@ namespace UnityEngine
         {
             get { return m_Camera; }
             set { m_Camera = value; }
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField]
+        float m_Alpha = 1f;
+
+        public float alpha
+        {
+            get { return m_Alpha; }
+            set { m_Alpha = value; }
         }
     }
 }

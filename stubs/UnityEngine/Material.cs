@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material and Shader (not Unity's code): a material keeps its shader; nothing is drawn.
+// Stand-in for Unity's Material and Shader (not Unity's code): a material keeps its shader and texture offset; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,5 +33,7 @@ namespace UnityEngine
             m_Shader = shader;
             name = string.Empty;
         }
+
+        public Vector2 mainTextureOffset { get; set; }
     }
 }

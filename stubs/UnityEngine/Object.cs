@@ -80,6 +80,12 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, Time.time + t);
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            if (IsAlive(obj))
+                obj.DestroyNow();
+        }
+
         internal virtual void DestroyNow()
         {
             destroyed = true;

@@ -1,10 +1,12 @@
-// Stand-in for Unity's Renderer and SpriteRenderer (not Unity's code): keep enabled, sorting order, sprite and color; nothing is drawn.
+// Stand-in for Unity's Renderer and SpriteRenderer (not Unity's code): keep enabled, sorting order, material, sprite, color and
+// flip; nothing is drawn. A renderer is visible while it is enabled, active and its position is in a camera's view.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         bool m_Enabled = true;
         int m_SortingOrder;
+        Material m_Material;
 
         public bool enabled
         {
@@ -16,6 +18,28 @@ namespace UnityEngine
         {
             get { return m_SortingOrder; }
             set { m_SortingOrder = value; }
+        }
+
+        // The renderer's own material, made on first use.
+        public Material material
+        {
+            get { return m_Material ?? (m_Material = new Material((Shader)null)); }
+        }
+
+        public bool isVisible
+        {
+            get
+            {
+                if (!m_Enabled || !gameObject.activeInHierarchy)
+                    return false;
+                foreach (Camera c in FindObjectsOfType(typeof(Camera)))
+                {
+                    var p = c.WorldToScreenPoint(transform.position);
+                    if (p.x >= 0f && p.y >= 0f && p.x <= Screen.width && p.y <= Screen.height)
+                        return true;
+                }
+                return false;
+            }
         }
     }
 
@@ -35,5 +59,7 @@ namespace UnityEngine
             get { return m_Color; }
             set { m_Color = value; }
         }
+
+        public bool flipX { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's serializer (not Unity's code): which fields are serialized, Instantiate's deep copy, and the
 // JSON data files and blank placeholders that Resources.Load gives. In a data file, a nested object of a component may also
-// say "$type" (a concrete type), "$parent" (the name of a child to put it under), "$active" and "$components" (more
-// components on the same object).
+// say "$type" (a concrete type; for a GameObject field, the object gets that component), "$parent" (the name of a child to
+// put it under), "$active", "$components" (more components on the same object) and "$children" (objects under it, each
+// given as a component with its "$type").
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,6 +134,7 @@ namespace UnityEngine
         // A new asset object of the type: a prefab GameObject for components, else a blank asset; fields from data (may be null).
         internal static Object MakeAsset(Type type, string name, JsonElement? data, GameObject owner, int depth)
         {
+            var asked = type;
             if (data.HasValue && data.Value.ValueKind == JsonValueKind.Object)
             {
                 JsonElement t;
@@ -164,7 +166,10 @@ namespace UnityEngine
                 if (hasData && data.Value.TryGetProperty("$components", out extra))
                     foreach (var e in extra.EnumerateArray())
                         Fill(go.AddComponent(FindType(e.GetProperty("$type").GetString())), e, go, depth);
-                return c;
+                if (hasData && data.Value.TryGetProperty("$children", out extra))
+                    foreach (var e in extra.EnumerateArray())
+                        MakeAsset(typeof(GameObject), name, e, go, depth);
+                return asked == typeof(GameObject) ? go : c;
             }
             var asset = (Object)NewInstance(type);
             asset.name = name;

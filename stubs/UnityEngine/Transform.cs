@@ -126,6 +126,12 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
 
+        // Moves along the transform's own axes.
+        public void Translate(Vector3 translation)
+        {
+            position += rotation * translation;
+        }
+
         public void Rotate(Vector3 eulers)
         {
             localRotation = localRotation * Quaternion.Euler(eulers);

@@ -68,6 +68,11 @@ namespace UnityEngine
             }
         }
 
+        public static float SqrMagnitude(Vector3 v)
+        {
+            return v.sqrMagnitude;
+        }
+
         public static float Dot(Vector3 a, Vector3 b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z;
