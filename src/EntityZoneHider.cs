@@ -11,6 +11,7 @@ public class EntityZoneHider : EntityBase
         GetData<ComponentMapObjectData>().IsClickableSet(this, false, 5);
         if(ComponentMapObject.GetBounds(this, false) == null)
             return;
+        (Owner = AreaManager.FindArea(ViewObjectPosition)).OnUnlocked += Suicide;
     }
 
     void Suicide(bool _b)

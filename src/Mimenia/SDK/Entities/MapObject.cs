@@ -65,7 +65,7 @@ namespace Mimenia.SDK.Entities
             return Mathf.RoundToInt(_size) % 2 == 0 ? Mathf.Floor(_value) + 0.5f : Mathf.Round(_value);
         }
 
-        /// <summary>Whether the object fits at the snapped position: every cell under it on the grid and taken by no other object</summary>
+        /// <summary>Whether the object fits at the snapped position: every cell under it on the grid, taken by no other object and in no locked area</summary>
         public bool CanPlace(Vector3 _position)
         {
             var _grid = AstarPath.active.astarData.gridGraph;
@@ -78,7 +78,7 @@ namespace Mimenia.SDK.Entities
             foreach (var _node in _nodes)
             {
                 MapObject _owner;
-                if (owners.TryGetValue(_node, out _owner) && _owner != this)
+                if ((owners.TryGetValue(_node, out _owner) && _owner != this) || (_node.area != -1 && !AreaManager.GetUnlocked(_node.area)))
                 {
                     return false;
                 }

@@ -72,6 +72,19 @@ namespace Mimenia.SDK.GUI
             }
         }
 
+        /// <summary>Offers the locked area: in the big extend window when it is opened through other areas, else in the plain one</summary>
+        public void OnAreaSelect(Area _area)
+        {
+            if (_area.Neighbours.Count > 0)
+            {
+                UIExtendBigAreaInterface.Show(_area);
+            }
+            else
+            {
+                UIExtendAreaInterface.Show(_area);
+            }
+        }
+
         public bool AnyWindowsOpened()
         {
             return WindowBase.Opened.Count > 0;
