@@ -18,7 +18,6 @@ public class GameStart : MonoBehaviour
         new GameObject("Player", typeof(Player));
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
         Instantiate(Resources.Load<AreaManager>("AreaManager")).name = "AreaManager";
-        Player.Current.gameObject.AddComponent<AreaSavedata>().Player = Player.Current;
         Instantiate(Resources.Load<SoaringText>("SoaringText"), UIMainInterface.MainInterface.transform).name = "SoaringText";
     }
 }

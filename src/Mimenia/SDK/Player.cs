@@ -85,7 +85,7 @@ namespace Mimenia.SDK
         private void Awake()
         {
             Current = this;
-            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(PlayerEntities) })
+            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(PlayerEntities), typeof(AreaSavedata) })
             {
                 ((PlayerStored)gameObject.AddComponent(_type)).Player = this;
             }
