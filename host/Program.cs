@@ -177,12 +177,31 @@ public static class GameHost
         InputFeed.Release();
     }
 
-    /// <summary>A drag that begins on the map object at the path and passes over the screen points, a frame each, then ends.</summary>
+    /// <summary>A drag that begins on the object at the path and passes over the screen points, a frame each, then ends: a UI
+    /// drag for an object with drag handlers, else a drag of the finger from the map object's point.</summary>
     public static bool Drag(string path, Vector2[] points)
     {
         var go = Find(path);
         if (go == null || !go.activeInHierarchy || GameCamera.CameraActive == null)
             return false;
+        if (go.GetComponent<IBeginDragHandler>() != null)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            InputFeed.Move(go.transform.position);
+            foreach (var h in go.GetComponents<IBeginDragHandler>())
+                h.OnBeginDrag(data);
+            EngineLoop.Frame(FrameTime);
+            foreach (var point in points)
+            {
+                InputFeed.Move(point);
+                foreach (var h in go.GetComponents<IDragHandler>())
+                    h.OnDrag(data);
+                EngineLoop.Frame(FrameTime);
+            }
+            foreach (var h in go.GetComponents<IEndDragHandler>())
+                h.OnEndDrag(data);
+            return true;
+        }
         InputFeed.Press(GameCamera.CameraActive.WorldToScreenPoint(go.transform.position));
         EngineLoop.Frame(FrameTime);
         foreach (var point in points)

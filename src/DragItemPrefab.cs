@@ -111,13 +111,17 @@ public class DragItemPrefab : ItemPrefab, IBeginDragHandler, IDragHandler, IEndD
         GUIManager.Instance.GetWindow<UIItemHInt>().Close();
     }
 
-    /// <summary>An active draggable cell starts the drag; any other shows its hint</summary>
+    /// <summary>An active draggable cell starts the drag of its item (UIEventManager tells the feed window); any other shows its hint</summary>
     public virtual void OnBeginDrag(PointerEventData _eventData)
     {
         dragging = Active && Draggable;
         if (!dragging)
         {
             ShowHint();
+        }
+        else
+        {
+            UIEventManager.ReciepeDragStart(myId);
         }
     }
 
@@ -131,6 +135,10 @@ public class DragItemPrefab : ItemPrefab, IBeginDragHandler, IDragHandler, IEndD
 
     public virtual void OnEndDrag(PointerEventData _eventData)
     {
+        if (dragging)
+        {
+            UIEventManager.ReciepeDragEnd();
+        }
         dragging = false;
         SetStartPosition();
         HideHint();

@@ -104,7 +104,7 @@ public class GameCamera : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             pressPoint = lastPoint = _point;
-            pressed = Hit(_point);
+            pressed = ObjectAt(_point);
             dragging = false;
         }
         if (Input.GetMouseButton(0) && !dragging && (_point - pressPoint).magnitude > DragThreshold)
@@ -241,7 +241,7 @@ public class GameCamera : MonoBehaviour
     }
 
     /// <summary>The topmost object with a collider whose box holds the map point under the screen point</summary>
-    private GameObject Hit(Vector3 _screenPosition)
+    public GameObject ObjectAt(Vector3 _screenPosition)
     {
         var _point = ScreenPointToNavCoord(_screenPosition);
         Collider _best = null;
@@ -272,7 +272,7 @@ public class GameCamera : MonoBehaviour
         {
             return;
         }
-        var _hit = Hit(_screenPosition);
+        var _hit = ObjectAt(_screenPosition);
         if (_hit == null)
         {
             if (restrictions.Count == 0 && OnEmptyClick != null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Mimenia.SDK.GUI;
 using UnityEngine;
 
 namespace Mimenia.SDK.Entities
@@ -16,7 +17,7 @@ namespace Mimenia.SDK.Entities
         /// <summary>The first step of a tap; a handler that returns true has done what the tap asks, and the tap ends there</summary>
         public event Func<bool, bool> OnSelectFirst;
 
-        /// <summary>The second step of a tap, the one that opens the entity's window</summary>
+        /// <summary>The second step of a tap, the one that opens the entity's window (the window of its category, after these handlers)</summary>
         public event Action<bool> OnSelectSecond;
 
         public bool IsDraggable { get; set; } = true;
@@ -83,6 +84,7 @@ namespace Mimenia.SDK.Entities
             {
                 OnSelectSecond(true);
             }
+            GUIManager.Instance.OnEntitySelect(Entity);
         }
 
         public Vector3 RandomInsidePosition()

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Mimenia.SDK.Entities
 {
     /// <summary>
-    ///     All entity kinds of the game and the database components of each category, loaded by the DataManager.
+    ///     All entity kinds of the game, and the database components and the window of each category, loaded by the DataManager.
     /// </summary>
     public class EntityDatabase : Database
     {
@@ -14,6 +14,9 @@ namespace Mimenia.SDK.Entities
         {
             public EntityCategory category;
             public List<ScriptableObject> Components = new List<ScriptableObject>();
+
+            /// <summary>The window that a tap on an entity of the category opens</summary>
+            public TypeSerialized Window;
         }
 
         /// <summary>An entity that is locked until it is repaired</summary>

@@ -27,16 +27,32 @@ namespace Mimenia.SDK.GUI
         /// <summary>The window of this type under the manager; loaded and put there, unopened, when there is none yet</summary>
         public T GetWindow<T>() where T : WindowBase
         {
-            var _window = GetComponentsInChildren<T>(true).FirstOrDefault(w => w.GetType() == typeof(T));
+            return (T)GetWindow(typeof(T));
+        }
+
+        public WindowBase GetWindow(Type _type)
+        {
+            var _window = GetComponentsInChildren<WindowBase>(true).FirstOrDefault(w => w.GetType() == _type);
             if (_window != null)
             {
                 return _window;
             }
-            var _prefab = Resources.Load<T>(typeof(T).Name);
+            var _prefab = (WindowBase)Resources.Load(_type.Name, _type);
             _prefab.gameObject.SetActive(false);
             _window = Instantiate(_prefab, transform);
-            _window.name = typeof(T).Name;
+            _window.name = _type.Name;
             return _window;
+        }
+
+        /// <summary>A tap on an entity opens the window of its category for it, when the category has one</summary>
+        public void OnEntitySelect(EntityBase _entity)
+        {
+            var _category = EntityDatabase.instance.categorySettings.Find(c => c.category == _entity.EntityData.Category);
+            var _window = _category != null ? (Type)_category.Window : null;
+            if (_window != null)
+            {
+                GetWindow(_window).Open(_entity);
+            }
         }
 
         public T OpenWindow<T>(params object[] _args) where T : WindowBase

@@ -1,9 +1,10 @@
 using System;
+using Mimenia.SDK.Entities;
 
 namespace Mimenia.SDK.Tools
 {
     /// <summary>
-    ///     Prices the game computes: the gems that finish a wait at once.
+    ///     Prices the game computes: the gems that finish a wait or a job at once.
     /// </summary>
     public static class GamePricing
     {
@@ -17,6 +18,12 @@ namespace Mimenia.SDK.Tools
                 return 0;
             }
             return (_seconds + SecondsPerGem - 1) / SecondsPerGem;
+        }
+
+        /// <summary>The gems that finish the job's time that is left</summary>
+        public static int SpeedUpPrice(EntityJob _job)
+        {
+            return _job != null ? SpeedUpPrice((int)Math.Ceiling(_job.Timer)) : 0;
         }
     }
 }
