@@ -1,3 +1,4 @@
+using Mimenia.SDK.Fences;
 using Mimenia.SDK.Tools;
 using UnityEngine;
 
@@ -19,5 +20,7 @@ public class GameStart : MonoBehaviour
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
         Instantiate(Resources.Load<AreaManager>("AreaManager")).name = "AreaManager";
         Instantiate(Resources.Load<SoaringText>("SoaringText"), UIMainInterface.MainInterface.transform).name = "SoaringText";
+        Map.instance.gameObject.AddComponent<MapSimple>();
+        Instantiate(Resources.Load<HouseFenceBuilder>("HouseFenceBuilder")).name = "HouseFenceBuilder";
     }
 }

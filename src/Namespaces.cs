@@ -103,3 +103,10 @@ namespace UnityStandardAssets.ImageEffects
     {
     }
 }
+
+namespace Mimenia.SDK.Types
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}

@@ -267,5 +267,27 @@ namespace UnityEngine
         {
             return (int)Get(id);
         }
+
+        // No controller is loaded: every state is taken to exist.
+        public bool HasState(int layerIndex, int stateID)
+        {
+            return true;
+        }
+
+        public void ResetTrigger(int id)
+        {
+            Set(id, AnimatorControllerParameterType.Trigger, 0f);
+        }
+
+        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration)
+        {
+            Play(stateHashName);
+        }
+
+        // No transitions run: the next state is empty.
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(0, 0f, 0f, 0f);
+        }
     }
 }

@@ -66,6 +66,12 @@ namespace UnityEngine
             return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
+        public void GetComponentsInChildren<T>(bool includeInactive, System.Collections.Generic.List<T> result)
+        {
+            result.Clear();
+            result.AddRange(GetComponentsInChildren<T>(includeInactive));
+        }
+
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             return gameObject.GetComponentsInChildren(type, includeInactive);

@@ -34,4 +34,12 @@ public static class Ui
         }
         return default(T);
     }
+
+    /// <summary>A tap at the screen point of the map point, as the host's tap line does.</summary>
+    public static void Tap(Vector3 _world)
+    {
+        var point = GameCamera.CameraActive.WorldToScreenPoint(_world);
+        GameHost.Tap(point.x, point.y);
+        EngineLoop.Frame(GameHost.FrameTime);
+    }
 }

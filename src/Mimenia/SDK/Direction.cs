@@ -1,7 +1,7 @@
 namespace Mimenia.SDK
 {
     /// <summary>
-    ///     The four directions on the map's grid: up is +z, right is +x.
+    ///     The four sides of a node of the map's grid, as the fences name them: up is -z, right is -x.
     /// </summary>
     public enum Direction
     {

@@ -22,7 +22,7 @@ namespace Mimenia.SDK.Entities
             public GraphNode GetNeighboor(Direction _direction)
             {
                 var _grid = AstarPath.active.astarData.gridGraph;
-                return _grid.GetNeighbour((GridNode)_node, _direction == Direction.DOWN ? 0 : _direction == Direction.RIGHT ? 1 : _direction == Direction.UP ? 2 : 3);
+                return _grid.GetNeighbour((GridNode)_node, _direction == Direction.UP ? 0 : _direction == Direction.LEFT ? 1 : _direction == Direction.DOWN ? 2 : 3);
             }
         }
     }
