@@ -41,6 +41,12 @@ public class Area : MonoBehaviour
         get { return price; }
     }
 
+    /// <summary>The area's bounds on the map</summary>
+    public Bounds ZoneBorder
+    {
+        get { return new Bounds(center, size); }
+    }
+
     /// <summary>The areas this one is opened through</summary>
     public List<Area> Neighbours
     {

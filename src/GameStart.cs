@@ -15,6 +15,7 @@ public class GameStart : MonoBehaviour
         new GameObject("Map", typeof(Map));
         Instantiate(Resources.Load<OceanLayer>("Ocean"), Map.instance.transform).name = "Ocean";
         new GameObject("GameCamera", typeof(GameCamera));
+        new GameObject("ClickerManager", typeof(ClickerManager));
         new GameObject("Player", typeof(Player));
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
         Instantiate(Resources.Load<AreaManager>("AreaManager")).name = "AreaManager";

@@ -1,4 +1,5 @@
-// Stand-in for Unity's ParticleSystem (not Unity's code): keeps whether it plays; no particle is simulated or drawn.
+// Stand-in for Unity's ParticleSystem (not Unity's code): keeps whether it plays; no particle is simulated or drawn; its
+// main module reads Unity's default duration and lifetime.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -8,6 +9,22 @@ namespace UnityEngine
         public bool isPlaying
         {
             get { return m_Playing; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constantMax;
+        }
+
+        public struct MainModule
+        {
+            public float duration;
+            public MinMaxCurve startLifetime;
+        }
+
+        public MainModule main
+        {
+            get { return new MainModule { duration = 5f, startLifetime = new MinMaxCurve { constantMax = 5f } }; }
         }
 
         public void Play(bool withChildren = true)

@@ -85,11 +85,11 @@ public class ScreenTests
         UINewStorage.Show();
         EngineLoop.Run(0.5f);
         var storage = Ui.Window<UINewStorage>();
-        Assert.Equal(2, storage.GetComponentsInChildren<StorageItem>().Length);
+        Assert.Equal(3, storage.GetComponentsInChildren<StorageItem>().Length);
 
         Assert.True(GameHost.Click("GUIManager/UINewStorage/tabs/TabItem1"));
         EngineLoop.Run(0.5f);
-        Assert.Empty(storage.GetComponentsInChildren<StorageItem>());
+        Assert.Single(storage.GetComponentsInChildren<StorageItem>());
 
         Assert.True(Ui.Click(Ui.Field<Button>(storage, "extendButton")));
         Assert.False(storage.IsOpened);

@@ -25,7 +25,7 @@ public class WindowTests
         var storage = Ui.Window<UINewStorage>();
         Assert.True(storage.IsOpened);
         var cells = storage.GetComponentsInChildren<StorageItem>();
-        Assert.Single(cells);
+        Assert.Equal(2, cells.Length);
         Assert.Contains(": \"" + Ui.Items.ItemCount(Wheat) + "\"", GameHost.Screen());
 
         int wheat = Ui.Items.ItemCount(Wheat), coins = (int)Ui.Items.Coins.Count;

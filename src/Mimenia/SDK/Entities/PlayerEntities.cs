@@ -45,6 +45,16 @@ namespace Mimenia.SDK.Entities
             return entities.FindAll(e => e.EntityData.Category == _category);
         }
 
+        /// <summary>The entities of the category whose production makes an item with a tag of the mask</summary>
+        public List<EntityBase> GetEntities(EntityCategory _category, int _tagMask)
+        {
+            return GetEntities(_category).FindAll(e =>
+            {
+                var _jobs = e.GetSettings<ComponentJobQueueSettings>();
+                return _jobs != null && _jobs.RecipeList.Exists(r => (r.Item.Data.TagMask & _tagMask) != 0);
+            });
+        }
+
         public List<EntityBase> GetEntities(Func<EntityBase, bool> _filter)
         {
             return entities.FindAll(e => _filter(e));

@@ -8,7 +8,7 @@ namespace Mimenia.SDK.GUI
     /// <summary>
     ///     A window that opens for a tapped entity with a panel of recipes: a recipe dragged out of it over the map runs the
     ///     window's drag handler on each entity view the finger passes; what could not be paid at once waits in a queue
-    ///     that the window pays when the drag ends.
+    ///     that the window pays when the drag ends. A tap on the map closes it.
     /// </summary>
     public abstract class UIFeedBase : WindowBase
     {
@@ -85,12 +85,14 @@ namespace Mimenia.SDK.GUI
             CurrentFeedWindow = this;
             UIEventManager.onReciepeDragStart += OnDragStart;
             UIEventManager.onReciepeDragEnd += OnDragEnd;
+            GameCamera.instance.preClick += Close;
         }
 
         public override void OnClose()
         {
             UIEventManager.onReciepeDragStart -= OnDragStart;
             UIEventManager.onReciepeDragEnd -= OnDragEnd;
+            GameCamera.instance.preClick -= Close;
             if (CurrentFeedWindow == this)
             {
                 CurrentFeedWindow = null;
