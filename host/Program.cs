@@ -154,6 +154,8 @@ public static class GameHost
                 sb.AppendLine("  " + PathOf(go.transform) + ": \"" + text.text + "\"");
             if (go.GetComponent<IPointerClickHandler>() != null)
                 sb.AppendLine("  " + PathOf(go.transform) + " [button]");
+            if (go.GetComponent<IBeginDragHandler>() != null)
+                sb.AppendLine("  " + PathOf(go.transform) + " [drag]");
         }
     }
 

@@ -10,6 +10,7 @@ public class GameStart : MonoBehaviour
     {
         new GameObject("Clocks", typeof(Clocks));
         new GameObject("DataManager", typeof(DataManager));
+        Instantiate(Resources.Load<Mimenia.SDK.IAP.BankBundles>("BankBundles")).name = "BankBundles";
         var _gui = new GameObject("GUIManager", typeof(GUIManager));
         Instantiate(Resources.Load<UIMainInterface>("UIMainInterface"), _gui.transform).name = "UIMainInterface";
         new GameObject("Map", typeof(Map));

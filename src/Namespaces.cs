@@ -103,3 +103,10 @@ namespace UnityStandardAssets.ImageEffects
     {
     }
 }
+
+namespace Mimenia.SDK.Entities.Components
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}

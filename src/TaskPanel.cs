@@ -1,6 +1,6 @@
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
-using Mimenia.SDK.Player;
+using static Mimenia.SDK.Player;
 using Mimenia.SDK.Tools;
 using System;
 using System.Collections;
@@ -199,7 +199,7 @@ public class TaskPanel : MonoBehaviour
         int slotNumber = (int)(_jobData.GetQueueSlots() + 1);
         int price = (int)_jobData.SlotPrice(slotNumber);
 
-        TaskItem item = (TaskItem)this.SlotItemsList.getElement(slotNumber);
+        TaskItem item = (TaskItem)this.SlotItemsList.getElement(slotNumber - 2);
         item.Init(BuySlot, price);
     }
 

@@ -32,6 +32,7 @@ public class UIBank : WindowBase
 	private void LoadItems(string page)
 	{
 		var list = BankBundles.list.FindAll(vg => vg.page.Equals(page));
+		items.Clear();
 		StopAllCoroutines();
 		StartCoroutine(LoadItemCoroutine(list));
 	}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Plugins;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -85,16 +86,26 @@ namespace Mimenia.SDK.GUI
             CurrentFeedWindow = this;
             UIEventManager.onReciepeDragStart += OnDragStart;
             UIEventManager.onReciepeDragEnd += OnDragEnd;
+            // a tap on the map outside the window closes it
+            GameCamera.instance.preClick += Close;
         }
 
         public override void OnClose()
         {
             UIEventManager.onReciepeDragStart -= OnDragStart;
             UIEventManager.onReciepeDragEnd -= OnDragEnd;
+            GameCamera.instance.preClick -= Close;
             if (CurrentFeedWindow == this)
             {
                 CurrentFeedWindow = null;
             }
+        }
+
+        /// <summary>A window destroyed while open (the game starts anew) lets go of the drag events</summary>
+        private void OnDestroy()
+        {
+            UIEventManager.onReciepeDragStart -= OnDragStart;
+            UIEventManager.onReciepeDragEnd -= OnDragEnd;
         }
 
         protected virtual void SetTargets(EntityBase _entity)
@@ -130,9 +141,17 @@ namespace Mimenia.SDK.GUI
             return false;
         }
 
-        /// <summary>The drag ended: the window closes when it acted on something</summary>
+        /// <summary>The drag ended: the producers that waited for the recipe's components start in one batch, what the
+        /// player lacks bought with gems (none starts when the gems are short); the window closes when it acted on something</summary>
         protected virtual void ReciepeDragEnd(int _recipeId, bool _isCanceled)
         {
+            if (startQueue != null)
+            {
+                var _queue = startQueue;
+                var _needs = targetJob.Settings.GetRecipe(_recipeId).Components.ConvertAll(c => new Item(c.id, c.Count * _queue.Count));
+                Payment.PurchaseShortage(_needs, StatisticTag.RECIPE, () => _queue.ForEach(e => ((EntityProducer)e).StartJob(ItemDatabase.instance[_recipeId])));
+                StartQueueClear();
+            }
             if (!_isCanceled)
             {
                 Close();

@@ -10,6 +10,9 @@ namespace Mimenia.SDK.Tools
     {
         private const int SecondsPerGem = 60;
 
+        /// <summary>The prices have changed: shown prices are to be read again</summary>
+        public static event Action PriceCalculationModified;
+
         /// <summary>One gem for each started minute that is left; nothing when no time is left.</summary>
         public static int SpeedUpPrice(int _seconds)
         {
