@@ -1,4 +1,5 @@
-// Stand-in for ClockStone Audio Toolkit's AudioController (not its code): nothing is heard; it keeps the ids asked to play.
+// Stand-in for ClockStone Audio Toolkit's AudioController and AudioObject (not its code): nothing is heard; it keeps the
+// ids asked to play, and each Play gives an AudioObject that keeps its pitch.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,13 +7,19 @@ public static class AudioController
 {
     static readonly List<string> played = new List<string>();
 
-    public static void Play(string audioID)
+    public static AudioObject Play(string audioID)
     {
         played.Add(audioID);
+        return new AudioObject();
     }
 
     public static void Play(string audioID, Vector3 worldPosition)
     {
         played.Add(audioID);
     }
+}
+
+public class AudioObject
+{
+    public float pitch { get; set; } = 1f;
 }

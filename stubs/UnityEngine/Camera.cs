@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        const float NearClip = 0.3f;
         bool m_Orthographic = true;
         float m_OrthographicSize = 5f;
 
@@ -34,6 +35,11 @@ namespace UnityEngine
             var v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float halfHeight = m_OrthographicSize, halfWidth = m_OrthographicSize * aspect;
             return new Vector3((v.x / halfWidth * 0.5f + 0.5f) * Screen.width, (v.y / halfHeight * 0.5f + 0.5f) * Screen.height, v.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, NearClip)), transform.forward);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -12,6 +12,12 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
+        public bool isTrigger
+        {
+            get { return m_IsTrigger; }
+            set { m_IsTrigger = value; }
+        }
+
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }

@@ -100,6 +100,21 @@ namespace UnityEngine
         }
     }
 
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly System.Func<bool> predicate;
+
+        public WaitUntil(System.Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !predicate(); }
+        }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }

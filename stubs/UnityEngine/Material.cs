@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material and Shader (not Unity's code): a material keeps its shader and texture offset; nothing is drawn.
+// Stand-in for Unity's Material and Shader (not Unity's code): a material keeps its shader, main texture and its offset and scale; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,6 +34,8 @@ namespace UnityEngine
             name = string.Empty;
         }
 
+        public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
     }
 }

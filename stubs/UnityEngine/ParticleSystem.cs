@@ -1,9 +1,43 @@
-// Stand-in for Unity's ParticleSystem (not Unity's code): keeps whether it plays; no particle is simulated or drawn.
+// Stand-in for Unity's ParticleSystem and ParticleSystemRenderer (not Unity's code): keep playing, duration and start
+// lifetime; no particle is simulated or drawn.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         bool m_Playing;
+        float m_Duration = 5f;
+        MinMaxCurve m_StartLifetime = new MinMaxCurve { constantMax = 5f };
+
+        public struct MinMaxCurve
+        {
+            public float constantMax { get; set; }
+        }
+
+        // A view of the system's settings, as Unity's modules are.
+        public struct MainModule
+        {
+            readonly ParticleSystem system;
+
+            internal MainModule(ParticleSystem system)
+            {
+                this.system = system;
+            }
+
+            public float duration
+            {
+                get { return system.m_Duration; }
+            }
+
+            public MinMaxCurve startLifetime
+            {
+                get { return system.m_StartLifetime; }
+            }
+        }
+
+        public MainModule main
+        {
+            get { return new MainModule(this); }
+        }
 
         public bool isPlaying
         {
@@ -28,4 +62,7 @@ namespace UnityEngine
         }
     }
 
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
 }

@@ -24,6 +24,7 @@ namespace UnityEngine
         public Material material
         {
             get { return m_Material ?? (m_Material = new Material((Shader)null)); }
+            set { m_Material = value; }
         }
 
         public bool isVisible

@@ -2,7 +2,8 @@
 // JSON data files and blank placeholders that Resources.Load gives. In a data file, a nested object of a component may also
 // say "$type" (a concrete type; for a GameObject field, the object gets that component), "$parent" (the name of a child to
 // put it under), "$active", "$components" (more components on the same object) and "$children" (objects under it, each
-// given as a component with its "$type").
+// given as a component with its "$type"); a field that refers to a component of the file's root object says
+// {"$ref": "<its type>"}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -205,6 +206,9 @@ namespace UnityEngine
             {
                 if (value.ValueKind == JsonValueKind.String)
                     return MakeAsset(type, value.GetString(), null, owner, depth);
+                JsonElement target;
+                if (value.TryGetProperty("$ref", out target))
+                    return owner.transform.root.GetComponent(FindType(target.GetString()));
                 return MakeAsset(type, name, value, owner, depth);
             }
             if (type == typeof(string))

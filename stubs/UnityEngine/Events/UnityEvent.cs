@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEvent (not Unity's code): a list of runtime listeners, called in order; clones start with none.
+// Stand-in for Unity's UnityEvent (not Unity's code): the calls set in the data (a target object and the name of its
+// method without arguments), then the runtime listeners, called in order; clones keep the data's calls only.
 using System;
 using System.Collections.Generic;
 
@@ -7,8 +8,27 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     [Serializable]
+    public class PersistentCall
+    {
+        [SerializeField]
+        Object m_Target;
+
+        [SerializeField]
+        string m_MethodName;
+
+        internal void Invoke()
+        {
+            if (m_Target)
+                m_Target.GetType().GetMethod(m_MethodName, Type.EmptyTypes).Invoke(m_Target, null);
+        }
+    }
+
+    [Serializable]
     public class UnityEvent
     {
+        [SerializeField]
+        List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         [NonSerialized]
         List<UnityAction> calls;
 
@@ -29,6 +49,8 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            foreach (var call in m_PersistentCalls.ToArray())
+                call.Invoke();
             foreach (var call in Calls.ToArray())
                 call();
         }

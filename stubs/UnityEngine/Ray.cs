@@ -1,0 +1,37 @@
+// Stand-in for Unity's Ray (not Unity's code): an origin and a unit direction.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 from;
+        Vector3 dir;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            from = origin;
+            dir = direction.normalized;
+        }
+
+        public Vector3 origin
+        {
+            get { return from; }
+            set { from = value; }
+        }
+
+        public Vector3 direction
+        {
+            get { return dir; }
+            set { dir = value.normalized; }
+        }
+
+        public Vector3 GetPoint(float distance)
+        {
+            return from + dir * distance;
+        }
+
+        public override string ToString()
+        {
+            return "Origin: " + from + ", Dir: " + dir;
+        }
+    }
+}
