@@ -310,6 +310,14 @@ public static class Extensions
         return Mimenia.SDK.Tools.Clocks.SecToTime(_seconds);
     }
 
+    /// <summary>The part of its texture the sprite takes, in texture coordinates (0..1).</summary>
+    public static Rect UVs(this Sprite _sprite)
+    {
+        var _texture = _sprite.texture;
+        float _w = Mathf.Max(_texture.width, 1), _h = Mathf.Max(_texture.height, 1);
+        return new Rect(_sprite.rect.min.x / _w, _sprite.rect.min.y / _h, _sprite.rect.width / _w, _sprite.rect.height / _h);
+    }
+
     /// <summary>The sprite of the icon: Resources/Icons/&lt;name&gt;.</summary>
     public static Sprite GetSprite(this Icons _icon)
     {

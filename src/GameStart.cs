@@ -16,6 +16,10 @@ public class GameStart : MonoBehaviour
         Instantiate(Resources.Load<OceanLayer>("Ocean"), Map.instance.transform).name = "Ocean";
         new GameObject("GameCamera", typeof(GameCamera));
         new GameObject("Player", typeof(Player));
+        Instantiate(Resources.Load<HUD>("HUD"), _gui.transform).name = "HUD";
+        Instantiate(Resources.Load<GUIVignette>("GUIVignette"), _gui.transform).name = "GUIVignette";
+        Instantiate(Resources.Load<DropContainer>("DropContainer"), _gui.transform).name = "DropContainer";
+        GUIManager.Instance.GetWindow<ItemDropInterface>();
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
         Instantiate(Resources.Load<AreaManager>("AreaManager")).name = "AreaManager";
         Instantiate(Resources.Load<SoaringText>("SoaringText"), UIMainInterface.MainInterface.transform).name = "SoaringText";

@@ -108,6 +108,7 @@ public class UILootbox : WindowBase
 
     private IEnumerator animationRoutine(QueueElem _elem)
     {
+        goNext = false;
         itemList.setList(_elem.ItemList);
         activeElem = _elem;
 
@@ -164,7 +165,7 @@ public class UILootbox : WindowBase
             }
         }
 
-        yield return new WaitForSeconds(_waitSpawn);
+        for (float _t = 0; _t < _waitSpawn && !goNext; _t += Time.deltaTime) yield return null;
 
         AudioController.Play("winner");
 
@@ -214,7 +215,7 @@ public class UILootbox : WindowBase
                 }
             }
 
-            return _numIncomplete == 0;
+            return _numIncomplete == 0 || goNext;
         });
 
         // Final delay
@@ -227,13 +228,12 @@ public class UILootbox : WindowBase
             _item.LastHit(_actualCount);
         }
 
-        activeElem = null;
         Close();
 
         // Next should await until this is closed
         if (showQueue.Count > 0)
         {
-            PlayNext();
+            Open();
         }
     }
 

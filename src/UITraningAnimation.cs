@@ -12,6 +12,7 @@ public class UITraningAnimation : WindowBase
 	public override void OnClose()
 	{
 		okButton.onClick.RemoveAllListeners();
+		GameCamera.Disallow(this);
 		base.OnClose();
 	}
 	

@@ -35,6 +35,7 @@ namespace Mimenia.SDK
         public static event Action<Player, bool> OnLoaded;
         public static event Action<Player, bool> OnAfterLoaded;
         public static event Action<Player> OnLevelUp;
+        public static event Action<Player> OnActiveChanged;
         public static event Action<Player> OnSaved;
         public static event Action<Player, GameVersion> OnVersionChanged;
 
@@ -85,6 +86,10 @@ namespace Mimenia.SDK
         private void Awake()
         {
             Current = this;
+            if (OnActiveChanged != null)
+            {
+                OnActiveChanged(this);
+            }
             foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(PlayerEntities), typeof(AreaSavedata) })
             {
                 ((PlayerStored)gameObject.AddComponent(_type)).Player = this;

@@ -14,6 +14,11 @@ namespace Mimenia.SDK.GUI
 
         public List<GUIItem> entries = new List<GUIItem>();
 
+        public List<GUIItem> items
+        {
+            get { return entries; }
+        }
+
         private void Awake()
         {
             if (prefab != null && prefab.transform.parent == transform)
@@ -34,6 +39,16 @@ namespace Mimenia.SDK.GUI
             }
             entries[_index].gameObject.SetActive(true);
             return entries[_index];
+        }
+
+        /// <summary>A cell for each item, the others hidden</summary>
+        public void setList(IList<Item> _items)
+        {
+            for (int _i = 0; _i < _items.Count; _i++)
+            {
+                ((ItemPrefab)getElement(_i)).Init(_items[_i]);
+            }
+            Clear(_items.Count);
         }
 
         /// <summary>Hides the cells from the index on</summary>

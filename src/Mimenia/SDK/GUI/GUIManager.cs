@@ -24,7 +24,8 @@ namespace Mimenia.SDK.GUI
             WindowBase.Opened.RemoveAll(w => w == null);
         }
 
-        /// <summary>The window of this type under the manager; loaded and put there, unopened, when there is none yet</summary>
+        /// <summary>The window of this type under the manager; when there is none yet, loaded and put there awake, as a window of
+        /// the scene is, and hidden</summary>
         public T GetWindow<T>() where T : WindowBase
         {
             return (T)GetWindow(typeof(T));
@@ -37,10 +38,9 @@ namespace Mimenia.SDK.GUI
             {
                 return _window;
             }
-            var _prefab = (WindowBase)Resources.Load(_type.Name, _type);
-            _prefab.gameObject.SetActive(false);
-            _window = Instantiate(_prefab, transform);
+            _window = Instantiate((WindowBase)Resources.Load(_type.Name, _type), transform);
             _window.name = _type.Name;
+            _window.gameObject.SetActive(false);
             return _window;
         }
 
@@ -58,15 +58,7 @@ namespace Mimenia.SDK.GUI
         public T OpenWindow<T>(params object[] _args) where T : WindowBase
         {
             var _window = GetWindow<T>();
-            var _entity = _args.Length > 0 ? _args[0] as EntityBase : null;
-            if (_entity != null)
-            {
-                _window.Open(_entity);
-            }
-            else
-            {
-                _window.Open();
-            }
+            _window.Open(_args.Length > 0 ? _args[0] as EntityBase : null);
             return _window;
         }
 

@@ -26,6 +26,9 @@ namespace Mimenia.SDK.GUI
         public float AnimationTime = 0.3f;
         public UnityEngine.Animation animator;
 
+        [SerializeField]
+        protected WindowMotor motor;
+
         public event Action OnThisClosed;
         protected Action onThisClosed;
 

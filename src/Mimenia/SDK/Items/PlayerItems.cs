@@ -13,6 +13,31 @@ namespace Mimenia.SDK.Items
         public new const string NameShort = "it";
         public new const string NameFull = "Items";
 
+        /// <summary>Gains whose showing was put off: played later with EffectDelayExecute</summary>
+        public class EffectStack
+        {
+            public List<OnItemUpdateStack> Stack = new List<OnItemUpdateStack>();
+        }
+
+        /// <summary>One gain to show: item, count, where it came from, how it shows, first item of that id</summary>
+        public class OnItemUpdateStack
+        {
+            public OnItemUpdateStack(int _id, int _count, GameObject _object, DisplayType _type, bool _isFirstItem = false)
+            {
+                ID = _id;
+                Count = _count;
+                Object = _object;
+                Type = _type;
+                IsFirstItem = _isFirstItem;
+            }
+
+            public int ID { get; private set; }
+            public int Count { get; set; }
+            public GameObject Object { get; set; }
+            public DisplayType Type { get; private set; }
+            public bool IsFirstItem { get; private set; }
+        }
+
         public delegate void ItemUpdatedEndHandler(int _id, int _count, GameObject _obj, DisplayType _type, bool _isFirst);
 
         public delegate void ItemUpdatedEndGlobalHandler(Player _player, int _id, int _count, GameObject _obj, DisplayType _type, bool _isFirst);
@@ -92,7 +117,7 @@ namespace Mimenia.SDK.Items
         }
 
         public bool AddItem(int _id, int _count, GameObject _source = null, StatisticTag _tag = StatisticTag.NONE,
-            ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Normal)
+            ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Automatic)
         {
             long _have = ItemCount(_id);
             if (_have + _count < 0)
@@ -107,14 +132,7 @@ namespace Mimenia.SDK.Items
             }
             if (_count > 0)
             {
-                if (ItemUpdatedEventEnd != null)
-                {
-                    ItemUpdatedEventEnd(_id, _count, _source, _display, _have == 0);
-                }
-                if (ItemUpdatedEventEndGlobal != null)
-                {
-                    ItemUpdatedEventEndGlobal(Player, _id, _count, _source, _display, _have == 0);
-                }
+                ShowGain(_id, _count, _source, _display, _have == 0);
             }
             if (_id == ItemDatabase.instance.expId && _count > 0 && Player != null && Player.IsCurrent())
             {
@@ -123,8 +141,29 @@ namespace Mimenia.SDK.Items
             return true;
         }
 
+        /// <summary>Shows the gains that were put off</summary>
+        public void EffectDelayExecute(EffectStack _effects)
+        {
+            foreach (var _gain in _effects.Stack)
+            {
+                ShowGain(_gain.ID, _gain.Count, _gain.Object, _gain.Type, _gain.IsFirstItem);
+            }
+        }
+
+        private void ShowGain(int _id, int _count, GameObject _source, DisplayType _display, bool _isFirst)
+        {
+            if (ItemUpdatedEventEnd != null)
+            {
+                ItemUpdatedEventEnd(_id, _count, _source, _display, _isFirst);
+            }
+            if (ItemUpdatedEventEndGlobal != null)
+            {
+                ItemUpdatedEventEndGlobal(Player, _id, _count, _source, _display, _isFirst);
+            }
+        }
+
         public bool AddItems(IList<Item> _items, GameObject _source = null, StatisticTag _statisticTag = StatisticTag.NONE,
-            ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Normal)
+            ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Automatic)
         {
             bool _all = true;
             foreach (var _item in _items)

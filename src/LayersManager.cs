@@ -1,0 +1,8 @@
+/// <summary>
+///     The physics layers the game puts its objects on.
+/// </summary>
+public static class LayersManager
+{
+    /// <summary>The layer of the tappable map clickers</summary>
+    public static int clickerLayer = 9;
+}
