@@ -1,7 +1,8 @@
 /// <summary>
-///     The layers of the map's objects that are not on the default one.
+///     The physics layers the game puts its objects on.
 /// </summary>
 public static class LayersManager
 {
-    public static readonly int clickerLayer = 8;
+    /// <summary>The layer of the tappable map clickers</summary>
+    public static int clickerLayer = 9;
 }

@@ -1,5 +1,6 @@
-// Stand-in for PathologicalGames' PoolManager (not its code): pools by name, each keeping the instances it took back hidden
-// under itself and spawning them again before it makes new ones from Resources.
+// Stand-in for PathologicalGames' PoolManager (not its code): a pool is made on first use, a GameObject that keeps the
+// instances it made under itself; an instance counts as spawned while it is active, and a hidden one is spawned again
+// before a new one is made from the prefab.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,14 +14,13 @@ public class SpawnPoolsDict
 {
     readonly Dictionary<string, SpawnPool> pools = new Dictionary<string, SpawnPool>();
 
-    // The pool of the name, made when there is none yet
-    public SpawnPool this[string name]
+    public SpawnPool this[string poolName]
     {
         get
         {
             SpawnPool pool;
-            if (!pools.TryGetValue(name, out pool) || pool == null)
-                pools[name] = pool = new GameObject(name).AddComponent<SpawnPool>();
+            if (!pools.TryGetValue(poolName, out pool) || pool == null)
+                pools[poolName] = pool = new GameObject(poolName).AddComponent<SpawnPool>();
             return pool;
         }
     }
@@ -28,49 +28,64 @@ public class SpawnPoolsDict
 
 public class SpawnPool : MonoBehaviour
 {
-    readonly List<Transform> spawned = new List<Transform>();
+    readonly Dictionary<Transform, List<Transform>> instances = new Dictionary<Transform, List<Transform>>();
 
+    // The prefab of that name from Resources, at its own position and rotation.
     public Transform Spawn(string prefabName)
     {
-        Transform instance = null;
-        foreach (Transform child in transform)
-            if (!child.gameObject.activeSelf && child.name == prefabName)
-                instance = child;
-        if (instance == null)
-        {
-            instance = Instantiate(Resources.Load<GameObject>(prefabName), transform).transform;
-            instance.name = prefabName;
-        }
-        instance.gameObject.SetActive(true);
-        spawned.Add(instance);
-        return instance;
+        var prefab = Resources.Load<Transform>(prefabName);
+        return Spawn(prefab, prefab.position, prefab.rotation);
     }
 
-    public bool IsSpawned(Transform instance)
+    public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
     {
-        return spawned.Contains(instance);
+        List<Transform> made;
+        if (!instances.TryGetValue(prefab, out made))
+            instances[prefab] = made = new List<Transform>();
+        made.RemoveAll(t => t == null);
+        var instance = made.Find(t => !t.gameObject.activeSelf);
+        if (instance == null)
+        {
+            instance = Instantiate(prefab, pos, rot, transform);
+            instance.name = prefab.name;
+            made.Add(instance);
+        }
+        instance.SetParent(transform, true);
+        instance.position = pos;
+        instance.rotation = rot;
+        instance.gameObject.SetActive(true);
+        return instance;
     }
 
     public void Despawn(Transform instance)
     {
-        spawned.Remove(instance);
-        Despawn(instance, transform);
+        instance.gameObject.SetActive(false);
+        instance.SetParent(transform, true);
     }
 
-    public void Despawn(Transform instance, float delay)
+    public void Despawn(Transform instance, float seconds)
     {
-        StartCoroutine(DespawnLater(instance, delay));
-    }
-
-    IEnumerator DespawnLater(Transform instance, float delay)
-    {
-        yield return new WaitForSeconds(delay);
-        Despawn(instance);
+        StartCoroutine(DespawnLater(instance, seconds));
     }
 
     public void Despawn(Transform instance, Transform parent)
     {
-        instance.gameObject.SetActive(false);
+        Despawn(instance);
         instance.SetParent(parent, true);
+    }
+
+    public bool IsSpawned(Transform instance)
+    {
+        foreach (var made in instances.Values)
+            if (made.Contains(instance))
+                return instance.gameObject.activeSelf;
+        return false;
+    }
+
+    IEnumerator DespawnLater(Transform instance, float seconds)
+    {
+        yield return new WaitForSeconds(seconds);
+        if (instance != null)
+            Despawn(instance);
     }
 }
