@@ -11,12 +11,18 @@ public class GameStart : MonoBehaviour
     {
         new GameObject("Clocks", typeof(Clocks));
         new GameObject("DataManager", typeof(DataManager));
+        Instantiate(Resources.Load<Mimenia.SDK.IAP.BankBundles>("BankBundles")).name = "BankBundles";
         var _gui = new GameObject("GUIManager", typeof(GUIManager));
         Instantiate(Resources.Load<UIMainInterface>("UIMainInterface"), _gui.transform).name = "UIMainInterface";
         new GameObject("Map", typeof(Map));
         Instantiate(Resources.Load<OceanLayer>("Ocean"), Map.instance.transform).name = "Ocean";
         new GameObject("GameCamera", typeof(GameCamera));
+        new GameObject("ClickerManager", typeof(ClickerManager));
         new GameObject("Player", typeof(Player));
+        Instantiate(Resources.Load<HUD>("HUD"), _gui.transform).name = "HUD";
+        Instantiate(Resources.Load<GUIVignette>("GUIVignette"), _gui.transform).name = "GUIVignette";
+        Instantiate(Resources.Load<DropContainer>("DropContainer"), _gui.transform).name = "DropContainer";
+        GUIManager.Instance.GetWindow<ItemDropInterface>();
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
         Instantiate(Resources.Load<AreaManager>("AreaManager")).name = "AreaManager";
         Instantiate(Resources.Load<SoaringText>("SoaringText"), UIMainInterface.MainInterface.transform).name = "SoaringText";

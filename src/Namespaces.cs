@@ -110,3 +110,10 @@ namespace Mimenia.SDK.Types
     {
     }
 }
+
+namespace Mimenia.SDK.Entities.Components
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Plugins;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,7 +9,7 @@ namespace Mimenia.SDK.GUI
     /// <summary>
     ///     A window that opens for a tapped entity with a panel of recipes: a recipe dragged out of it over the map runs the
     ///     window's drag handler on each entity view the finger passes; what could not be paid at once waits in a queue
-    ///     that the window pays when the drag ends.
+    ///     that the window pays when the drag ends. A tap on the map closes it.
     /// </summary>
     public abstract class UIFeedBase : WindowBase
     {
@@ -85,16 +86,25 @@ namespace Mimenia.SDK.GUI
             CurrentFeedWindow = this;
             UIEventManager.onReciepeDragStart += OnDragStart;
             UIEventManager.onReciepeDragEnd += OnDragEnd;
+            GameCamera.instance.preClick += Close;
         }
 
         public override void OnClose()
         {
             UIEventManager.onReciepeDragStart -= OnDragStart;
             UIEventManager.onReciepeDragEnd -= OnDragEnd;
+            GameCamera.instance.preClick -= Close;
             if (CurrentFeedWindow == this)
             {
                 CurrentFeedWindow = null;
             }
+        }
+
+        /// <summary>A window destroyed while open (the game starts anew) lets go of the drag events</summary>
+        private void OnDestroy()
+        {
+            UIEventManager.onReciepeDragStart -= OnDragStart;
+            UIEventManager.onReciepeDragEnd -= OnDragEnd;
         }
 
         protected virtual void SetTargets(EntityBase _entity)
@@ -130,9 +140,17 @@ namespace Mimenia.SDK.GUI
             return false;
         }
 
-        /// <summary>The drag ended: the window closes when it acted on something</summary>
+        /// <summary>The drag ended: the producers that waited for the recipe's components start in one batch, what the
+        /// player lacks bought with gems (none starts when the gems are short); the window closes when it acted on something</summary>
         protected virtual void ReciepeDragEnd(int _recipeId, bool _isCanceled)
         {
+            if (startQueue != null)
+            {
+                var _queue = startQueue;
+                var _needs = targetJob.Settings.GetRecipe(_recipeId).Components.ConvertAll(c => new Item(c.id, c.Count * _queue.Count));
+                Payment.PurchaseShortage(_needs, StatisticTag.RECIPE, () => _queue.ForEach(e => ((EntityProducer)e).StartJob(ItemDatabase.instance[_recipeId])));
+                StartQueueClear();
+            }
             if (!_isCanceled)
             {
                 Close();
