@@ -104,6 +104,13 @@ namespace UnityStandardAssets.ImageEffects
     }
 }
 
+namespace Mimenia.SDK.Types
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
 namespace Mimenia.SDK.Entities.Components
 {
     internal static class NamespacePlaceholder
