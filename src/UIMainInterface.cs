@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 ///     The HUD: the player's coins, gems and level, the storage and population buttons; hidden while a main window is
-///     open. A map object dragged to a new place is edited: the HUD offers to move it to the storage until the editing ends.
+///     open. A map object dragged to a new place is edited: the HUD offers to move it to the storage or to sell it until the editing ends.
 /// </summary>
 public class UIMainInterface : MonoBehaviour
 {
@@ -20,6 +20,7 @@ public class UIMainInterface : MonoBehaviour
     [SerializeField] private Button storageButton;
     [SerializeField] private Button populationButton;
     [SerializeField] private Button inStorageButton;
+    [SerializeField] private Button saleButton;
 
     private MapObject edited;
     private Vector3 editedFrom;
@@ -44,7 +45,9 @@ public class UIMainInterface : MonoBehaviour
             }
         });
         inStorageButton.onClick.AddListener(() => UIMoveBuildingsInStorage.Show(edited.data.Entity));
+        saleButton.onClick.AddListener(() => UISaleBuilding.Show(edited.data.Entity));
         inStorageButton.gameObject.SetActive(false);
+        saleButton.gameObject.SetActive(false);
     }
 
     private void Start()
@@ -71,6 +74,7 @@ public class UIMainInterface : MonoBehaviour
             _child.gameObject.SetActive(_show);
         }
         inStorageButton.gameObject.SetActive(_show && edited != null);
+        saleButton.gameObject.SetActive(_show && edited != null);
     }
 
     private void OnDragEnd()
@@ -78,6 +82,7 @@ public class UIMainInterface : MonoBehaviour
         edited = Map.instance.CurrenltyDragged;
         editedFrom = GameCamera.instance.DragFrom;
         inStorageButton.gameObject.SetActive(true);
+        saleButton.gameObject.SetActive(true);
     }
 
     /// <summary>Ends the editing of the dragged object; with _reset it goes back where it stood before the drag</summary>
@@ -89,6 +94,7 @@ public class UIMainInterface : MonoBehaviour
         }
         edited = null;
         inStorageButton.gameObject.SetActive(false);
+        saleButton.gameObject.SetActive(false);
         yield break;
     }
 }

@@ -120,4 +120,21 @@ public class IslandTests
         Assert.True(GameHost.Click(Hud + "populationButton"));
         Assert.False(hint.IsOpened);
     }
+
+    [Fact]
+    public void ABuildingSoldFromTheMapPaysThreeQuartersOfItsAndItsFencesPrice()
+    {
+        long coins = Ui.Items.Coins.Count;
+        Assert.True(GameHost.Drag("Map/house_2", new[] { new Vector2(430, 255) }));
+        EngineLoop.Frame(GameHost.FrameTime);
+        Assert.True(GameHost.Click(Hud + "saleButton"));
+        var sale = Ui.Window<UISaleBuilding>();
+        Assert.Equal("45", Ui.Field<Text>(sale, "priceText").text);
+
+        Assert.True(Ui.Click(Ui.Field<Button>(sale, "okButton")));
+        EngineLoop.Run(0.1f);
+        Assert.Equal(coins + 45, Ui.Items.Coins.Count);
+        Assert.Null(GameHost.Find("Map/house_2"));
+        Assert.False(Mimenia.SDK.Fences.HouseFenceBuilder.Instance.FenceExists(2));
+    }
 }

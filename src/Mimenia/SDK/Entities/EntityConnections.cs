@@ -18,7 +18,7 @@ namespace Mimenia.SDK.Entities {
 		public static List<ScriptableObject> CategoryComponentList(Items.ItemCategory category)
 		{
 			if (ItemDatabase.instance == null) {
-				Debug.LogError ("EntityDatabase not found!");
+				Debug.LogError ("ItemDatabase not found!");
 				return new List<ScriptableObject> ();
 			} else {
 				var pack = ItemDatabase.instance.categorySettings.Find ((e) => e.category == category);
