@@ -1,5 +1,6 @@
 // Stand-in for the game's own servers (profile, statistics, offers, banners, analytics; not their code): a small HTTP server
-// on 127.0.0.1 that keeps the profile zip posted for each user (one file per user in a folder) and answers everything else plainly.
+// on 127.0.0.1 that keeps the profile zip posted for each user (one file per user in a folder), answers the banner content
+// of a game's folder from the file banners_<folder>.json in that folder when there is one, and answers everything else plainly.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -86,6 +87,8 @@ namespace GameServer
                 var path = context.Request.Url.AbsolutePath.TrimEnd('/');
                 if (context.Request.HttpMethod == "POST" && path == "/profiles")
                     answer = Profile(ReadForm(context.Request));
+                else if (context.Request.HttpMethod == "POST" && path == "/banners")
+                    answer = Banners(ReadForm(context.Request));
             }
             catch (Exception e)
             {
@@ -124,6 +127,17 @@ namespace GameServer
                         return new byte[0];
                 }
             }
+        }
+
+        // Field folder: the game's content folder; no file, no content.
+        byte[] Banners(Dictionary<string, byte[]> form)
+        {
+            byte[] folder;
+            if (!form.TryGetValue("folder", out folder))
+                return new byte[0];
+            var path = Path.Combine(storageDir, "banners_" + Path.GetFileName(Encoding.UTF8.GetString(folder)) + ".json");
+            lock (fileLock)
+                return File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
         }
 
         // Letters, digits, '-' and '_' kept; anything else as %xxxx, so each user id has its own file name.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy Animation (not Unity's code): keeps which clip was asked to play and when; nothing moves.
+// Stand-in for Unity's legacy Animation (not Unity's code): keeps which clip was asked to play (queued or not) and when; nothing moves.
 namespace UnityEngine
 {
     public class Animation : Behaviour
@@ -11,6 +11,12 @@ namespace UnityEngine
             playing = "Default";
             startedAt = Time.time;
             return true;
+        }
+
+        public void CrossFadeQueued(string animation)
+        {
+            playing = animation;
+            startedAt = Time.time;
         }
     }
 }

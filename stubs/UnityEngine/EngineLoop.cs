@@ -19,12 +19,12 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Runs one frame: Start, Update, coroutines, Invoke, LateUpdate, end of frame, deferred Destroy.</summary>
+        /// <summary>Runs one frame: Start (not for what is to be destroyed), Update, coroutines, Invoke, LateUpdate, end of frame, deferred Destroy.</summary>
         public static void Frame(float deltaTime)
         {
             Time.Advance(deltaTime);
             foreach (var b in behaviours.ToArray())
-                if (!b.started && b.awoken && b.isActiveAndEnabled)
+                if (!b.started && b.awoken && b.isActiveAndEnabled && !pendingDestroy.Any(d => d.Value <= Time.time && (d.Key == b || d.Key == b.gameObject)))
                 {
                     b.started = true;
                     var r = SendMessage(b, "Start") as IEnumerator;

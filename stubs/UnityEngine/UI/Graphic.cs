@@ -1,4 +1,4 @@
-// Stand-in for Unity's Graphic and MaskableGraphic (not Unity's code): keeps color and material; nothing is drawn.
+// Stand-in for Unity's Graphic and MaskableGraphic (not Unity's code): keeps color, material and whether it takes touches; nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -27,6 +27,13 @@ namespace UnityEngine.UI
         {
             get { return m_Material != null ? m_Material : defaultGraphicMaterial; }
             set { m_Material = value; }
+        }
+
+        public bool raycastTarget { get; set; } = true;
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
         }
     }
 
