@@ -1,4 +1,6 @@
+using Mimenia.SDK.BannerRouter;
 using Mimenia.SDK.Fences;
+using Mimenia.SDK.SocialPlatforms;
 using Mimenia.SDK.Tools;
 using UnityEngine;
 
@@ -19,6 +21,9 @@ public class GameStart : MonoBehaviour
         new GameObject("GameCamera", typeof(GameCamera));
         new GameObject("ClickerManager", typeof(ClickerManager));
         new GameObject("Player", typeof(Player));
+        new GameObject("SocialManager", typeof(SocialManager));
+        new GameObject("IGAWorksMimenia", typeof(IGAWorksMimenia));
+        new GameObject("BannerRouter", typeof(BannerRouter));
         Instantiate(Resources.Load<HUD>("HUD"), _gui.transform).name = "HUD";
         Instantiate(Resources.Load<GUIVignette>("GUIVignette"), _gui.transform).name = "GUIVignette";
         Instantiate(Resources.Load<DropContainer>("DropContainer"), _gui.transform).name = "DropContainer";

@@ -5,8 +5,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-///     The HUD: the player's coins, gems and level, the storage and population buttons; hidden while a main window is
-///     open. A map object dragged to a new place is edited: the HUD offers to move it to the storage or to sell it until the editing ends.
+///     The HUD: the player's coins, gems and level, the storage, population, friends and quit buttons; hidden while a main
+///     window is open; a level-up opens its window once no other window is open. A map object dragged to a new place is
+///     edited: the HUD offers to move it to the storage or to sell it until the editing ends.
 /// </summary>
 public class UIMainInterface : MonoBehaviour
 {
@@ -21,9 +22,12 @@ public class UIMainInterface : MonoBehaviour
     [SerializeField] private Button populationButton;
     [SerializeField] private Button inStorageButton;
     [SerializeField] private Button saleButton;
+    [SerializeField] private Button friendsButton;
+    [SerializeField] private Button quitButton;
 
     private MapObject edited;
     private Vector3 editedFrom;
+    private bool levelUpQueued;
 
     /// <summary>False while a level-up has not been shown yet</summary>
     public bool LvlUpWindowCompleted { get; set; } = true;
@@ -46,6 +50,13 @@ public class UIMainInterface : MonoBehaviour
         });
         inStorageButton.onClick.AddListener(() => UIMoveBuildingsInStorage.Show(edited.data.Entity));
         saleButton.onClick.AddListener(() => UISaleBuilding.Show(edited.data.Entity));
+        friendsButton.onClick.AddListener(UIFriendsInterface.Show);
+        quitButton.onClick.AddListener(() => QuitWindow.Show(true));
+        GUIManager.Instance.GetWindow<UILevelUpInterface>().OnThisClosed += () =>
+        {
+            LvlUpWindowCompleted = true;
+            levelUpQueued = false;
+        };
         inStorageButton.gameObject.SetActive(false);
         saleButton.gameObject.SetActive(false);
     }
@@ -65,6 +76,11 @@ public class UIMainInterface : MonoBehaviour
         coinsText.text = _player.Items.Coins.Count.ToString();
         gemsText.text = _player.Items.Gems.Count.ToString();
         levelText.text = _player.level.ToString();
+        if (!LvlUpWindowCompleted && !levelUpQueued)
+        {
+            levelUpQueued = true;
+            GUIManager.Instance.OpenWindowQueued<UILevelUpInterface>();
+        }
     }
 
     public void Show(bool _show)

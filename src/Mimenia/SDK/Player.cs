@@ -16,6 +16,9 @@ namespace Mimenia.SDK
         private const string PlayerSection = "pl";
         private const float AutoSaveTime = 60f;
 
+        /// <summary>The level from which the game's Facebook features are open</summary>
+        public const int FBLevel = 3;
+
         public static Player Current { get; private set; }
 
         public static Player Active
@@ -25,6 +28,11 @@ namespace Mimenia.SDK
 
         /// <summary>A profile was found at start, locally or on the server</summary>
         public static bool HaveSaves { get; private set; }
+
+        public static bool FBAvailible
+        {
+            get { return Current.level >= FBLevel; }
+        }
 
         public static GameVersion VersionCurrent
         {
@@ -45,6 +53,11 @@ namespace Mimenia.SDK
         public bool Loaded { get; private set; }
 
         public string UserId
+        {
+            get { return SystemInfo.deviceUniqueIdentifier; }
+        }
+
+        public string IMEI
         {
             get { return SystemInfo.deviceUniqueIdentifier; }
         }

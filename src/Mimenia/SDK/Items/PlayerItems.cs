@@ -78,6 +78,13 @@ namespace Mimenia.SDK.Items
             return new Item(_id, ItemCount(_id));
         }
 
+        /// <summary>The player's count of the item of that name (null when no item has the name)</summary>
+        public Item GetItem(string _name)
+        {
+            var _data = ItemDatabase.instance.entries.Find(e => e.name == _name);
+            return _data != null ? Get(_data.id) : null;
+        }
+
         public int ItemCount(int _id)
         {
             long _count;
