@@ -1,5 +1,6 @@
 // Stand-in for the game's own servers (profile, statistics, offers, banners, analytics; not their code): a small HTTP server
-// on 127.0.0.1 that keeps the profile zip posted for each user (one file per user in a folder) and answers everything else plainly.
+// on 127.0.0.1 that keeps the profile zip posted for each user (one file per user in a folder) and answers everything else plainly:
+// any other post is kept as a line of its fields in "<path>.txt" in the same folder and answered "OK".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,9 @@ namespace GameServer
         {
             this.storageDir = storageDir;
         }
+
+        // The base URL of the server that runs, for the placeholder hosts of the game's servers (see WWW).
+        internal static string Running;
 
         // "http://127.0.0.1:PORT/"; set by Start.
         public string BaseUrl { get; private set; }
@@ -47,7 +51,7 @@ namespace GameServer
                     throw;
                 }
                 listener = l;
-                BaseUrl = "http://127.0.0.1:" + port + "/";
+                BaseUrl = Running = "http://127.0.0.1:" + port + "/";
                 Task.Run(() => Serve(l));
                 return BaseUrl;
             }
@@ -59,6 +63,8 @@ namespace GameServer
                 return;
             listener.Close();
             listener = null;
+            if (Running == BaseUrl)
+                Running = null;
         }
 
         async Task Serve(HttpListener l)
@@ -86,6 +92,8 @@ namespace GameServer
                 var path = context.Request.Url.AbsolutePath.TrimEnd('/');
                 if (context.Request.HttpMethod == "POST" && path == "/profiles")
                     answer = Profile(ReadForm(context.Request));
+                else if (context.Request.HttpMethod == "POST")
+                    answer = Keep(path, ReadForm(context.Request));
             }
             catch (Exception e)
             {
@@ -126,10 +134,20 @@ namespace GameServer
             }
         }
 
-        // Letters, digits, '-' and '_' kept; anything else as %xxxx, so each user id has its own file name.
-        static string FileName(string userId)
+        byte[] Keep(string path, Dictionary<string, byte[]> form)
         {
-            var name = new StringBuilder("profile_");
+            var line = new StringBuilder();
+            foreach (var field in form)
+                line.Append(line.Length > 0 ? "&" : "").Append(field.Key).Append('=').Append(Uri.EscapeDataString(Encoding.UTF8.GetString(field.Value)));
+            lock (fileLock)
+                File.AppendAllText(Path.Combine(storageDir, FileName(path.Trim('/'), "", ".txt")), line.Append('\n').ToString());
+            return Encoding.UTF8.GetBytes("OK");
+        }
+
+        // Letters, digits, '-' and '_' kept; anything else as %xxxx, so each user id (or path) has its own file name.
+        static string FileName(string userId, string prefix = "profile_", string extension = ".zip")
+        {
+            var name = new StringBuilder(prefix);
             foreach (char c in userId)
             {
                 if (c < 128 && (char.IsLetterOrDigit(c) || c == '-' || c == '_'))
@@ -137,7 +155,7 @@ namespace GameServer
                 else
                     name.Append('%').Append(((int)c).ToString("x4"));
             }
-            return name.Append(".zip").ToString();
+            return name.Append(extension).ToString();
         }
 
         // multipart/form-data: parts split at "--boundary"; each has headers, a blank line, then its bytes.

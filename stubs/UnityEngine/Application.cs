@@ -11,6 +11,17 @@ namespace UnityEngine
             get { return true; }
         }
 
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
+        // No bundle identifier is set for this player.
+        public static string bundleIdentifier
+        {
+            get { return string.Empty; }
+        }
+
         public static string persistentDataPath
         {
             get
@@ -27,5 +38,13 @@ namespace UnityEngine
         {
             EngineLoop.QuitRequested = true;
         }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXPlayer,
+        IPhonePlayer,
+        Android,
+        LinuxPlayer
     }
 }

@@ -10,6 +10,16 @@ namespace UnityEngine
             Console.Error.WriteLine(message);
         }
 
+        public static void LogFormat(string format, params object[] args)
+        {
+            Log(string.Format(format, args));
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            LogError(string.Format(format, args));
+        }
+
         public static void LogWarning(object message)
         {
             Console.Error.WriteLine("Warning: " + message);

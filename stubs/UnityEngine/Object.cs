@@ -86,6 +86,11 @@ namespace UnityEngine
                 obj.DestroyNow();
         }
 
+        // A scene load of the stand-in destroys nothing, so every object already lives on.
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
+
         internal virtual void DestroyNow()
         {
             destroyed = true;

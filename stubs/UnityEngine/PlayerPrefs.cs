@@ -48,6 +48,12 @@ namespace UnityEngine
             Save();
         }
 
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+            Save();
+        }
+
         public static void DeleteAll()
         {
             Values.Clear();

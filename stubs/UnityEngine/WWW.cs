@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW (not Unity's code): a real HTTP POST through HttpClient on a background task. A coroutine that
 // waits on it holds its frame until the answer is in (at most Timeout), since the stand-in's frames take no real time.
+// The placeholder hosts of the game's own servers (*.example) are answered by the server stand-in that runs.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -20,7 +21,7 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form)
         {
-            request = Task.Run(() => Send(url, form));
+            request = Task.Run(() => Send(Resolve(url), form));
         }
 
         public bool isDone
@@ -51,6 +52,13 @@ namespace UnityEngine
         public string text
         {
             get { return Encoding.UTF8.GetString(bytes); }
+        }
+
+        static string Resolve(string url)
+        {
+            var uri = new Uri(url);
+            var server = GameServer.GameServer.Running;
+            return uri.Host.EndsWith(".example") && server != null ? server + uri.PathAndQuery.TrimStart('/') : url;
         }
 
         async Task Send(string url, WWWForm form)
