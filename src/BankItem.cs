@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-///     A bundle cell of the bank: its picture, the currency's icon, the amount it gives, its price and its badge.
+///     A bundle cell of the bank: its picture, the currency's icon, the amount it gives, its price and its badge; its buy
+///     button buys the bundle in the store.
 /// </summary>
 public class BankItem : GUIItem
 {
@@ -11,6 +12,7 @@ public class BankItem : GUIItem
     [SerializeField] private Image currencyIcon;
     [SerializeField] private Text amountText;
     [SerializeField] private Text priceText;
+    [SerializeField] private Button buyButton;
 
     private GameObject shownBadge;
 
@@ -21,6 +23,8 @@ public class BankItem : GUIItem
         currencyIcon.sprite = _icon;
         amountText.text = _amount.ToString();
         priceText.text = _price;
+        buyButton.onClick.RemoveAllListeners();
+        buyButton.onClick.AddListener(() => Bank.Buy(_good));
         if (shownBadge != null)
         {
             Destroy(shownBadge);

@@ -24,7 +24,7 @@ public class FAPocket
 			string s = PlayerPrefs.GetString("PK_" + PocketNumber.ToString());
 			if(string.IsNullOrEmpty(s)) return;
 
-			JsonObject json = JsonUtility.FromJson<JsonObject>(s);
+			JsonObject json = JsonObject.FromJson(s);
 			if(json == null) return;
 
 			header.Clear();
@@ -239,7 +239,7 @@ public class MimeniaAnalytics : MonoBehaviour
 	public static void RemovePocket(FAPocket pPocket)
 	{
 		pockets.Remove(pPocket);
-		if(CurrentPocket == pPocket) CurrentPocket = null;
+		if(_curPocket == pPocket) CurrentPocket = null;
 	}
 
 	static long startSessionTime = 0;
@@ -385,18 +385,18 @@ public class MimeniaAnalytics : MonoBehaviour
 		{
 			FAPocket pocket = pockets[i];
 
-			if(sendAll && pocket == CurrentPocket) break;
+			if(sendAll && pocket == _curPocket) break;
 
 			if(pocket.Ready)
 			{
-				if(pocket.Equals(CurrentPocket))
+				if(pocket.Equals(_curPocket))
 				{
 					CurrentPocket = null;
 				}
 
 				pocket.Send();
 			}
-			else if(pocket != CurrentPocket && pocket.IsEmpty)
+			else if(pocket != _curPocket && pocket.IsEmpty)
 			{
 				RemovePocket(pocket);
 				pocket.Destroy();

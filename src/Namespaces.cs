@@ -1,5 +1,5 @@
 // Namespaces that a using of the game names but that no type of the build fills yet.
-namespace Mimenia.SDK.Config
+namespace Mimenia.SDK.Paths
 {
     internal static class NamespacePlaceholder
     {

@@ -1,18 +1,21 @@
 using System.Collections;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
+using Mimenia.SDK.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 ///     The HUD: the player's coins, gems and level, the storage and population buttons; hidden while a main window is
 ///     open. A map object dragged to a new place is edited: the HUD offers to move it to the storage or to sell it until the editing ends.
+///     While a special offer runs, its button shows the time left.
 /// </summary>
 public class UIMainInterface : MonoBehaviour
 {
     public static UIMainInterface MainInterface;
 
     public Canvas myCanvas;
+    public Button SpecialOfferButton;
 
     [SerializeField] private Text coinsText;
     [SerializeField] private Text gemsText;
@@ -21,9 +24,12 @@ public class UIMainInterface : MonoBehaviour
     [SerializeField] private Button populationButton;
     [SerializeField] private Button inStorageButton;
     [SerializeField] private Button saleButton;
+    [SerializeField] private Text offerTimeText;
 
     private MapObject edited;
     private Vector3 editedFrom;
+    private bool shown = true;
+    private bool offerShown;
 
     /// <summary>False while a level-up has not been shown yet</summary>
     public bool LvlUpWindowCompleted { get; set; } = true;
@@ -48,6 +54,7 @@ public class UIMainInterface : MonoBehaviour
         saleButton.onClick.AddListener(() => UISaleBuilding.Show(edited.data.Entity));
         inStorageButton.gameObject.SetActive(false);
         saleButton.gameObject.SetActive(false);
+        SpecialOfferButton.gameObject.SetActive(false);
     }
 
     private void Start()
@@ -73,8 +80,21 @@ public class UIMainInterface : MonoBehaviour
         {
             _child.gameObject.SetActive(_show);
         }
+        shown = _show;
         inStorageButton.gameObject.SetActive(_show && edited != null);
         saleButton.gameObject.SetActive(_show && edited != null);
+        SpecialOfferButton.gameObject.SetActive(_show && offerShown);
+    }
+
+    public void RefreshOfferButton(bool _show)
+    {
+        offerShown = _show;
+        SpecialOfferButton.gameObject.SetActive(shown && _show);
+    }
+
+    public void UpdateOfferTime(long _secondsLeft)
+    {
+        offerTimeText.text = Clocks.SecToTime(_secondsLeft);
     }
 
     private void OnDragEnd()

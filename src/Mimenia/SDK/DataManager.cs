@@ -1,5 +1,6 @@
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
+using Mimenia.SDK.Quests;
 using UnityEngine;
 
 namespace Mimenia.SDK
@@ -12,6 +13,7 @@ namespace Mimenia.SDK
         public static ItemDatabase items;
         public static EntityDatabase entities;
         public static PlayerExperience levelData;
+        public static TaskDatabase tasks;
 
         private void Awake()
         {
@@ -26,6 +28,7 @@ namespace Mimenia.SDK
                 _entry.Owner = entities;
             }
             levelData = Resources.Load<PlayerExperience>("Levels");
+            tasks = Resources.Load<TaskDatabase>("Tasks");
         }
     }
 }

@@ -18,6 +18,7 @@ namespace Mimenia.SDK.IAP {
 
         private string buyItem = string.Empty;
         private CrossPlatformValidator validator;
+        private bool initializing;
 
         #region IAPWrapper Members
 
@@ -64,7 +65,7 @@ namespace Mimenia.SDK.IAP {
             if (m_Controller == null) {
                 //Wrapper not init yet
                 buyItem = pBundle;
-                Start();
+                if (!initializing) Start();
                 return;
             }
             buyItem = string.Empty;
@@ -123,6 +124,7 @@ namespace Mimenia.SDK.IAP {
 
         public void OnInitializeFailed(InitializationFailureReason error) {
             Debug.Log("Billing failed to initialize!");
+            initializing = false;
             switch (error) {
                 case InitializationFailureReason.AppNotKnown:
                     Debug.LogError("Is your App correctly uploaded on the relevant publisher console?");
@@ -141,6 +143,7 @@ namespace Mimenia.SDK.IAP {
         #endregion
 
         private void Start() {
+            initializing = true;
             Instance = this;
             var module = StandardPurchasingModule.Instance();
             var builder = ConfigurationBuilder.Instance(module);

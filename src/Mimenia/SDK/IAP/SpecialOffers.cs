@@ -85,7 +85,7 @@ namespace Mimenia.SDK.IAP
             if (_tm > 0f)
                 _tm -= Time.deltaTime;
             else
-            if (active)
+            if (Offer != null)
             {
                 _tm = 0.5f;
                 if (offertime < Clocks.time)

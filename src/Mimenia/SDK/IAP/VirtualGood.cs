@@ -3,7 +3,7 @@ using System;
 namespace Mimenia.SDK.IAP
 {
     /// <summary>
-    ///     A bundle of the bank: its store id, the page it is shown on, how much it gives and its price.
+    ///     A bundle of the bank: its store id, the page it is shown on, the item and how much of it it gives, its price.
     /// </summary>
     [Serializable]
     public class VirtualGood
@@ -19,6 +19,9 @@ namespace Mimenia.SDK.IAP
         public string _tag;
         public float _price;
         public string price;
+        public string currency;
+        public bool canPurchase = true;
+        public int id;
         public int amount;
         public string page;
         public Banner showBanner;

@@ -33,6 +33,11 @@ namespace Mimenia.SDK.Items
             get { return DataManager.items; }
         }
 
+        public ItemData bankCurrency
+        {
+            get { return this[bankCurrencyId]; }
+        }
+
         public new ItemData this[int _id]
         {
             get { return base[_id] as ItemData; }
@@ -41,6 +46,13 @@ namespace Mimenia.SDK.Items
         public ItemData GetItemDataByName(string _name)
         {
             return entries.Find(e => e.name == _name) as ItemData;
+        }
+
+        /// <summary>The id of the item with this name, or -1</summary>
+        public int GetIDByName(string _name)
+        {
+            var _data = GetItemDataByName(_name);
+            return _data != null ? _data.id : -1;
         }
 
         public List<DatabaseEntry> GetByCategory(ItemCategory _category)

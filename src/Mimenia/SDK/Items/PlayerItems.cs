@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Mimenia.SDK.IAP;
 using Mimenia.SDK.Plugins;
 using UnityEngine;
 
@@ -49,6 +50,9 @@ namespace Mimenia.SDK.Items
         public event ItemUpdatedEndHandler ItemUpdatedEventEnd;
 
         public static event ItemUpdatedEndGlobalHandler ItemUpdatedEventEndGlobal;
+
+        /// <summary>A bundle of the bank was bought and granted</summary>
+        public static event Action<VirtualGood> OnGlobalPurchased;
 
         private readonly Dictionary<int, long> counts = new Dictionary<int, long>();
 
@@ -139,6 +143,23 @@ namespace Mimenia.SDK.Items
                 PlayerExperience.check();
             }
             return true;
+        }
+
+        /// <summary>Grants the current player the bank's bundle with this store id and adds it to the purchase history</summary>
+        public static void purchase(string _productId)
+        {
+            var _good = BankBundles.getBySKU(_productId);
+            if (_good == null)
+            {
+                Debug.LogError("Unknown bundle " + _productId);
+                return;
+            }
+            Player.Current.Items.AddItem(_good.id, _good.amount, null, StatisticTag.NONE, ProcessMethod.Purchase);
+            BankBundles.AddBuy(_productId);
+            if (OnGlobalPurchased != null)
+            {
+                OnGlobalPurchased(_good);
+            }
         }
 
         /// <summary>Shows the gains that were put off</summary>

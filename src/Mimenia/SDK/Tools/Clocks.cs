@@ -18,6 +18,11 @@ namespace Mimenia.SDK.Tools
             get { return startTime + (long)Time.realtimeSinceStartup; }
         }
 
+        public static long UnixTime
+        {
+            get { return time; }
+        }
+
         public static string SecToTime(long _seconds)
         {
             var _span = TimeSpan.FromSeconds(Math.Max(0, _seconds));

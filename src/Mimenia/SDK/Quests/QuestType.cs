@@ -1,0 +1,11 @@
+namespace Mimenia.SDK.Quests
+{
+    /// <summary>
+    ///     The kinds of quests.
+    /// </summary>
+    public enum QuestType : byte
+    {
+        Citizen,
+        ONETIME
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace Mimenia.SDK.Tools
+{
+    /// <summary>
+    ///     The maker's native tools: the device's id, the store that installed the game and the check that the install is legal.
+    /// </summary>
+    public static class NativeTools
+    {
+        public static string IMEI
+        {
+            get { return SystemInfo.deviceUniqueIdentifier; }
+        }
+
+        /// <summary>The store that installed the game: none for this player</summary>
+        public static string InstallerId
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>The install is legal: the native check is not in this build, so nothing passes it</summary>
+        public static bool isLegal
+        {
+            get { return false; }
+        }
+    }
+}
