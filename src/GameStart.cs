@@ -1,6 +1,7 @@
 using Mimenia.SDK.BannerRouter;
 using Mimenia.SDK.Fences;
 using Mimenia.SDK.SocialPlatforms;
+using Mimenia.SDK.IAP;
 using Mimenia.SDK.Tools;
 using UnityEngine;
 
@@ -13,13 +14,18 @@ public class GameStart : MonoBehaviour
     {
         new GameObject("Clocks", typeof(Clocks));
         new GameObject("DataManager", typeof(DataManager));
-        Instantiate(Resources.Load<Mimenia.SDK.IAP.BankBundles>("BankBundles")).name = "BankBundles";
+        new GameObject("RemoteConfig", typeof(RemoteConfig));
+        new GameObject("MimeniaAnalytics", typeof(MimeniaAnalytics));
+        Player.OnLoaded += OnPlayerLoaded;
+        Instantiate(Resources.Load<BankBundles>("BankBundles")).name = "BankBundles";
+        new GameObject("IAPUnityWrapper", typeof(IAPUnityWrapper));
         var _gui = new GameObject("GUIManager", typeof(GUIManager));
         Instantiate(Resources.Load<UIMainInterface>("UIMainInterface"), _gui.transform).name = "UIMainInterface";
         new GameObject("Map", typeof(Map));
         Instantiate(Resources.Load<OceanLayer>("Ocean"), Map.instance.transform).name = "Ocean";
         new GameObject("GameCamera", typeof(GameCamera));
         new GameObject("ClickerManager", typeof(ClickerManager));
+        Instantiate(Resources.Load<SpecialOffers>("SpecialOffers")).name = "SpecialOffers";
         new GameObject("Player", typeof(Player));
         new GameObject("SocialManager", typeof(SocialManager));
         new GameObject("IGAWorksMimenia", typeof(IGAWorksMimenia));
@@ -33,5 +39,16 @@ public class GameStart : MonoBehaviour
         Instantiate(Resources.Load<SoaringText>("SoaringText"), UIMainInterface.MainInterface.transform).name = "SoaringText";
         Map.instance.gameObject.AddComponent<MapSimple>();
         Instantiate(Resources.Load<HouseFenceBuilder>("HouseFenceBuilder")).name = "HouseFenceBuilder";
+    }
+
+    void OnDestroy()
+    {
+        Player.OnLoaded -= OnPlayerLoaded;
+    }
+
+    // The game's own analytics start their session once the player is loaded.
+    static void OnPlayerLoaded(Player _player, bool _current)
+    {
+        MimeniaAnalytics.OnPlayerLoaded();
     }
 }

@@ -41,5 +41,14 @@ namespace Mimenia.SDK.BannerRouter
             yield return _request;
             content = _request.error == null ? JsonObject.FromJson(_request.text) : null;
         }
+
+        /// <summary>Reports the remote settings group the player got to the maker's content server</summary>
+        public static WWW SendRemoteConfigSettings(string _groupId, string _jsonData)
+        {
+            var _form = new WWWForm();
+            _form.AddField("group", _groupId);
+            _form.AddField("data", _jsonData);
+            return new WWW(BannerRouterConfig.serverURL + BannerRouterConfig.folderName + "/", _form);
+        }
     }
 }

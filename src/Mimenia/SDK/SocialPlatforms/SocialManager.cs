@@ -39,7 +39,18 @@ namespace Mimenia.SDK.SocialPlatforms
             }
         }
 
+        /// <summary>What the network tells of the player</summary>
+        public class Profile
+        {
+            public string gender;
+            public string bdate;
+        }
+
         public static SocialManager instance;
+
+        /// <summary>The player's network id and profile: none while not logged in</summary>
+        public static string id;
+        public static Profile player;
 
         public static List<SocialData> friends = new List<SocialData>();
 
