@@ -36,6 +36,12 @@ public class Area : MonoBehaviour
 
     public bool Unlocked { get; private set; }
 
+    /// <summary>Its locked ground can be tapped</summary>
+    public bool IsClickable
+    {
+        get { return GetComponent<BoxCollider>() != null; }
+    }
+
     public IList<Item> ItemPrice
     {
         get { return price; }

@@ -71,7 +71,11 @@ namespace UnityEngine
                 pairs.Add(new KeyValuePair<Component, Component>(c, copy));
             }
             foreach (var child in src.transform.children)
-                CloneTree(child.gameObject, map, pairs).transform.SetParent(t, false);
+            {
+                var part = CloneTree(child.gameObject, map, pairs);
+                part.transform.SetParent(t, false);
+                part.isAsset = false; // a part of a clone is a scene object once it leaves the clone too
+            }
             return go;
         }
     }

@@ -25,5 +25,20 @@ namespace UnityEngine.UI
             get { return m_CellSize; }
             set { m_CellSize = value; }
         }
+
+        public enum Axis
+        {
+            Horizontal,
+            Vertical
+        }
+
+        [SerializeField]
+        Axis m_StartAxis;
+
+        public Axis startAxis
+        {
+            get { return m_StartAxis; }
+            set { m_StartAxis = value; }
+        }
     }
 }

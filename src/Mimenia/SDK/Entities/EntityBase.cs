@@ -66,9 +66,10 @@ namespace Mimenia.SDK.Entities
             return Create(_data, Player.Current, Player.Current.Entities.NewID(), _position, null);
         }
 
-        internal static EntityBase Create(EntityData _data, Player _player, ushort _id, Vector3 _position, JsonObject _saved)
+        /// <summary>An entity of the entry, of the type given or else of the entry's type</summary>
+        internal static EntityBase Create(EntityData _data, Player _player, ushort _id, Vector3 _position, JsonObject _saved, Type _type = null)
         {
-            var _type = (Type)_data.EntityType ?? typeof(EntityDefault);
+            _type = _type ?? (Type)_data.EntityType ?? typeof(EntityDefault);
             var _entity = (EntityBase)CreateInstance(_type);
             _entity.name = _data.name;
             _entity.EntityData = _data;

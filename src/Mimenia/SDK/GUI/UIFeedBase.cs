@@ -220,6 +220,12 @@ namespace Mimenia.SDK.GUI
             return CollectedItem.Contains(_entity);
         }
 
+        /// <summary>The recipe cells fill columns first when true, else rows</summary>
+        protected void SetAxis(bool _vertical)
+        {
+            RecieptItems.GetComponent<GridLayoutGroup>().startAxis = _vertical ? GridLayoutGroup.Axis.Vertical : GridLayoutGroup.Axis.Horizontal;
+        }
+
         /// <summary>The collector sprite of the entity's production, if it has one</summary>
         protected Sprite GetSawingIcon(EntityBase _entity)
         {

@@ -141,6 +141,11 @@ namespace Mimenia.SDK.Items
             return true;
         }
 
+        public bool AddItem(Item _item, GameObject _source, StatisticTag _tag, ProcessMethod _method)
+        {
+            return AddItem(_item.id, (int)_item.Count, _source, _tag, _method);
+        }
+
         /// <summary>Shows the gains that were put off</summary>
         public void EffectDelayExecute(EffectStack _effects)
         {

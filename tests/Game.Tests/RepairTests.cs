@@ -1,0 +1,123 @@
+using System.Linq;
+using Mimenia.SDK;
+using Mimenia.SDK.Entities;
+using Mimenia.SDK.GUI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Game")]
+public class RepairTests
+{
+    const int Coins = 1, Exp = 3, Wheat = 4, Pickaxe = 72, Barn = 101, Tower = 102, Workshop = 103;
+    readonly GameFixture game;
+
+    public RepairTests(GameFixture _game)
+    {
+        game = _game;
+        game.FreshStart();
+    }
+
+    static T Entity<T>(int _eID) where T : EntityBase
+    {
+        return (T)Player.Current.Entities.GetEntityByID((ushort)_eID);
+    }
+
+    static void TapOn(EntityBase _entity)
+    {
+        Ui.Tap(_entity.ViewObjectPosition);
+    }
+
+    static bool ClickOk()
+    {
+        return Ui.Click(Ui.Field<Button>(Ui.Window<UIDefaultNeedItem>(), "okButton"));
+    }
+
+    static TentGenerator Tent(EntityBase _entity)
+    {
+        return _entity.ViewObject.GetComponent<TentGenerator>();
+    }
+
+    [Fact]
+    public void ABrokenBarnIsPaidRepairedInATentWhoseProgressATapShowsAndClaimedRepairedForGood()
+    {
+        var barn = Entity<EntityRepairableBusiness>(Barn);
+        TapOn(barn);
+        Assert.Contains("countText: \"100/30\"", GameHost.Screen());
+        Assert.True(ClickOk());
+        Assert.Equal(70, Ui.Items.ItemCount(Coins));
+        Assert.Equal(0, Ui.Items.ItemCount(Wheat));
+        Assert.True(barn.IsRepairing);
+        Assert.False(Tent(barn).Ribbon.activeSelf);
+
+        TapOn(barn);
+        Assert.True(Ui.Window<UIProgressInterface>().IsOpened);
+        Assert.Contains("timeText: \"0:30\"", GameHost.Screen());
+        EngineLoop.Run(31f);
+        Assert.True(Tent(barn).Ribbon.activeSelf);
+        var balloons = Tent(barn).GetComponentsInChildren<BalloonController>();
+
+        TapOn(barn);
+        Assert.True(barn.IsRepaired);
+        Assert.Equal(5, Ui.Items.ItemCount(Exp));
+        Assert.All(balloons, b => Assert.Null(b.transform.parent));
+        EngineLoop.Run(1f);
+        Assert.Null(barn.ViewObject.GetComponent<TentGenerator>());
+        Assert.Equal(1, barn.ViewObject.GetComponent<EntityModeSwitcher>().Mode);
+        EngineLoop.Run(6f);
+        Assert.All(balloons, b => Assert.True(b == null));
+
+        game.Restart();
+        Assert.True(Entity<EntityRepairableBusiness>(Barn).IsRepaired);
+        TapOn(Entity<EntityBase>(Barn));
+        Assert.True(Ui.Window<UIFactory>().IsOpened);
+    }
+
+    [Fact]
+    public void ShortOfTheRepairItemsTheRepairIsDeclined()
+    {
+        Ui.Items.RemoveItem(Wheat, 1);
+        var barn = Entity<EntityRepairableBusiness>(Barn);
+        TapOn(barn);
+        Assert.True(ClickOk());
+        Assert.False(barn.IsRepairing);
+        Assert.Equal(100, Ui.Items.ItemCount(Coins));
+        Assert.Equal(2, Ui.Items.ItemCount(Wheat));
+        Assert.Null(Tent(barn));
+    }
+
+    [Fact]
+    public void TheWizardTowerIsReplacedByItsNextEntityAfterRepair()
+    {
+        var tower = Entity<EntityWizardTower>(Tower);
+        var place = tower.ViewObjectPosition;
+        TapOn(tower);
+        Assert.True(ClickOk());
+        EngineLoop.Run(11f);
+        TapOn(tower);
+        Assert.True(tower.IsRepaired);
+        EngineLoop.Run(1.5f);
+
+        Assert.Null(Entity<EntityBase>(Tower));
+        var next = Player.Current.Entities.GetEntities<EntityCrafter>().Single(e => e.ViewObjectPosition == place);
+        game.Restart();
+        Assert.Null(Entity<EntityBase>(Tower));
+        Assert.Equal(2, Player.Current.Entities.GetEntities<EntityCrafter>().Count);
+    }
+
+    [Fact]
+    public void ATapOnTheWorkshopClaimsItsFinishedGoods()
+    {
+        var workshop = Entity<EntityCrafter>(Workshop);
+        var jobs = workshop.GetData<ComponentJobQueueData>();
+        jobs.AddJob(jobs.Settings.RecipeList[0]);
+        var animator = workshop.ViewObject.GetComponent<Animator>();
+        EngineLoop.Run(21f);
+
+        TapOn(workshop);
+        Assert.Equal(1, Ui.Items.ItemCount(Pickaxe));
+        Assert.False(jobs.GotDrop());
+        TapOn(workshop);
+        Assert.Equal(1, Ui.Items.ItemCount(Pickaxe));
+    }
+}
