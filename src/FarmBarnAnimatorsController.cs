@@ -190,7 +190,7 @@ public class FarmBarnAnimatorsController : MonoBehaviour {
     
     void OnProduceUpdate(ComponentJobQueueData jobData, EntityJob arg2)
     {
-        int state = 3 - (int)(3f * (jobData.GetCurrentJob().endingTime - Clocks.time - 1) / jobData.Settings.RecipeList[0].Time);
+        int state = 3 - (int)(3f * (jobData.GetCurrentJob().endingTime - Clocks.time - 1) / arg2.Recipe.Time);
         foreach (var anim in animators)
             anim.TryStartAnimation(state);
     }
