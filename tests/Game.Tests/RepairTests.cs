@@ -112,12 +112,68 @@ public class RepairTests
         var jobs = workshop.GetData<ComponentJobQueueData>();
         jobs.AddJob(jobs.Settings.RecipeList[0]);
         var animator = workshop.ViewObject.GetComponent<Animator>();
+        Assert.Equal(Animator.StringToHash("start"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
         EngineLoop.Run(21f);
+        Assert.Equal(Animator.StringToHash("end"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
 
         TapOn(workshop);
         Assert.Equal(1, Ui.Items.ItemCount(Pickaxe));
         Assert.False(jobs.GotDrop());
         TapOn(workshop);
         Assert.Equal(1, Ui.Items.ItemCount(Pickaxe));
+    }
+
+    static void Repair(EntityBase _entity, float _time)
+    {
+        TapOn(_entity);
+        Assert.True(ClickOk());
+        EngineLoop.Run(_time + 1f);
+        TapOn(_entity);
+    }
+
+    [Fact]
+    public void TheRepairedBarnsBedsGrowByTheStagesOfItsJobAndAreHarvestedWithItsGoods()
+    {
+        var barn = Entity<EntityRepairableBusiness>(Barn);
+        Repair(barn, 30f);
+        Ui.Items.AddItem(Wheat, 1);
+        TapOn(barn);
+        var cell = GameHost.PathOf(Ui.Window<UIFactory>().GetComponentsInChildren<ReceipeItem>()[1].transform);
+        Assert.True(GameHost.Drag(cell, new Vector2[] { GameCamera.CameraActive.WorldToScreenPoint(barn.ViewObjectPosition) }));
+        Ui.Window<UIFactory>().Close();
+        var beds = barn.ViewObject.GetComponentsInChildren<FarmBarnAnimator>();
+        EngineLoop.Run(2f);
+        Assert.All(beds, b => Assert.Equal("grow1", b.currentState + "" + b.stage));
+        EngineLoop.Run(40f);
+        Assert.All(beds, b => Assert.Equal("grow3", b.currentState + "" + b.stage));
+        EngineLoop.Run(20f);
+        Assert.All(beds, b => Assert.Equal(FarmBarmAnimState.ready, b.currentState));
+        TapOn(barn);
+        Assert.Equal(1, Ui.Items.ItemCount(5));
+        EngineLoop.Run(2f);
+        Assert.All(beds, b => Assert.Equal(FarmBarmAnimState.harvest, b.currentState));
+    }
+
+    [Fact]
+    public void APackedBakeryComesBackWithItsJobWhenATapOpensItsFinishedTent()
+    {
+        var bakery = Entity<EntityBusiness>(60);
+        Assert.True(bakery.StartJob(bakery.jobs.Settings.RecipeList[0].Item.Data));
+        var json = bakery.Serialize();
+        bakery.Destroy(false, true);
+        var builder = EntityBuilder.CreateStatic(bakery.EntityData, bakery.ViewObjectPosition, false);
+        builder.BuildTimerComplete();
+        builder.JSONData = json;
+        Assert.True(Tent(builder).Ribbon.activeSelf);
+        EntityBase built = null;
+        System.Action<EntityBase, bool> onBuilt = (e, b) => built = e;
+        EntityBuilder.OnGlobalBuilt += onBuilt;
+        TapOn(builder);
+        EntityBuilder.OnGlobalBuilt -= onBuilt;
+
+        Assert.Equal(bakery.EntityData, built.EntityData);
+        Assert.IsType<EntityBusiness>(built);
+        Assert.True(((EntityBusiness)built).IsWorking());
+        Assert.Empty(Player.Current.Entities.GetEntities<EntityBuilder>());
     }
 }
