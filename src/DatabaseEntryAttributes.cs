@@ -28,7 +28,7 @@ public class TypeSwitchAttribute : PropertyAttribute
 {
     public System.Type[] types;
 
-    public TypeSwitchAttribute(System.Type[] types)
+    public TypeSwitchAttribute(params System.Type[] types)
     {
         this.types = types;
     }

@@ -4,6 +4,7 @@ using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 ///     The camera over the island: an orthographic camera looking down at the map. It maps screen points to the map and
@@ -41,6 +42,9 @@ public class GameCamera : MonoBehaviour
 
     /// <summary>A tap on the map that hit no map object</summary>
     public static event Action OnEmptyClick;
+
+    /// <summary>The UI objects a click hits, which a handler may filter (no UI raycast runs here: the host clicks UI objects by path)</summary>
+    public static event Action<List<RaycastResult>, PointerEventData> OnClickUI;
 
     /// <summary>Before every tap on the map</summary>
     public event Action preClick;

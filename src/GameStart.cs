@@ -20,6 +20,8 @@ public class GameStart : MonoBehaviour
         new GameObject("ClickerManager", typeof(ClickerManager));
         new GameObject("Player", typeof(Player));
         Instantiate(Resources.Load<HUD>("HUD"), _gui.transform).name = "HUD";
+        Instantiate(Resources.Load<UIActiveQuest>("UIActiveQuest"), UIMainInterface.MainInterface.transform).name = "UIActiveQuest";
+        Instantiate(Resources.Load<UIQuestNotification>("UIQuestNotification"), UIMainInterface.MainInterface.transform).name = "UIQuestNotification";
         Instantiate(Resources.Load<GUIVignette>("GUIVignette"), _gui.transform).name = "GUIVignette";
         Instantiate(Resources.Load<DropContainer>("DropContainer"), _gui.transform).name = "DropContainer";
         GUIManager.Instance.GetWindow<ItemDropInterface>();

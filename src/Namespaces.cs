@@ -117,3 +117,31 @@ namespace Mimenia.SDK.Entities.Components
     {
     }
 }
+
+namespace SimpleJSON
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Loading
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Entities.Tiles
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace Mimenia.SDK.Entities.Buildings
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}

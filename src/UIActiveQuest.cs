@@ -30,6 +30,19 @@ public class UIActiveQuest : MonoBehaviour
         CBQuestManager.OnQuestStage += CBQuestManager_OnQuestStage;
     }
 
+    private void OnDestroy()
+    {
+        Player.OnBeforeLoad -= PlayerOnOnBeforeLoad;
+        Player.OnAfterLoaded -= Player_OnAfterLoaded;
+        Player.OnActiveChanged -= PlayerOnOnAfterLoaded;
+        GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened;
+        GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
+        CBQuestManager.OnQuestPending -= CBQuestManager_OnQuestPending;
+        CBQuestManager.OnQuestBegin -= CbQuestManagerOnOnQuestBegin;
+        CBQuestManager.OnQuestComplete -= CBQuestManager_OnQuestComplete;
+        CBQuestManager.OnQuestStage -= CBQuestManager_OnQuestStage;
+    }
+
     private void PlayerOnOnBeforeLoad(Player _player, bool _b)
     {
         _newtList.Clear();

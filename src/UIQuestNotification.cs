@@ -34,6 +34,16 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         GUIManager.OnWindowClosed += GUIManager_OnWindowClosed;
     }
 
+    private void OnDestroy()
+    {
+        Pool.Clear();
+        CBQuestManager.OnQuestPending -= OnQuestPending;
+        Player.OnBeforeLoad -= HideAll;
+        TutorialBase.OnGlobalStartEvent -= TutorialBaseOnOnGlobalStartEvent;
+        GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened;
+        GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
+    }
+
     public void HideAll()
     {
         StopAllCoroutines();
@@ -145,7 +155,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         }
         else
         {
-            ShowPrefab(Quest.GiverPrefab);
+            ShowPrefab(Quest.icon);
         }
     }
 

@@ -12,5 +12,18 @@ namespace UnityEngine
             startedAt = Time.time;
             return true;
         }
+
+        public bool Play(string animation)
+        {
+            playing = animation;
+            startedAt = Time.time;
+            return true;
+        }
+
+        /// <summary>Clips have no length here: nothing is still playing</summary>
+        public bool isPlaying
+        {
+            get { return false; }
+        }
     }
 }

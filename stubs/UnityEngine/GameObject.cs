@@ -100,7 +100,11 @@ namespace UnityEngine
             if (type == typeof(RectTransform) || type == typeof(Transform))
             {
                 if (!(transform is RectTransform) && type == typeof(RectTransform))
-                    ReplaceTransform(new RectTransform { localPosition = transform.localPosition, localScale = transform.localScale });
+                {
+                    var old = transform;
+                    ReplaceTransform(new RectTransform { localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale });
+                    transform.TakePlace(old);
+                }
                 return transform;
             }
             var c = (Component)Activator.CreateInstance(type, true);

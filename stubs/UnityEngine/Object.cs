@@ -9,7 +9,8 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1
+        HideInHierarchy = 1,
+        HideInInspector = 2
     }
 
     public class Object

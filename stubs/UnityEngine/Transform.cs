@@ -76,6 +76,19 @@ namespace UnityEngine
                 EngineLoop.HierarchyActivation(gameObject, nowActive);
         }
 
+        // Takes the old transform's place in the hierarchy (a Transform that became a RectTransform)
+        internal void TakePlace(Transform old)
+        {
+            parentTransform = old.parentTransform;
+            if (parentTransform != null)
+                parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+            foreach (var c in old.children)
+            {
+                c.parentTransform = this;
+                children.Add(c);
+            }
+        }
+
         static float Div(float a, float b)
         {
             return b == 0f ? a : a / b;
@@ -206,6 +219,13 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+
+        /// <summary>No anchors are laid out: the local position</summary>
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
 
         public Rect rect
         {

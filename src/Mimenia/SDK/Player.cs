@@ -59,6 +59,11 @@ namespace Mimenia.SDK
             get { return GetComponent<PlayerEntities>(); }
         }
 
+        public CBQuestManager Quests
+        {
+            get { return GetComponent<CBQuestManager>(); }
+        }
+
         public PlayerPopulation Population
         {
             get { return new PlayerPopulation(this); }
@@ -90,7 +95,7 @@ namespace Mimenia.SDK
             {
                 OnActiveChanged(this);
             }
-            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(PlayerEntities), typeof(AreaSavedata) })
+            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(PlayerEntities), typeof(AreaSavedata), typeof(CBQuestManager) })
             {
                 ((PlayerStored)gameObject.AddComponent(_type)).Player = this;
             }

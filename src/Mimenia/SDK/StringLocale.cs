@@ -21,5 +21,11 @@ namespace Mimenia.SDK
         {
             return new StringLocale { tag = _tag };
         }
+
+        /// <summary>The text of the tag in the current language</summary>
+        public static explicit operator string(StringLocale _locale)
+        {
+            return Language.Get(_locale.tag);
+        }
     }
 }

@@ -27,6 +27,13 @@ namespace UnityEngine.UI
             get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
+
+        /// <summary>The rect takes the sprite's size</summary>
+        public void SetNativeSize()
+        {
+            if (m_Sprite != null)
+                ((RectTransform)transform).sizeDelta = m_Sprite.rect.size;
+        }
     }
 
     public class RawImage : MaskableGraphic

@@ -32,6 +32,13 @@ namespace Mimenia.SDK.Items
             }
         }
 
+        /// <summary>Pays the items, as Pay of a list</summary>
+        public static void Pay(Item[] _items, StatisticTag _tag, EventHandler _onAccepted, EventHandler _onDeclined = null,
+            GameObject target = null)
+        {
+            Pay((IList<Item>)_items, _tag, _onAccepted, _onDeclined, target);
+        }
+
         /// <summary>Pays one item, as Pay of a list</summary>
         public static void Pay(Item _item, StatisticTag _tag, EventHandler _onAccepted, EventHandler _onDeclined = null,
             GameObject viewObject = null)

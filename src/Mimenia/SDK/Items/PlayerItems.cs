@@ -173,6 +173,23 @@ namespace Mimenia.SDK.Items
             return _all;
         }
 
+        /// <summary>Adds the items, as AddItems of a list</summary>
+        public bool AddItems(Item[] _items, GameObject _source, StatisticTag tag)
+        {
+            return AddItems((IList<Item>)_items, _source, tag);
+        }
+
+        /// <summary>Whether the storage takes the items: Reject refuses what would overfill it, the other methods take all</summary>
+        public bool CanAddItems(IList<Item> _items, ProcessMethod _method)
+        {
+            long _weight = 0;
+            foreach (var _item in _items)
+            {
+                _weight += _item.Data.Weightless ? 0 : _item.Count;
+            }
+            return _method != ProcessMethod.Reject || totalCount() + _weight <= Size;
+        }
+
         public bool RemoveItem(int _id, int _count)
         {
             return CanRemoveItem(_id, _count) && AddItem(_id, -_count);

@@ -59,6 +59,7 @@ namespace Mimenia.SDK.Quests
         {
             if (serialized == null || changed)
             {
+                changed = false;
                 JsonObject quest = new JsonObject();
                 JsonArray storeTasks = new JsonArray();
 
@@ -79,8 +80,6 @@ namespace Mimenia.SDK.Quests
 
                 serialized = quest;
             }
-
-            Debug.Log(serialized);
 
             return serialized;
         }

@@ -1,0 +1,10 @@
+namespace Mimenia.SDK.Quests
+{
+    /// <summary>
+    ///     How a quest was made.
+    /// </summary>
+    public enum QuestComplexity
+    {
+        Premade
+    }
+}

@@ -1,0 +1,11 @@
+namespace Mimenia.SDK.Quests
+{
+    /// <summary>
+    ///     Where a quest is: taken and running, or done.
+    /// </summary>
+    public enum QuestState
+    {
+        Active,
+        Complete
+    }
+}

@@ -1,0 +1,11 @@
+namespace Mimenia.SDK.Quests
+{
+    /// <summary>
+    ///     Who gives a quest.
+    /// </summary>
+    public enum QuestType : byte
+    {
+        Citizen,
+        ONETIME
+    }
+}
