@@ -18,5 +18,18 @@ namespace UnityEngine
             playing = animation;
             startedAt = Time.time;
         }
+
+        public bool Play(string animation)
+        {
+            playing = animation;
+            startedAt = Time.time;
+            return true;
+        }
+
+        /// <summary>Clips have no length here: nothing is still playing</summary>
+        public bool isPlaying
+        {
+            get { return false; }
+        }
     }
 }

@@ -1,7 +1,7 @@
 namespace Mimenia.SDK.Quests
 {
     /// <summary>
-    ///     The kinds of quests.
+    ///     Who gives a quest.
     /// </summary>
     public enum QuestType : byte
     {
