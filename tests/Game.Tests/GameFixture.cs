@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-///     Starts the game as the host does, with the server stand-in and a temporary data folder; the game keeps static
-///     singletons, so tests run one at a time.
+///     Starts the game as the host does, with the server stand-in and a temporary data folder and the same random numbers
+///     each time; the game keeps static singletons, so tests run one at a time.
 /// </summary>
 public class GameFixture : IDisposable
 {
@@ -30,6 +30,7 @@ public class GameFixture : IDisposable
         EngineLoop.Reset();
         if (_beforeStart != null)
             _beforeStart();
+        UnityEngine.Random.InitState(1);
         GameHost.Start();
         EngineLoop.Run(0.5f);
     }
