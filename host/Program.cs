@@ -59,7 +59,8 @@ public static class GameHost
                     Console.Write(Screen());
                     break;
                 case "click":
-                    Console.WriteLine(Click(line.Trim().Substring(6)) ? "clicked" : "nothing to click at " + line.Trim().Substring(6));
+                    var refusal = ClickAt(line.Trim().Substring(6));
+                    Console.WriteLine(refusal == null ? "clicked" : refusal + line.Trim().Substring(6));
                     break;
                 case "tap":
                     Tap(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
@@ -162,13 +163,21 @@ public static class GameHost
     /// <summary>A UI click: every pointer-click handler of the object at the path (a Button runs its onClick).</summary>
     public static bool Click(string path)
     {
+        return ClickAt(path) == null;
+    }
+
+    /// <summary>A UI click, when the game lets it reach the object; null when it was clicked, else why not.</summary>
+    static string ClickAt(string path)
+    {
         var go = Find(path);
         if (go == null || !go.activeInHierarchy)
-            return false;
+            return "nothing to click at ";
+        if (!GameCamera.ClickUI(go))
+            return "click refused at ";
         var handlers = go.GetComponents<IPointerClickHandler>();
         foreach (var h in handlers)
             h.OnPointerClick(new PointerEventData(EventSystem.current));
-        return handlers.Length > 0;
+        return handlers.Length > 0 ? null : "nothing to click at ";
     }
 
     /// <summary>A touch at a screen point: the finger is down for one frame and lifted for the next.</summary>

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
+using Mimenia.SDK.Tutorial;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -242,6 +244,26 @@ public class GameCamera : MonoBehaviour
             }
         }
         return false;
+    }
+
+    /// <summary>A UI click on the object: the OnClickUI handlers may take it away; while owners or running tutorials name UI
+    ///     targets, only a click on one of them or inside one reaches the object</summary>
+    public static bool ClickUI(GameObject _target)
+    {
+        var _results = new List<RaycastResult> { new RaycastResult { gameObject = _target } };
+        if (OnClickUI != null)
+        {
+            OnClickUI(_results, new PointerEventData(EventSystem.current));
+        }
+        var _uiTargets = restrictions.Values.Select(r => r.UITarget)
+            .Concat(FindObjectsOfType<TutorialBase>().Where(t => t.currentStage != null).SelectMany(t => t.UITargets))
+            .Where(t => t != null).ToList();
+        bool _reached = _uiTargets.Count == 0;
+        for (var _t = _target.transform; _t != null && !_reached; _t = _t.parent)
+        {
+            _reached = _uiTargets.Contains(_t.gameObject);
+        }
+        return _reached && _results.Count > 0;
     }
 
     /// <summary>The topmost object with a collider whose box holds the map point under the screen point</summary>

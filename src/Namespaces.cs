@@ -145,3 +145,10 @@ namespace Mimenia.SDK.Entities.Buildings
     {
     }
 }
+
+namespace Mimenia.SDK.Attributes
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}

@@ -1,4 +1,4 @@
-using Mimenia.SDK.Player;
+using static Mimenia.SDK.Player;
 using Mimenia.SDK.Tutorial;
 using UnityEngine;
 

@@ -7,6 +7,12 @@ public static class AudioController
 {
     static readonly List<string> played = new List<string>();
 
+    /// <summary>The ids asked to play, in order</summary>
+    public static IReadOnlyList<string> Played
+    {
+        get { return played; }
+    }
+
     public static AudioObject Play(string audioID)
     {
         played.Add(audioID);

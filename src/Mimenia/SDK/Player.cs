@@ -189,10 +189,11 @@ namespace Mimenia.SDK
             return _profile;
         }
 
-        /// <summary>Saves the loaded profile to PlayerPrefs and posts it to the server, as the settings and arguments allow</summary>
+        /// <summary>Saves the loaded profile to PlayerPrefs and posts it to the server, as the settings and arguments allow; not
+        ///     while a strong tutorial runs</summary>
         public void Save(bool _local = true, bool _toServer = true)
         {
-            if (!Loaded)
+            if (!Loaded || Tutorial.Tutorials.BlocksSaving)
             {
                 return;
             }

@@ -112,6 +112,11 @@ namespace UnityEngine
             return value < 0f ? 0f : value > 1f ? 1f : value;
         }
 
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            return Abs(target - current) <= maxDelta ? target : current + (target > current ? maxDelta : -maxDelta);
+        }
+
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);

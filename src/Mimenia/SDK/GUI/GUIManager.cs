@@ -18,6 +18,9 @@ namespace Mimenia.SDK.GUI
 
         private readonly List<Action> waiting = new List<Action>();
 
+        /// <summary>The HUD stays hidden, whatever windows open and close</summary>
+        internal bool MainUIHidden;
+
         private void Awake()
         {
             Instance = this;
@@ -139,12 +142,12 @@ namespace Mimenia.SDK.GUI
             }
         }
 
-        /// <summary>The HUD shows while no window but secondary ones is open</summary>
-        private void RefreshMainInterface()
+        /// <summary>The HUD shows while it is not hidden and no window but secondary ones is open</summary>
+        internal void RefreshMainInterface()
         {
             if (UIMainInterface.MainInterface != null)
             {
-                UIMainInterface.MainInterface.Show(WindowBase.Opened.All(w => (w.Settings & WindowBase.WindowSettings.Secondary) > 0));
+                UIMainInterface.MainInterface.Show(!MainUIHidden && WindowBase.Opened.All(w => (w.Settings & WindowBase.WindowSettings.Secondary) > 0));
             }
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Plugins;
 using UnityEngine;
@@ -45,6 +46,14 @@ namespace Mimenia.SDK.GUI
         public GroupLayoutPool getRecieptItems
         {
             get { return RecieptItems; }
+        }
+
+        /// <summary>The recipe cell of the open feed window that makes the item (only a shown one when asked); null when none</summary>
+        public static GameObject GetItemObject(ItemData _item, bool _shownOnly)
+        {
+            var _cell = CurrentFeedWindow == null ? null : CurrentFeedWindow.RecieptItems.GetComponentsInChildren<ReceipeItem>(!_shownOnly)
+                .FirstOrDefault(c => c.receipeCraftData != null && c.receipeCraftData.Item.id == _item.id);
+            return _cell != null ? _cell.gameObject : null;
         }
 
         public override bool Open(EntityBase _entity)

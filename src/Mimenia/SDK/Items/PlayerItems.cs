@@ -238,6 +238,11 @@ namespace Mimenia.SDK.Items
             return ItemCount(_id) >= _count;
         }
 
+        public bool CanRemoveItem(Item _item)
+        {
+            return ItemCount(_item.id) >= _item.Count;
+        }
+
         public bool CanRemoveItems(IList<Item> _items, int _multiplier = 1)
         {
             var _need = new Dictionary<int, long>();
