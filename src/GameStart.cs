@@ -3,6 +3,7 @@ using Mimenia.SDK.Fences;
 using Mimenia.SDK.SocialPlatforms;
 using Mimenia.SDK.IAP;
 using Mimenia.SDK.Tools;
+using Mimenia.SDK.Tutorial;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,8 @@ using UnityEngine;
 /// </summary>
 public class GameStart : MonoBehaviour
 {
+    private Tutorial firstTutorial;
+
     void Awake()
     {
         new GameObject("Clocks", typeof(Clocks));
@@ -41,6 +44,9 @@ public class GameStart : MonoBehaviour
         Instantiate(Resources.Load<SoaringText>("SoaringText"), UIMainInterface.MainInterface.transform).name = "SoaringText";
         Map.instance.gameObject.AddComponent<MapSimple>();
         Instantiate(Resources.Load<HouseFenceBuilder>("HouseFenceBuilder")).name = "HouseFenceBuilder";
+        Instantiate(Resources.Load<UIItemCountSlider>("UIItemCountSlider"), HUD.instance.transform).name = "UIItemCountSlider";
+        firstTutorial = Instantiate(Resources.Load<Tutorial>("TutorialFirst"));
+        firstTutorial.name = "TutorialFirst";
     }
 
     void OnDestroy()
@@ -48,9 +54,14 @@ public class GameStart : MonoBehaviour
         Player.OnLoaded -= OnPlayerLoaded;
     }
 
-    // The game's own analytics start their session once the player is loaded.
-    static void OnPlayerLoaded(Player _player, bool _current)
+    // The game's own analytics start their session once the player is loaded; a new player starts the first tutorial, which
+    // goes on where it was when it was saved running, and does not start again once played
+    void OnPlayerLoaded(Player _player, bool _current)
     {
         MimeniaAnalytics.OnPlayerLoaded();
+        if (Tutorials.PlayCount(firstTutorial) == 0)
+        {
+            Tutorials.Play(firstTutorial);
+        }
     }
 }

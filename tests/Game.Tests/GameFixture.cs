@@ -35,14 +35,17 @@ public class GameFixture : IDisposable
         EngineLoop.Run(0.5f);
     }
 
-    /// <summary>A first start: no PlayerPrefs and nothing on the server.</summary>
-    public void FreshStart()
+    /// <summary>A first start: no PlayerPrefs and nothing on the server; the first tutorial, which a new player starts with,
+    /// is stopped unless the test plays it.</summary>
+    public void FreshStart(bool _tutorial = false)
     {
         EngineLoop.Reset();
         PlayerPrefs.DeleteAll();
         foreach (var file in Directory.GetFiles(ServerDir))
             File.Delete(file);
         Restart();
+        if (!_tutorial)
+            UnityEngine.Object.FindObjectOfType<Mimenia.SDK.Tutorial.Tutorial>().Stop();
     }
 
     public void Dispose()
