@@ -46,7 +46,7 @@ public class TutorialActionMovePath : TutorialAction
 				}
 			}
 		}
-		if (!WaitForComplete) {
+		if (!WaitForComplete || waitList.Count == 0) {
 			Complete();
 		}
 	}

@@ -17,4 +17,9 @@ public class TutorialActionShowAnimation : TutorialAction
 		anim.OnThisClosed += this.Complete;
 	}
 
+	protected override void End()
+	{
+		GUIManager.Instance.GetWindow<UITraningAnimation>().OnThisClosed -= this.Complete;
+	}
+
 }

@@ -18,6 +18,7 @@ public class TutorialActionShowQuestITem : TutorialAction
 
 		if (questList.QuestGuiList.entries.Count < 1)
 		{
+			Complete();
 			return;
 		}
 
@@ -52,7 +53,7 @@ public class TutorialActionShowQuestITem : TutorialAction
 			button.Init((this.Root as QuestActions).Orders, false);
 			i = 0;
 		}
-		Owner.UITargets.Add(questList.QuestGuiList.entries[i].gameObject);
+		Owner.UITargets.Add(button.gameObject);
 
 		GameCamera.UpdateRestrictions();
 
