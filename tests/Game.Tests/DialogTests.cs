@@ -3,6 +3,7 @@ using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
+using Mimenia.SDK.Plugins;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,28 @@ public class DialogTests
         UIDialog.Show("Empty");
         Assert.True(dialog.IsOpened);
         Assert.Empty(dialog.GetComponentsInChildren<UIDialogPart>());
+    }
+
+    [Fact]
+    public void DialogShowsAnItemListAndAnItemListBuyBuysTheShortageWithGems()
+    {
+        const int Wheat = 4;
+        int gems = ItemDatabase.instance.bankCurrencyId;
+        int need = Ui.Items.ItemCount(Wheat) + 2;
+        UIDialog.Show("Need", "Bring wheat", new List<Item> { new Item(Wheat, need) }, new UIDialog.ButtonConfirm());
+        var dialog = Ui.Window<UIDialog>();
+        var cell = dialog.GetComponentsInChildren<ItemPrefab>().Single();
+        Assert.Contains("\"Bring wheat\"", GameHost.Screen());
+        Assert.Equal(need.ToString(), Ui.Field<UnityEngine.UI.Text>(cell, "countText").text);
+
+        UIDialog.Show("Need", new UIDialog.ItemListBuy(new List<Item> { new Item(Wheat, need) }, StatisticTag.RECIPE, null));
+        var buy = dialog.GetComponentsInChildren<BuyItemPrefab>().Single();
+        Assert.Equal(need - 2 + "/" + need, Ui.Field<UnityEngine.UI.Text>(buy, "countText").text);
+        long before = Ui.Items.ItemCount(gems);
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(buy, "buyItemButton")));
+        Assert.Equal(need, Ui.Items.ItemCount(Wheat));
+        Assert.True(Ui.Items.ItemCount(gems) < before);
+        Assert.Equal(need + "/" + need, Ui.Field<UnityEngine.UI.Text>(buy, "countText").text);
     }
 
     [Fact]
