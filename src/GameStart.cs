@@ -29,6 +29,8 @@ public class GameStart : MonoBehaviour
         new GameObject("GameCamera", typeof(GameCamera));
         new GameObject("ClickerManager", typeof(ClickerManager));
         Instantiate(Resources.Load<SpecialOffers>("SpecialOffers")).name = "SpecialOffers";
+        new GameObject("Materials", typeof(Materials));
+        Instantiate(Resources.Load<FestivalManager>("FestivalManager")).name = "FestivalManager";
         new GameObject("Player", typeof(Player));
         new GameObject("SocialManager", typeof(SocialManager));
         new GameObject("IGAWorksMimenia", typeof(IGAWorksMimenia));
@@ -39,6 +41,7 @@ public class GameStart : MonoBehaviour
         Instantiate(Resources.Load<GUIVignette>("GUIVignette"), _gui.transform).name = "GUIVignette";
         Instantiate(Resources.Load<DropContainer>("DropContainer"), _gui.transform).name = "DropContainer";
         GUIManager.Instance.GetWindow<ItemDropInterface>();
+        GUIManager.Instance.GetWindow<UIChristmasTreeIndicator>();
         new GameObject("SceneAddLoader", typeof(SceneAddLoader));
         Instantiate(Resources.Load<AreaManager>("AreaManager")).name = "AreaManager";
         Instantiate(Resources.Load<SoaringText>("SoaringText"), UIMainInterface.MainInterface.transform).name = "SoaringText";

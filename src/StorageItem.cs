@@ -5,7 +5,8 @@ using Mimenia.SDK.Items;
 using UnityEngine.EventSystems;
 
 /// <summary>
-///     A cell of the storage: icon and count of an item or of a stored building; a click offers it for sale (UISaleItem).
+///     A cell of the storage: icon and count of an item or of a stored building; a click offers it for sale (UISaleItem), or
+///     loads it into the festival's sell box that opened the storage (UILoadGoods).
 /// </summary>
 public class StorageItem : ItemPrefab, IPointerClickHandler
 {
@@ -29,7 +30,11 @@ public class StorageItem : ItemPrefab, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData _eventData)
     {
-        if (item != null)
+        if (item != null && UINewStorage._numberBox != -1)
+        {
+            UILoadGoods.Show(item, UINewStorage._numberBox, false);
+        }
+        else if (item != null)
         {
             WindowBase.Open<UISaleItem>().Init(item);
         }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Networking;
+using Mimenia.SDK.Tools;
 using UnityEngine;
 
 namespace Mimenia.SDK
@@ -48,6 +49,7 @@ namespace Mimenia.SDK
         public static event Action<Player, GameVersion> OnVersionChanged;
 
         private int currentLevel = 1;
+        private DateTime savedTime;
 
         public GameVersion VersionLoaded { get; private set; }
         public bool Loaded { get; private set; }
@@ -99,6 +101,18 @@ namespace Mimenia.SDK
         public bool IsCurrent()
         {
             return this == Current;
+        }
+
+        /// <summary>The clock has just (within the last second) reached that hour of the day</summary>
+        public bool IsTimeReachedNow(int _hour)
+        {
+            return _hour >= 0 && (DateTime.Now - Clocks.LastHour(_hour)).TotalSeconds < 1;
+        }
+
+        /// <summary>The clock reached that hour of the day while the player was away, since the profile was saved</summary>
+        public bool IsTimeReachedOffline(int _hour)
+        {
+            return HaveSaves && _hour >= 0 && Clocks.LastHour(_hour) > savedTime;
         }
 
         private void Awake()
@@ -164,6 +178,7 @@ namespace Mimenia.SDK
             string _text;
             var _own = _profile != null && _profile.TryGetValue(PlayerSection, out _text) ? JsonObject.FromJson(_text) : null;
             currentLevel = JSONHelper.Get(_own, "l", 1);
+            savedTime = DateTime.FromBinary(JSONHelper.Get(_own, "t", 0L));
             VersionLoaded = _own != null ? new GameVersion(JSONHelper.Get(_own, "v", "1.0")) : VersionCurrent;
             foreach (var _part in GetComponents<PlayerStored>())
             {
@@ -176,6 +191,7 @@ namespace Mimenia.SDK
         {
             var _own = new JsonObject();
             _own.Add("l", currentLevel);
+            _own.Add("t", DateTime.Now.ToBinary());
             _own.Add("v", VersionCurrent.ToString());
             var _profile = new Dictionary<string, string> { { PlayerSection, _own.ToString() } };
             foreach (var _part in GetComponents<PlayerStored>())

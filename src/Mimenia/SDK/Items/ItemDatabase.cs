@@ -60,6 +60,11 @@ namespace Mimenia.SDK.Items
             return GetByCategory((byte)_category);
         }
 
+        public IList<DatabaseEntry> getByCategory(ItemCategory _category)
+        {
+            return GetByCategory(_category);
+        }
+
         public override string GetCategory(byte _index)
         {
             return ((ItemCategory)_index).ToString();

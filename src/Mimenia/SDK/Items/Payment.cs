@@ -46,6 +46,12 @@ namespace Mimenia.SDK.Items
             Pay(new List<Item> { _item }, _tag, _onAccepted, _onDeclined, viewObject);
         }
 
+        /// <summary>Pays one item, as Pay of a list, for the reason given</summary>
+        public static void Pay(Item _item, EventHandler _onAccepted, EventHandler _onDeclined, GameObject _viewObject, string _reason)
+        {
+            Pay(_item, StatisticTag.DEFAULT, _onAccepted, _onDeclined, _viewObject);
+        }
+
         /// <summary>Gems for an amount: its worth (BasicPrice × count) over one gem's BasicPrice, rounded up, at least 1</summary>
         public static int GetHardPrice(Item _item)
         {

@@ -55,6 +55,7 @@ namespace Mimenia.SDK.Items
         public static event Action<VirtualGood> OnGlobalPurchased;
 
         private readonly Dictionary<int, long> counts = new Dictionary<int, long>();
+        private EffectStack delayed;
 
         public Item Coins
         {
@@ -174,6 +175,49 @@ namespace Mimenia.SDK.Items
             return AddItem(_item.id, (int)_item.Count, _source, _tag, _method);
         }
 
+        /// <summary>Adds the item unless Reject finds no room for it in the storage</summary>
+        public bool AddItem(Item _item, GameObject _source, ProcessMethod _method)
+        {
+            return CanAddItems(new[] { _item }, _method) && AddItem(_item, _source, StatisticTag.DEFAULT, _method);
+        }
+
+        public bool CanAddItem(int _id, int _count)
+        {
+            return CanAddItems(new[] { new Item(_id, _count) }, ProcessMethod.Reject);
+        }
+
+        /// <summary>The items with the counts of one id summed, added to the list given (a new one when null)</summary>
+        public static List<Item> AddItemsToListWithoutDuplicates(IList<Item> _source, List<Item> _target)
+        {
+            _target = _target ?? new List<Item>();
+            foreach (var _item in _source)
+            {
+                var _same = _target.Find(i => i.id == _item.id);
+                if (_same != null)
+                {
+                    _same.Count += _item.Count;
+                }
+                else
+                {
+                    _target.Add(new Item(_item));
+                }
+            }
+            return _target;
+        }
+
+        /// <summary>Gains from now on are kept, not shown, until EffectDelayEnd hands them over</summary>
+        public void EffectDelayBegin()
+        {
+            delayed = new EffectStack();
+        }
+
+        public EffectStack EffectDelayEnd()
+        {
+            var _stack = delayed ?? new EffectStack();
+            delayed = null;
+            return _stack;
+        }
+
         /// <summary>Shows the gains that were put off</summary>
         public void EffectDelayExecute(EffectStack _effects)
         {
@@ -185,6 +229,11 @@ namespace Mimenia.SDK.Items
 
         private void ShowGain(int _id, int _count, GameObject _source, DisplayType _display, bool _isFirst)
         {
+            if (delayed != null)
+            {
+                delayed.Stack.Add(new OnItemUpdateStack(_id, _count, _source, _display, _isFirst));
+                return;
+            }
             if (ItemUpdatedEventEnd != null)
             {
                 ItemUpdatedEventEnd(_id, _count, _source, _display, _isFirst);
@@ -231,6 +280,16 @@ namespace Mimenia.SDK.Items
         public bool RemoveItem(Item _item, GameObject _source, StatisticTag _tag)
         {
             return CanRemoveItem(_item.id, (int)_item.Count) && AddItem(_item.id, -(int)_item.Count, _source, _tag);
+        }
+
+        public bool RemoveItem(Item _item, int _count, GameObject _source)
+        {
+            return RemoveItem(new Item(_item.id, _count), _source, StatisticTag.DEFAULT);
+        }
+
+        public bool RemoveItem(Item _item, GameObject _source, string _reason)
+        {
+            return RemoveItem(_item, _source, StatisticTag.DEFAULT);
         }
 
         public bool CanRemoveItem(int _id, int _count)

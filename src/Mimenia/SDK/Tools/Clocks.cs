@@ -23,6 +23,28 @@ namespace Mimenia.SDK.Tools
             get { return time; }
         }
 
+        /// <summary>Of the hours of the day, the one the clock shows next; -1 when there are none</summary>
+        public static int GetClosestHour(int[] _hours)
+        {
+            int _now = DateTime.Now.Hour;
+            int _closest = -1;
+            foreach (int _hour in _hours)
+            {
+                if (_closest < 0 || (_hour - _now + 23) % 24 < (_closest - _now + 23) % 24)
+                {
+                    _closest = _hour;
+                }
+            }
+            return _closest;
+        }
+
+        /// <summary>When the clock last showed that hour of the day</summary>
+        public static DateTime LastHour(int _hour)
+        {
+            var _time = DateTime.Today.AddHours(_hour);
+            return _time > DateTime.Now ? _time.AddDays(-1) : _time;
+        }
+
         public static string SecToTime(long _seconds)
         {
             var _span = TimeSpan.FromSeconds(Math.Max(0, _seconds));
