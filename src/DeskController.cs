@@ -36,7 +36,7 @@ public class DeskController : MonoBehaviour {
         QuestManager.OnUpdate -= Refresh;
         QuestManager.Player.Items.ItemsUpdatedEvent -= OnItems;
     }
-    private void OnItems(int _pId, int _pCount, Plugins.StatisticTag pStatisticTag) {
+    private void OnItems(int _pId, int _pCount, Mimenia.SDK.Plugins.StatisticTag pStatisticTag) {
         Refresh();
     }
 }

@@ -39,6 +39,7 @@ public class GameCamera : MonoBehaviour
 
     private static readonly Dictionary<object, Restriction> restrictions = new Dictionary<object, Restriction>();
     private static readonly List<GameObject> allowed = new List<GameObject>();
+    private static readonly Dictionary<object, KeyValuePair<GameObject, Action>> dropTargets = new Dictionary<object, KeyValuePair<GameObject, Action>>();
 
     /// <summary>A tap on the map that hit no map object</summary>
     public static event Action OnEmptyClick;
@@ -91,6 +92,7 @@ public class GameCamera : MonoBehaviour
         instance = this;
         restrictions.Clear();
         allowed.Clear();
+        dropTargets.Clear();
         cam = GetComponent<Camera>();
         gameObject.tag = "MainCamera";
         transform.rotation = Quaternion.Euler(90f, 0f, 0f);
@@ -214,6 +216,27 @@ public class GameCamera : MonoBehaviour
                 {
                     allowed.Add(_target.ViewGameObject);
                 }
+            }
+        }
+    }
+
+    /// <summary>Until the UI drag ends, a drop on the target (the object under the finger) runs the action</summary>
+    public static void StartDragOverObserving(object _owner, GameObject _target, Action _onDropped)
+    {
+        dropTargets[_owner] = new KeyValuePair<GameObject, Action>(_target, _onDropped);
+    }
+
+    /// <summary>The UI drag ended at the screen point: the action of the target there runs, and the observing ends</summary>
+    internal static void EndDragOverObserving(Vector3 _screenPosition)
+    {
+        var _hit = instance.ObjectAt(_screenPosition);
+        var _targets = new List<KeyValuePair<GameObject, Action>>(dropTargets.Values);
+        dropTargets.Clear();
+        foreach (var _target in _targets)
+        {
+            if (_hit != null && _target.Key == _hit)
+            {
+                _target.Value();
             }
         }
     }

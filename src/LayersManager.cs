@@ -5,4 +5,7 @@ public static class LayersManager
 {
     /// <summary>The layer of the tappable map clickers</summary>
     public static int clickerLayer = 9;
+
+    /// <summary>The layer of the tappable units</summary>
+    public static int clickableLayer = 10;
 }

@@ -71,6 +71,7 @@ public class QuestFeedMobsQueue : QuestLogic
     private void Refresh(EntityNPC entityNPC, Mimenia.SDK.Quests.QuestInfo _questInfo)
     {
         var entity = Mimenia.SDK.Player.Current.Entities.GetEntity(MobQueue[Progress]);
+        if (entity != entityNPC) return;
 
         entity.Destroy(false, true);
 

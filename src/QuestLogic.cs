@@ -21,6 +21,12 @@ public abstract class QuestLogic : TutorialCondition
     /// <summary>Shows the objective's target on the map</summary>
     public abstract void Show();
 
+    /// <summary>Shows the entity on the map</summary>
+    protected void ShowObject(EntityBase _entity)
+    {
+        GameCamera.instance.ShowObject(_entity.ViewObjectTransform);
+    }
+
     protected virtual void OnQuestBegin()
     {
     }

@@ -1,4 +1,4 @@
-using Mimenia.SDK.Player;
+using static Mimenia.SDK.Player;
 using Mimenia.SDK.Tools;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,7 +81,7 @@ public class UIOrderDetailPanel : MonoBehaviour
         rewardList.Clear();
         foreach (var reward in currentQuest.rewards)
         {
-            if (reward == null || reward.visibility >= QuestReward.Visibility.Hide || reward.Data == null)
+            if (reward == null || reward.visibility >= QuestRewardVisibility.Hide || reward.Data == null)
                 continue;
 
             ItemPrefab prefab = (ItemPrefab) rewardList.getElement(i++);

@@ -25,7 +25,7 @@ public class UIOrderItem : GUIItem, IPointerClickHandler
             int i = 0;
             foreach (var reward in quest.rewards)
             {
-                if (reward.visibility >= QuestReward.Visibility.Hide)
+                if (reward.visibility >= QuestRewardVisibility.Hide)
                     continue;
 
                 ItemPrefab prefab = (ItemPrefab)rewardList.getElement(i++);

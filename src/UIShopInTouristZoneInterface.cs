@@ -48,7 +48,7 @@ public class UIShopInTouristZoneInterface : WindowBase
 
     private void ReciepeDragEnd()
     {
-        if(Vector2.Distance(startPosition, Input.mousePosition) > 0)
+        if(GameCamera.instance.ObjectAt(Input.mousePosition) == entityCustomer.ViewGameObject)
             OnRecieptEnter();
     }
     

@@ -32,5 +32,14 @@ namespace UnityEngine
             loaded[key] = asset;
             return asset;
         }
+
+        // The asset loaded from the path, of whatever type it was loaded as
+        internal static Object Loaded(string path)
+        {
+            foreach (var pair in loaded)
+                if (pair.Key.EndsWith(":" + path) && pair.Value)
+                    return pair.Value;
+            return null;
+        }
     }
 }

@@ -3,7 +3,8 @@
 // say "$type" (a concrete type; for a GameObject field, the object gets that component), "$parent" (the name of a child to
 // put it under), "$active", "$components" (more components on the same object) and "$children" (objects under it, each
 // given as a component with its "$type"); a field that refers to a component of the file's root object says
-// {"$ref": "<its type>"}.
+// {"$ref": "<its type>"}, and one that refers to an object of another data file, loaded before, says
+// {"$asset": "<its path>/<the object's name>"}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -198,6 +199,18 @@ namespace UnityEngine
                 receiver.OnAfterDeserialize();
         }
 
+        // The object of the type and name that the asset is or holds in its fields
+        static Object Find(object holder, string name, Type type, int depth)
+        {
+            var found = holder as Object;
+            if (found != null && type.IsInstanceOfType(found) && found.name == name)
+                return found;
+            if (holder == null || depth > 3 || holder is string || holder.GetType().IsPrimitive)
+                return null;
+            var values = holder is IList ? ((IList)holder).Cast<object>() : Fields(holder.GetType()).Select(f => f.GetValue(holder));
+            return values.Select(v => Find(v, name, type, depth + 1)).FirstOrDefault(o => o != null);
+        }
+
         static object Read(JsonElement value, Type type, string name, GameObject owner, int depth)
         {
             if (value.ValueKind == JsonValueKind.Null)
@@ -209,6 +222,12 @@ namespace UnityEngine
                 JsonElement target;
                 if (value.TryGetProperty("$ref", out target))
                     return owner.transform.root.GetComponent(FindType(target.GetString()));
+                if (value.TryGetProperty("$asset", out target))
+                {
+                    var path = target.GetString();
+                    int at = path.LastIndexOf('/');
+                    return Find(Resources.Loaded(path.Substring(0, at)), path.Substring(at + 1), type, 0);
+                }
                 return MakeAsset(type, name, value, owner, depth);
             }
             if (type == typeof(string))

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Networking;
+using Mimenia.SDK.Quests;
 using UnityEngine;
 
 namespace Mimenia.SDK
@@ -77,6 +78,11 @@ namespace Mimenia.SDK
             get { return GetComponent<CBQuestManager>(); }
         }
 
+        public TaskManagerBasic Tasks
+        {
+            get { return GetComponent<TaskManagerBasic>(); }
+        }
+
         public PlayerPopulation Population
         {
             get { return new PlayerPopulation(this); }
@@ -108,7 +114,7 @@ namespace Mimenia.SDK
             {
                 OnActiveChanged(this);
             }
-            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(PlayerEntities), typeof(AreaSavedata), typeof(CBQuestManager) })
+            foreach (var _type in new[] { typeof(PlayerItems), typeof(PlayerData), typeof(TaskManagerBasic), typeof(PlayerEntities), typeof(AreaSavedata), typeof(CBQuestManager) })
             {
                 ((PlayerStored)gameObject.AddComponent(_type)).Player = this;
             }

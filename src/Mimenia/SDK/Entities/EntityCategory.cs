@@ -15,6 +15,8 @@ namespace Mimenia.SDK.Entities
         Farm,
         Clicker,
         Plant,
-        Garden
+        Garden,
+        Board,
+        NPC
     }
 }

@@ -10,6 +10,23 @@ namespace Mimenia.SDK.GUI
         public static event Action<int> onReciepeDragStart;
         public static event Action onReciepeDragEnd;
 
+        /// <summary>An order of the mobs menu is dragged: the mob of that index waits for it</summary>
+        public static event Action<byte> onMobMenuDragStart;
+
+        /// <summary>The order was dropped on the mob of that index</summary>
+        public static Action<int> onUnitOrderComplete;
+
+        /// <summary>The drag of the order ended on its mob</summary>
+        public static Action onMobMenuDragEnd;
+
+        internal static void MobMenuDragStart(byte _index)
+        {
+            if (onMobMenuDragStart != null)
+            {
+                onMobMenuDragStart(_index);
+            }
+        }
+
         internal static void ReciepeDragStart(int _itemId)
         {
             if (onReciepeDragStart != null)

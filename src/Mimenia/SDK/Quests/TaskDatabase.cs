@@ -9,6 +9,16 @@ namespace Mimenia.SDK.Quests
     {
         public List<TaskCategorySettings> Settings = new List<TaskCategorySettings>();
 
+        public static TaskDatabase instance
+        {
+            get { return DataManager.tasks; }
+        }
+
+        public new TaskData this[int _id]
+        {
+            get { return base[_id] as TaskData; }
+        }
+
         public override string GetCategory(byte _index)
         {
             return ((QuestType)_index).ToString();

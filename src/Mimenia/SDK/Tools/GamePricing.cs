@@ -1,5 +1,6 @@
 using System;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Quests;
 
 namespace Mimenia.SDK.Tools
 {
@@ -21,6 +22,12 @@ namespace Mimenia.SDK.Tools
                 return 0;
             }
             return (_seconds + SecondsPerGem - 1) / SecondsPerGem;
+        }
+
+        /// <summary>The gems that end at once a quest's wait until the time</summary>
+        public static int SpeedUpPrice(QuestType _type, long _time)
+        {
+            return SpeedUpPrice((int)(_time - Clocks.time));
         }
 
         /// <summary>The gems that finish the job's time that is left</summary>
