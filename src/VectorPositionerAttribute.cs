@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-///     Marks a position field that the inspector lets the designer place on the map.
+///     Marks a Vector3 field that holds a point of the map, which the inspector lets one pick on the scene.
 /// </summary>
 public class VectorPositionerAttribute : PropertyAttribute
 {
