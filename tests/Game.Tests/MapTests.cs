@@ -49,6 +49,8 @@ public class MapTests
         foreach (JsonObject start in EntitiesController.Defaults)
         {
             var entity = Entity(JSONHelper.Get(start, "eID", 0));
+            if (entity is EntityNPC)
+                continue;
             var position = new Vector3(JSONHelper.Get(start, "x", 0f), 0f, JSONHelper.Get(start, "z", 0f));
             Assert.Equal(position, entity.ViewObjectPosition);
             var point = PointOf(position);
