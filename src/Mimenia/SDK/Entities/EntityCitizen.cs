@@ -50,15 +50,10 @@ namespace Mimenia.SDK.Entities
             return true;
         }
 
-        protected override void Init()
-        {
-            base.Init();
-            map.OnSelectFirst += OnTap;
-        }
-
-        /// <summary>The request it held is its own again, else it takes one</summary>
+        /// <summary>The request it held is its own again, else it takes one; its tap, after those of its kind, shows its request</summary>
         public override void Start()
         {
+            map.OnSelectFirst += OnTap;
             var _held = Player.Tasks.ActiveQuests.Find(q => q.questGiver == Giver);
             if (_held != null)
             {

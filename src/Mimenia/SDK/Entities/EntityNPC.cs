@@ -138,6 +138,34 @@ namespace Mimenia.SDK.Entities
             }
         }
 
+        /// <summary>Plays the animation where it stands</summary>
+        public void PlayHello(string _anim)
+        {
+            if (unit != null)
+            {
+                unit.appearance.TriggerState(_anim);
+            }
+        }
+
+        /// <summary>Stands still</summary>
+        public void MoveStop()
+        {
+            isMoving = false;
+            if (unit != null)
+            {
+                unit.Stop();
+            }
+        }
+
+        /// <summary>The end of its walk is heard no more</summary>
+        protected void DisapplyOnStop()
+        {
+            if (unit != null)
+            {
+                unit.OnStop -= OnStop;
+            }
+        }
+
         /// <summary>An entity the NPC goes to</summary>
         protected virtual bool IsTarget(EntityBase _entity)
         {
