@@ -66,7 +66,7 @@ namespace Mimenia.SDK.Entities
             return Create(_data, Player.Current, Player.Current.Entities.NewID(), _position, null);
         }
 
-        /// <summary>An entity of the entry, of the type given or else of the entry's type</summary>
+        /// <summary>An entity of the entry, of the type given or else of the entry's type, in the state the entry names (value "state")</summary>
         internal static EntityBase Create(EntityData _data, Player _player, ushort _id, Vector3 _position, JsonObject _saved, Type _type = null)
         {
             _type = _type ?? (Type)_data.EntityType ?? typeof(EntityDefault);
@@ -86,6 +86,11 @@ namespace Mimenia.SDK.Entities
                 _component.Init();
             }
             _entity.Init();
+            var _state = _data.GetValue("state", EntityState.NONE);
+            if (_state != EntityState.NONE)
+            {
+                _entity.StateChange(_state);
+            }
             if (_saved != null)
             {
                 _entity.Deserialize(_saved);
