@@ -36,7 +36,7 @@ public class EntitySanta : EntityCitizen
 	protected override void StartMoving(EntityBase target)
 	{
 		base.StartMoving(target);
-		if (unit == null || CurrentEntityState == EntityState.IDLE)
+		if (unit != null && CurrentEntityState == EntityState.IDLE)
 		{
 			PlayHello(unit.appearance.IdleAnimationStates.GetRandom());
 			if (Quest != null)

@@ -152,3 +152,10 @@ namespace Mimenia.SDK.Attributes
     {
     }
 }
+
+namespace Mimenia.SDK.Helpers.Background
+{
+    internal static class NamespacePlaceholder
+    {
+    }
+}
