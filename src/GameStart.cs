@@ -28,6 +28,7 @@ public class GameStart : MonoBehaviour
         Instantiate(Resources.Load<OceanLayer>("Ocean"), Map.instance.transform).name = "Ocean";
         new GameObject("GameCamera", typeof(GameCamera));
         new GameObject("ClickerManager", typeof(ClickerManager));
+        new GameObject("TouristSpawner", typeof(TouristSpawner));
         Instantiate(Resources.Load<SpecialOffers>("SpecialOffers")).name = "SpecialOffers";
         new GameObject("Player", typeof(Player));
         new GameObject("SocialManager", typeof(SocialManager));

@@ -24,7 +24,7 @@ public class UINeedQuestItem : UINeedBuyItem
                 {
                     SetItems(questInfo);
                 });
-            items.Add(task.State == OtherQuestTask.QuestTaskState.complete ? new Item(task.Item.id, 0) : task.Item);
+            items.Add(task.State == OtherQuestState.done ? new Item(task.Item.id, 0) : task.Item);
         }
 
         CheckButtonActive(items);

@@ -45,6 +45,7 @@ public class UISpeedUpPortInterface : WindowBase
 
     private void SetNextOrder()
     {
+        nextOrders.Clear();
         EntityPort.Request[] requests = port.Requests;
         var stuff = new System.Collections.Generic.List<int>();
 

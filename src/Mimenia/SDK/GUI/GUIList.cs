@@ -41,6 +41,13 @@ namespace Mimenia.SDK.GUI
             return entries[_index];
         }
 
+        /// <summary>The first hidden cell, shown; made when all are shown</summary>
+        public T GetItem<T>() where T : GUIItem
+        {
+            int _index = entries.FindIndex(e => !e.gameObject.activeSelf);
+            return (T)getElement(_index < 0 ? entries.Count : _index);
+        }
+
         /// <summary>A cell for each item, the others hidden</summary>
         public void setList(IList<Item> _items)
         {

@@ -1,0 +1,9 @@
+/// <summary>
+///     The state of a task of a delivery quest: waiting for its items, its items at hand to load, loaded.
+/// </summary>
+public enum OtherQuestState
+{
+    active,
+    load,
+    done
+}
