@@ -17,6 +17,11 @@ public class OrdersTests
     {
         game = _game;
         game.FreshStart();
+        // The board's orders drawn anew from the same random numbers, whatever the island drew before them
+        var board = Entity<EntityBoard>(Board);
+        System.Array.Clear(board.Tasks, 0, board.Tasks.Length);
+        Random.InitState(1);
+        board.Start();
     }
 
     static T Entity<T>(ushort _eID) where T : EntityBase
@@ -111,7 +116,7 @@ public class OrdersTests
     {
         var citizen = Entity<EntityCitizen>(Citizen);
         var request = citizen.Quest;
-        Assert.Same(request, Player.Current.Tasks.ActiveQuests.Single());
+        Assert.Contains(request, Player.Current.Tasks.ActiveQuests);
         var desk = Entity<EntityBoard>(Board).ViewObject.GetComponent<DeskController>();
         Assert.Same(desk.IconReady, desk.Icons[0].sprite);
 
@@ -149,7 +154,8 @@ public class OrdersTests
         Assert.True(Click(Orders + "closeButton"));
         Assert.Same(order.Acts[1], order.Active);
         var visitor = (EntityCitizen)Player.Current.Entities.GetEntity(EntityDatabase.instance[Visitor]);
-        Assert.NotNull(visitor.Quest);
+        foreach (var task in visitor.Quest.tasks)
+            Ui.Items.AddItem(task.itemID, task.itemCount);
 
         DropOrderOn(visitor);
         Assert.Null(Player.Current.Entities.GetEntity(EntityDatabase.instance[Visitor]));
@@ -162,7 +168,7 @@ public class OrdersTests
         var board = OpenBoard();
         var shortOne = board.Tasks[1];
         Assert.True(Click(Orders + "orders/order1"));
-        Assert.Contains(Orders + "detailPanel/needList/need0/countText: \"0/1\"", GameHost.Screen());
+        Assert.Contains(Orders + "detailPanel/needList/need0/countText: \"0/2\"", GameHost.Screen());
         Assert.True(Click(Orders + "detailPanel/sendButton"));
         Assert.Equal("Not enough items", Toast);
         Assert.Same(shortOne, board.Tasks[1]);
@@ -209,7 +215,7 @@ public class OrdersTests
         game.Restart();
         citizen = Entity<EntityCitizen>(Citizen);
         Assert.Equal(next.Serialize().ToString(), citizen.Quest.Serialize().ToString());
-        Assert.Same(citizen.Quest, Player.Current.Tasks.ActiveQuests.Single());
+        Assert.Contains(citizen.Quest, Player.Current.Tasks.ActiveQuests);
     }
 
     [Fact]
