@@ -27,6 +27,22 @@ public class UIMobsInterface : WindowBase
     private Button closeButton;
 
     private EntityCitizen npc;
+
+    /// <summary>The request's items, the citizen the order is dropped on and the first item to drag, for a tutorial to point at</summary>
+    public GameObject needs
+    {
+        get { return needList.gameObject; }
+    }
+
+    public GameObject mobParent
+    {
+        get { return npc.ViewGameObject; }
+    }
+
+    public Component showItemButton
+    {
+        get { return needList.getElement(0); }
+    }
     private int index;
 
     public static void Show(EntityCitizen _npc)

@@ -70,6 +70,25 @@ public class FestivalTests
     }
 
     [Fact]
+    public void TheTreeQuestAfterTheBakeryIsDoneWhenTheTreesRewardIsCollected()
+    {
+        var quests = Player.Current.Quests;
+        quests.QuestPendingBegin();
+        quests.QuestPendingBegin();
+        quests.GetReward(quests.QuestsCharacter.GetCurrents().Single());
+        quests.QuestPendingBegin();
+        var order = quests.QuestsCharacter.GetCurrents().Single();
+        Assert.Equal("tree", order.OwnerQuest.name);
+        Hang(0);
+        Hang(0);
+        Assert.False(order.Active.Stages[0].IsComplete);
+
+        EngineLoop.Run(5.5f);
+        TapOn(Entity<EntityChristmasTree>());
+        Assert.True(order.Active.Stages[0].IsComplete);
+    }
+
+    [Fact]
     public void NoDecorIsHungWhileTheRewardWaits()
     {
         var tree = Entity<EntityChristmasTree>();

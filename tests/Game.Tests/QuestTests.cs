@@ -129,7 +129,7 @@ public class QuestTests
         game.Restart();
         EngineLoop.Run(1.5f);
         Assert.True(Quests.IsComplete(Quests.QuestsCharacter.Quests[0]));
-        Assert.Null(UIQuestNotification.Instance.Quest);
+        Assert.Same(Quests.QuestsCharacter.Quests[1], UIQuestNotification.Instance.Quest);
         var order = Running("cottage");
         Assert.True(order.IsLoaded);
         Assert.Same(order.Acts[1].Stages[0], order.Acts[1].currentStage);

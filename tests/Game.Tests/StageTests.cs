@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 [Collection("Game")]
 public class StageTests
 {
-    const int Bread = 6;
+    const int Bread = 6, Board = 120, Citizen = 121, Garland = 161;
     readonly Tutorial tutorial;
 
     public StageTests(GameFixture _game)
@@ -265,5 +265,66 @@ public class StageTests
         Ui.Items.AddItem(Bread, 1);
         Assert.Equal(1, Tutorials.PlayCount(other));
         Assert.False(Waiting);
+    }
+
+    [Fact]
+    public void UITargetStagesPointAtTheOrdersSendButtonTheMobsMenuAndTheTreesOwnedDecor()
+    {
+        UIMobsInterface.Show((EntityCitizen)Entity(Citizen));
+        var mobs = Ui.Window<UIMobsInterface>();
+        mobs.Close();
+        Ui.Items.AddItem(Garland, 1);
+        Ui.Tap(Player.Current.Entities.GetEntity<EntityChristmasTree>().ViewObjectPosition);
+        Play(Stage<TutorialActionTargetUIOrders>(s => s.SendButton = true), Stage<TutorialActionTargetMobUI>(s => s.ShowButton = true),
+            Stage<TutorialActionSelectTreeDecor>(), Hold());
+        Assert.Equal(new[] { Ui.Window<UIOrdersInterface>().detailPanel.sendButton.gameObject, mobs.needs, mobs.mobParent,
+            mobs.showItemButton.gameObject, UIFeedBase.GetItemObject(ItemDatabase.instance[Garland], true) }, tutorial.UITargets);
+    }
+
+    [Fact]
+    public void TheBoardConditionWaitsForAnOrderThatCanBeSentAndGivesTheLackingItemsOnceTheShipIsBack()
+    {
+        var board = (Mimenia.SDK.Quests.EntityBoard)Entity(Board);
+        foreach (int id in new[] { 4, 5, Bread })
+            Ui.Items.AddItem(id, -Ui.Items.ItemCount(id));
+        Play(Target(Board), Stage<TutorialConditionEntityBoardReady>());
+        Assert.True(Waiting);
+        var order = board.Tasks[0];
+        foreach (var task in order.tasks)
+            Ui.Items.AddItem(task.itemID, task.itemCount);
+        Assert.False(Waiting);
+
+        Assert.True(board.TryCompleteQuest(order, null));
+        Play(Target(Board), Stage<TutorialConditionEntityBoardReady>(s => s.AddLackingItems = true));
+        Assert.True(Waiting);
+        board.SpeedUp(order);
+        Assert.False(Waiting);
+
+        Play(Stage<TutorialConditionEntityBoardReady>());
+        Assert.False(Waiting);
+    }
+
+    [Fact]
+    public void NPCStagesWaitForAnArrivedCitizensReadyRequestAndGiveItANewOneAndTheTouristStageStopsTheSpawner()
+    {
+        var citizen = (EntityCitizen)Entity(Citizen);
+        var request = citizen.Quest;
+        foreach (var task in request.tasks)
+            Ui.Items.AddItem(task.itemID, -Ui.Items.ItemCount(task.itemID));
+        Play(Target(Citizen), Stage<TutorialConditionQuestDone>());
+        Assert.True(Waiting);
+        foreach (var task in request.tasks)
+            Ui.Items.AddItem(task.itemID, task.itemCount);
+        EngineLoop.Run(20f);
+        Assert.False(Waiting);
+
+        Play(Target(Citizen), Stage<TutorialActionGrotResetQuest>());
+        Assert.Same(request, citizen.Quest);
+        Play(Target(Citizen), Stage<TutorialActionNPCResetQuest>());
+        Assert.NotSame(request, citizen.Quest);
+        Assert.DoesNotContain(request, Player.Current.Tasks.ActiveQuests);
+
+        Play(Stage<TouristSpawnerTutHandle>(s => s.IsEnabled = false));
+        Assert.False(TouristSpawner.Instance.IsEnabled);
     }
 }

@@ -25,6 +25,13 @@ namespace Mimenia.SDK.Entities
         protected Action<EntityNPC> onGlobalArrived;
         protected Action<EntityNPC> onArrived;
 
+        /// <summary>The NPC has come to its place</summary>
+        public event Action<EntityNPC> OnArrived
+        {
+            add { onArrived += value; }
+            remove { onArrived -= value; }
+        }
+
         protected Unit unit;
         protected bool isMoving;
         protected ComponentMapObjectData map;
@@ -48,6 +55,12 @@ namespace Mimenia.SDK.Entities
                     Player.Tasks.AddQuest(value);
                 }
             }
+        }
+
+        /// <summary>It has come to its place with its quest and waits for the quest's items</summary>
+        public bool IsWaitingForQuest
+        {
+            get { return Quest != null && !isMoving; }
         }
 
         public Transform BubbleNode

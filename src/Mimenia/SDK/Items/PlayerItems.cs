@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Mimenia.SDK.IAP;
 using Mimenia.SDK.Plugins;
 using UnityEngine;
@@ -126,6 +127,12 @@ namespace Mimenia.SDK.Items
         public int NotEnought(int _id, int _count)
         {
             return System.Math.Max(0, _count - ItemCount(_id));
+        }
+
+        /// <summary>What the player lacks of each of the items; those there are enough of are left out</summary>
+        public Item[] NotEnought(Item[] _items)
+        {
+            return _items.Select(i => new Item(i.id, NotEnought(i.id, (int)i.Count))).Where(i => i.Count > 0).ToArray();
         }
 
         public bool AddItem(int _id, int _count, GameObject _source = null, StatisticTag _tag = StatisticTag.NONE,

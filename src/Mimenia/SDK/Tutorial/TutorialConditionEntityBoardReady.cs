@@ -35,6 +35,7 @@ namespace Mimenia.SDK.Tutorial
 			
 			Player.Current.Items.ItemsUpdatedEvent += Check;
 			mng.OnGenerateTasks += Check;
+			addLacking = AddLackingItems;
 			
 			if (!mng.IsAvailable)
 			{
@@ -42,7 +43,6 @@ namespace Mimenia.SDK.Tutorial
 			}
 			else
 			{
-				addLacking = AddLackingItems;
 				if (ContinueIfAlreadyDone)
 					Check(0, 0, StatisticTag.DEFAULT);
 			}
@@ -85,6 +85,7 @@ namespace Mimenia.SDK.Tutorial
 		
 		protected override void End()
 		{
+			if (mng == null) return;
 			Player.Current.Items.ItemsUpdatedEvent -= Check;
 			mng.OnGenerateTasks -= Check;
 			mng.OnAvailable -= Check;
