@@ -23,6 +23,15 @@ public static class AudioController
     {
         played.Add(audioID);
     }
+
+    public static void Play(string audioID, Transform parentObj)
+    {
+        played.Add(audioID);
+    }
+
+    public static void Stop(string audioID)
+    {
+    }
 }
 
 public class AudioObject

@@ -284,6 +284,11 @@ namespace UnityEngine
             Play(stateHashName);
         }
 
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration)
+        {
+            Play(stateName);
+        }
+
         // No transitions run: the next state is empty.
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
         {

@@ -39,6 +39,8 @@ namespace UnityEngine
             get { return new MainModule(this); }
         }
 
+        public float emissionRate { get; set; }
+
         public bool isPlaying
         {
             get { return m_Playing; }

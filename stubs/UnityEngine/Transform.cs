@@ -156,6 +156,11 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle));
+        }
+
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             if (relativeTo == Space.Self)
