@@ -9,6 +9,7 @@ using UnityEngine;
 public class DeskShipController : MonoBehaviour, IEntityView {
     private EntityPort port;
     public BoatBoxes[] BoatBoxes = new BoatBoxes[3];
+    private Coroutine loading;
 
     private void Refresh() {
         InitBoxes();
@@ -79,8 +80,8 @@ public class DeskShipController : MonoBehaviour, IEntityView {
         if (port.Level > Player.Current.level)
             return;
 
-        StopCoroutine(LoadBoxes());
-        StartCoroutine(LoadBoxes());
+        StopCoroutine(loading);
+        loading = StartCoroutine(LoadBoxes());
     }
     private IEnumerator LoadBoxes() {
         int max = port.Requests.Length > BoatBoxes.Length ? BoatBoxes.Length : port.Requests.Length;

@@ -45,9 +45,14 @@ public class PortTests
         Ui.Items.AddItem(Bread, 1);
         var ship = Port.Ship;
         var dock = ship.transform.position;
+        var quests = Port.Requests.Select(r => r.BaseQuest).ToArray();
+        Assert.All(quests, q => Assert.Contains(q, Player.Current.Tasks.ActiveQuests));
         LoadAll();
         Assert.Equal(1, Ui.Items.ItemCount(Wheat));
         Assert.Equal(0, Ui.Items.ItemCount(Milk) + Ui.Items.ItemCount(Bread));
+        Assert.All(quests, q => Assert.DoesNotContain(q, Player.Current.Tasks.ActiveQuests));
+        Assert.Equal(-1, Port.NextArriveTime);
+        EngineLoop.Run(1.5f);
         Assert.True(Port.NextArriveTime > 0);
         Assert.All(Boxes, b => Assert.False(b.gameObject.activeSelf));
         EngineLoop.Run(5f);
@@ -56,7 +61,9 @@ public class PortTests
         EngineLoop.Run(60f);
         Assert.Equal(-1, Port.NextArriveTime);
         Assert.Equal(dock, ship.transform.position);
+        Assert.Equal(2, ((Snowcar)ship).Modes.Mode);
         Ui.Tap(Port.ViewObjectPosition);
+        Assert.Equal(0, ((Snowcar)ship).Modes.Mode);
         Assert.Equal(150, Ui.Items.ItemCount(Coins));
         Assert.Equal(new[] { Wheat, Milk }, Port.Requests.Select(r => r.Item.id));
         Assert.Equal(2, Boxes.Count(b => b.gameObject.activeSelf));
@@ -94,6 +101,7 @@ public class PortTests
         LoadAll();
         game.Restart();
         Assert.True(Port.Requests[0].IsComplete);
+        Assert.Equal(Port.Requests.Skip(1).Select(r => r.BaseQuest), Player.Current.Tasks.ActiveQuests.Where(q => q.questGiver == 130));
         Assert.True(Boxes[0].TargetRequest.IsComplete);
 
         Port.ForceStart();

@@ -56,7 +56,11 @@ public class SantaTests
     public void ATapOnTheSleighCollectsItsGiftsOnce()
     {
         var sleds = Get<EntitySleds>();
-        Ui.Tap(sleds.ViewObjectPosition);
+        var point = GameCamera.CameraActive.WorldToScreenPoint(sleds.Vehicle.transform.position);
+        Assert.Same(sleds.Vehicle.gameObject, GameCamera.instance.ObjectAt(point));
+        Assert.True(sleds.Vehicle.RewardEffect.isPlaying);
+        Ui.Tap(sleds.Vehicle.transform.position);
+        Assert.False(sleds.Vehicle.RewardEffect.isPlaying);
         Assert.Equal(1, Ui.Items.ItemCount(Hat));
         Assert.Equal(1, Ui.Items.ItemCount(Carrot));
         Assert.Empty(sleds.Rewards);

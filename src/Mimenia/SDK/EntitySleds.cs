@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Plugins;
-using UnityEngine;
 
 namespace Mimenia.SDK
 {
@@ -21,10 +20,10 @@ namespace Mimenia.SDK
         /// <summary>The collecting ended: true when the gifts were taken</summary>
         public event Action<bool> OnCollectReward;
 
-        /// <summary>The vehicle of the view: its tappable part (the Sleds component); null without a view</summary>
-        public Component Vehicle
+        /// <summary>The sleigh of the view, its tappable part; null without a view</summary>
+        public Sleds Vehicle
         {
-            get { return GetViewComponent<IClickable>() as Component; }
+            get { return GetViewComponent<Sleds>(); }
         }
 
         protected override void Init()

@@ -6,13 +6,15 @@ using Mimenia.SDK.Tools;
 namespace Mimenia.SDK.Entities
 {
     /// <summary>
-    ///     The port: its order (one of its recipes, in turn) asks for the recipe's items, one request per box on the quay;
-    ///     once every box is loaded the ship sails for the recipe's time and comes back with the recipe's goods, which a tap
-    ///     on the port takes; then the next order comes. Keeps the order, the loaded boxes and the voyage in the player's data.
+    ///     The port: its order (one of its recipes, in turn) asks for the recipe's items, one request per box on the quay,
+    ///     each a quest of the citizens' quests (Player.Tasks) while the box waits; once every box is loaded the ship sails
+    ///     for the recipe's time and comes back with the recipe's goods, which a tap on the port takes; then the next order
+    ///     comes. The view (DeskShipController) shows the boxes and sends and summons the ship. Keeps the order, the loaded
+    ///     boxes and the voyage in the player's data.
     /// </summary>
     public class EntityPort : EntityBase
     {
-        /// <summary>A box's request: the items it asks for and whether they are loaded</summary>
+        /// <summary>A box's request: its quest, the items it asks for and whether they are loaded</summary>
         public class Request
         {
             public QuestInfo BaseQuest;
@@ -52,15 +54,7 @@ namespace Mimenia.SDK.Entities
         {
             NextArriveTime = -1;
             job = GetData<ComponentJobQueueData>();
-            job.OnProduceFinish += (_data, _job) =>
-            {
-                NextArriveTime = -1;
-                if (Ship != null)
-                {
-                    Ship.Summon(null, 0);
-                }
-                Changed(OnShipReturn);
-            };
+            job.OnProduceFinish += (_data, _job) => OnShipReturn.Execute();
             GetData<ComponentMapObjectData>().OnSelectFirst += _selected =>
             {
                 if (_selected && job.GotDrop())
@@ -84,8 +78,38 @@ namespace Mimenia.SDK.Entities
             Requests = new Request[_items.Count];
             for (int _i = 0; _i < _items.Count; _i++)
             {
-                Requests[_i] = new Request { Item = new Item(_items[_i].id, (int)_items[_i].Count), IsComplete = (_loaded & (1 << _i)) != 0 };
+                var _item = new Item(_items[_i].id, (int)_items[_i].Count);
+                var _quest = new QuestInfo { questGiver = Giver, ID = (short)_i };
+                _quest.tasks.Add(new QuestTask(_item));
+                Requests[_i] = new Request { BaseQuest = _quest, Item = _item, IsComplete = (_loaded & (1 << _i)) != 0 };
             }
+        }
+
+        private byte Giver
+        {
+            get { return (byte)EntityData.id; }
+        }
+
+        /// <summary>The quests of the boxes still waiting are held in Player.Tasks: the ones held before a restart again, else new ones</summary>
+        private void HoldQuests()
+        {
+            foreach (var _request in Requests)
+            {
+                var _held = Player.Tasks.ActiveQuests.Find(q => q.questGiver == Giver && q.ID == _request.BaseQuest.ID);
+                if (_held != null)
+                {
+                    _request.BaseQuest = _held;
+                }
+                else if (!_request.IsComplete)
+                {
+                    Player.Tasks.AddQuest(_request.BaseQuest);
+                }
+            }
+        }
+
+        public override void Start()
+        {
+            HoldQuests();
         }
 
         public bool IsAllCompleted()
@@ -101,7 +125,7 @@ namespace Mimenia.SDK.Entities
                 return false;
             }
             NextArriveTime = job.AddJob(job.Settings.RecipeList[order]).endingTime;
-            Changed(OnShipSend);
+            OnShipSend.Execute();
             return true;
         }
 
@@ -110,6 +134,10 @@ namespace Mimenia.SDK.Entities
         {
             foreach (var _request in Requests)
             {
+                if (!_request.IsComplete)
+                {
+                    Player.Tasks.QuestComplete(_request.BaseQuest);
+                }
                 _request.IsComplete = true;
             }
             TrySendShip();
@@ -120,43 +148,9 @@ namespace Mimenia.SDK.Entities
         {
             job.ClaimDropAll(false, ViewGameObject);
             SetOrder(order + 1, 0);
+            HoldQuests();
             OnRewardTaken.Execute();
-            Changed(OnGotReward);
-        }
-
-        protected override void OnViewEnable()
-        {
-            foreach (var _box in ViewObject.GetComponentsInChildren<BoatBoxes>(true))
-            {
-                _box.OnComplete -= OnLoaded;
-                _box.OnComplete += OnLoaded;
-            }
-            ShowBoxes();
-        }
-
-        private void OnLoaded(Request _request)
-        {
-            TrySendShip();
-        }
-
-        /// <summary>The boxes on the quay show the requests while the ship is in</summary>
-        private void ShowBoxes()
-        {
-            if (ViewObject == null)
-            {
-                return;
-            }
-            var _boxes = ViewObject.GetComponentsInChildren<BoatBoxes>(true);
-            for (int _i = 0; _i < _boxes.Length; _i++)
-            {
-                _boxes[_i].Init(NextArriveTime > 0 || _i >= Requests.Length ? null : Requests[_i]);
-            }
-        }
-
-        private void Changed(Action _event)
-        {
-            ShowBoxes();
-            _event.Execute();
+            OnGotReward.Execute();
         }
 
         public override JsonObject Serialize()
