@@ -1,5 +1,5 @@
 using Mimenia.SDK.Entities;
-using Mimenia.SDK.Player;
+using static Mimenia.SDK.Player;
 using Mimenia.SDK.Tutorial;
 using UnityEngine;
 

@@ -23,12 +23,12 @@ public class TutorialConditionPortQuestDone : Mimenia.SDK.Tutorial.TutorialCondi
 		mng = (TaskManagerBasic)Player.Current.GetComponent(ManagerType);
 		Player.Current.Items.ItemsUpdatedEvent += Check;
 		mng.OnQuestNew += Check;
+		addLacking = AddLackingItems;
 		if (!mng.IsReady)
 		{
 			mng.OnReady += Check;
 			return;
 		}
-		addLacking = AddLackingItems;
 		if (ContinueIfAlreadyDone)
 			Check(0, 0, 0);
 	}
@@ -65,7 +65,7 @@ public class TutorialConditionPortQuestDone : Mimenia.SDK.Tutorial.TutorialCondi
 			var notEnoughItems = mng.ActiveQuests[0];
 			var reqItems = new Mimenia.SDK.Items.Item[notEnoughItems.tasks.Count];
 			for (int i = reqItems.Length - 1; i >= 0; i--)
-				reqItems[i] = notEnoughItems.tasks[i];
+				reqItems[i] = (Mimenia.SDK.Items.Item)notEnoughItems.tasks[i];
 			reqItems = Player.Current.Items.NotEnought(reqItems);
 			Player.Current.Items.AddItems(reqItems, statisticTag:Mimenia.SDK.Plugins.StatisticTag.TUTORIAL);
 			addLacking = false;

@@ -128,6 +128,12 @@ namespace Mimenia.SDK.Items
             return System.Math.Max(0, _count - ItemCount(_id));
         }
 
+        /// <summary>The items the player lacks, each with the count lacking</summary>
+        public Item[] NotEnought(Item[] _items)
+        {
+            return System.Array.FindAll(System.Array.ConvertAll(_items, i => new Item(i.id, NotEnought(i.id, (int)i.Count))), i => i.Count > 0);
+        }
+
         public bool AddItem(int _id, int _count, GameObject _source = null, StatisticTag _tag = StatisticTag.NONE,
             ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Automatic)
         {
@@ -244,13 +250,13 @@ namespace Mimenia.SDK.Items
             }
         }
 
-        public bool AddItems(IList<Item> _items, GameObject _source = null, StatisticTag _statisticTag = StatisticTag.NONE,
+        public bool AddItems(IList<Item> _items, GameObject _source = null, StatisticTag statisticTag = StatisticTag.NONE,
             ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Automatic)
         {
             bool _all = true;
             foreach (var _item in _items)
             {
-                _all &= AddItem(_item.id, (int)_item.Count, _source, _statisticTag, _method, _display);
+                _all &= AddItem(_item.id, (int)_item.Count, _source, statisticTag, _method, _display);
             }
             return _all;
         }

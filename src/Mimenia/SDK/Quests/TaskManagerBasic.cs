@@ -25,6 +25,13 @@ namespace Mimenia.SDK.Quests
         /// <summary>The quests are loaded</summary>
         public bool IsAvailable { get; private set; }
 
+        public bool IsReady
+        {
+            get { return IsAvailable; }
+        }
+
+        public event Action OnReady;
+
         public bool QuestIsComplete(PremadeQuest _quest)
         {
             return _quest != null && done.Contains(_quest.ComplexID);
@@ -114,6 +121,7 @@ namespace Mimenia.SDK.Quests
             }
             IsAvailable = true;
             OnUpdate.Execute();
+            OnReady.Execute();
         }
     }
 }
