@@ -251,13 +251,13 @@ namespace Mimenia.SDK.Items
             }
         }
 
-        public bool AddItems(IList<Item> _items, GameObject _source = null, StatisticTag _statisticTag = StatisticTag.NONE,
+        public bool AddItems(IList<Item> _items, GameObject _source = null, StatisticTag statisticTag = StatisticTag.NONE,
             ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Automatic)
         {
             bool _all = true;
             foreach (var _item in _items)
             {
-                _all &= AddItem(_item.id, (int)_item.Count, _source, _statisticTag, _method, _display);
+                _all &= AddItem(_item.id, (int)_item.Count, _source, statisticTag, _method, _display);
             }
             return _all;
         }
