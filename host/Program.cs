@@ -120,7 +120,7 @@ public static class GameHost
         return sb.ToString();
     }
 
-    /// <summary>The renderer's part: each visible object on the map that can be touched, with its screen point; map objects
+    /// <summary>The renderer's part: each visible object on the map that can be touched, with the screen point of its middle; map objects
     /// also with their entity data's name and the entity's state, and a sign with its text.</summary>
     static IEnumerable<string> MapLines()
     {
@@ -129,7 +129,7 @@ public static class GameHost
             yield break;
         foreach (var collider in Object.FindObjectsOfType<Collider>().OrderBy(c => PathOf(c.transform), StringComparer.Ordinal))
         {
-            var point = camera.WorldToScreenPoint(collider.transform.position);
+            var point = camera.WorldToScreenPoint(collider.bounds.center);
             if (point.x < 0 || point.y < 0 || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
                 continue;
             var line = collider.name;
