@@ -35,8 +35,8 @@ public class FestivalBoxItem : GUIItem , IPointerClickHandler
 
     void DoUnload()
     {
-        Owner.AddItem(_myItem, index);
         ShowEmpty();
+        Owner.AddItem(_myItem, index);
     }
 
     public void ShowEmpty()

@@ -62,7 +62,7 @@ namespace Mimenia.SDK
 
         public string IMEI
         {
-            get { return SystemInfo.deviceUniqueIdentifier; }
+            get { return NativeTools.IMEI; }
         }
 
         public PlayerItems Items

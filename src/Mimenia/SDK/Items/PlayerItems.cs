@@ -87,7 +87,7 @@ namespace Mimenia.SDK.Items
         /// <summary>The player's count of the item of that name (null when no item has the name)</summary>
         public Item GetItem(string _name)
         {
-            var _data = ItemDatabase.instance.entries.Find(e => e.name == _name);
+            var _data = ItemDatabase.instance.GetItemDataByName(_name);
             return _data != null ? Get(_data.id) : null;
         }
 
