@@ -109,7 +109,8 @@ public class TouristTests
     public void AnUpgradeShortOfCoinsIsDeclined()
     {
         Ui.Items.RemoveItem(Coins, 60);
-        Centre.Capacity.TryUpgradeDialog(Mimenia.SDK.Plugins.StatisticTag.SLOTBUY, null, null, null, Mimenia.SDK.Items.DisplayType.Normal, "capacity");
+        TapEntity(131);
+        Assert.True(Ui.Click(Ui.Field<Button>(Ui.Window<UITouristCenter>(), "upgradeButton")));
         Confirm();
         Assert.Equal(40, Ui.Items.ItemCount(Coins));
         Assert.Equal(3, Centre.Capacity.Value);

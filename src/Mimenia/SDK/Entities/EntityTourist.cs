@@ -61,9 +61,7 @@ namespace Mimenia.SDK.Entities
             var _requests = new JsonArray();
             foreach (var _request in Requests)
             {
-                var _item = _request.Item.Serialize();
-                _item.Add("d", _request.IsComplete);
-                _requests.Add(_item);
+                _requests.Add(_request.Item.Serialize());
             }
             _json.Add("q", _requests);
             return _json;
@@ -74,7 +72,7 @@ namespace Mimenia.SDK.Entities
             base.Deserialize(_data);
             foreach (JsonObject _request in JSONHelper.Get(_data, "q", new JsonArray()))
             {
-                Requests.Add(new Request { Item = new Item(_request), IsComplete = JSONHelper.Get(_request, "d", false) });
+                Requests.Add(new Request { Item = new Item(_request) });
             }
         }
     }
