@@ -21,10 +21,7 @@ namespace Mimenia.SDK.GUI
 
         internal static void MobMenuDragStart(byte _index)
         {
-            if (onMobMenuDragStart != null)
-            {
-                onMobMenuDragStart(_index);
-            }
+            onMobMenuDragStart.Execute(_index);
         }
 
         /// <summary>Hides the HUD, or shows it again as the open windows let it</summary>
@@ -36,18 +33,12 @@ namespace Mimenia.SDK.GUI
 
         internal static void ReciepeDragStart(int _itemId)
         {
-            if (onReciepeDragStart != null)
-            {
-                onReciepeDragStart(_itemId);
-            }
+            onReciepeDragStart.Execute(_itemId);
         }
 
         internal static void ReciepeDragEnd()
         {
-            if (onReciepeDragEnd != null)
-            {
-                onReciepeDragEnd();
-            }
+            onReciepeDragEnd.Execute();
         }
     }
 }
