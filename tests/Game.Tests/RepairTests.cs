@@ -52,7 +52,10 @@ public class RepairTests
 
         TapOn(barn);
         Assert.True(Ui.Window<UIProgressInterface>().IsOpened);
-        Assert.Contains("timeText: \"0:30\"", GameHost.Screen());
+        // the repair's 30 s, less the part of a second the clock may have turned since it began
+        float left = barn.GetData<ComponentJobQueueData>().GetCurrentJob().Timer;
+        Assert.InRange(left, 29f, 30f);
+        Assert.Contains("timeText: \"" + Mimenia.SDK.Tools.Clocks.SecToTime(left) + "\"", GameHost.Screen());
         EngineLoop.Run(31f);
         Assert.True(Tent(barn).Ribbon.activeSelf);
         var balloons = Tent(barn).GetComponentsInChildren<BalloonController>();

@@ -71,19 +71,12 @@ public class SantaTests
     }
 
     [Fact]
-    public void ATapOnTheSnowmanBeingDecoratedShowsSantasRequest()
-    {
-        Ui.Tap(Get<EntitySnowman>().ViewObjectPosition);
-        Assert.True(Ui.Window<UIMobsInterface>().IsOpened);
-        Assert.Equal("Santa", MobsTitle());
-    }
-
-    [Fact]
-    public void ServingSantaDecoratesTheSnowmanAndItStaysDecorated()
+    public void ATapOnTheSnowmanBeingDecoratedShowsSantasRequestAndServingSantaDecoratesItForGood()
     {
         Ui.Tap(Get<EntitySleds>().ViewObjectPosition);
         Assert.False(Part("hat").enabled);
         Ui.Tap(Get<EntitySnowman>().ViewObjectPosition);
+        Assert.Equal("Santa", MobsTitle());
         HandOver(Get<EntitySanta>());
 
         Assert.Equal(120, Ui.Items.ItemCount(Coins));
