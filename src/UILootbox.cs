@@ -215,7 +215,7 @@ public class UILootbox : WindowBase
                 }
             }
 
-            return _numIncomplete == 0 || goNext;
+            return _numIncomplete == 0;
         });
 
         // Final delay

@@ -142,9 +142,10 @@ public class HarvestTests
     [Fact]
     public void SpeedUpPaysGemsAndTheProgressWindowClosesWhenTheCropIsReady()
     {
-        Entity<EntityPlant>(Field1).Collect(true);
-        Assert.Equal(2, Ui.Items.ItemCount(Seeds));
-        var window = WindowBase.Open<UIProgressInterface>(Entity<EntityBase>(Field1));
+        Tap(Field1);
+        DragCell<UIPlantsInterface>(Field1);
+        Tap(Field1);
+        var window = Ui.Window<UIProgressInterface>();
         Assert.True(window.IsOpened);
         long gems = Ui.Items.Gems.Count;
 

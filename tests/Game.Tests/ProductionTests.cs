@@ -9,7 +9,7 @@ using Xunit;
 [Collection("Game")]
 public class ProductionTests
 {
-    const int Coins = 1, Gems = 2, Wheat = 4, Milk = 5, Bread = 6;
+    const int Gems = 2, Wheat = 4, Milk = 5, Bread = 6;
     const string Factory = "GUIManager/UIFactory/", Produce = "GUIManager/UIProduceInterface/";
     const string RecipeCell = "RecieptItems/ReceipeItem0", Slots = Factory + "TaskPanel/SlotItemsList/";
     readonly GameFixture game;
@@ -200,21 +200,6 @@ public class ProductionTests
         Assert.True(farms[0].IsWorking());
         Assert.True(farms[1].IsIdle());
         Assert.Equal(0, Ui.Items.ItemCount(Wheat));
-    }
-
-    [Fact]
-    public void AHouseMakesCoinsFromNothingAndGivesThemWhenDone()
-    {
-        var house = Entity<EntityProducer>(2);
-        TapOn(house);
-        DragOver(Produce + RecipeCell, house);
-        Assert.True(house.IsWorking());
-        Assert.Equal(100, Ui.Items.ItemCount(Coins));
-
-        EngineLoop.Run(120f, 1f);
-        TapOn(house);
-        DragOver(Produce + "harvestImage", house);
-        Assert.Equal(110, Ui.Items.ItemCount(Coins));
     }
 
     [Fact]

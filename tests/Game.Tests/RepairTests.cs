@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
+using Mimenia.SDK.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -159,11 +161,11 @@ public class RepairTests
     {
         var bakery = Entity<EntityBusiness>(60);
         Assert.True(bakery.StartJob(bakery.jobs.Settings.RecipeList[0].Item.Data));
-        var json = bakery.Serialize();
-        bakery.Destroy(false, true);
-        var builder = EntityBuilder.CreateStatic(bakery.EntityData, bakery.ViewObjectPosition, false);
-        builder.BuildTimerComplete();
-        builder.JSONData = json;
+        var tutorial = new GameObject("Pack").AddComponent<Tutorial>();
+        tutorial.Stages = new List<TutorialStage> { tutorial.gameObject.AddComponent<TutorialActionSetTarget>(), tutorial.gameObject.AddComponent<TutorialActionPackEntity>() };
+        ((TutorialActionSetTarget)tutorial.Stages[0]).Entity = bakery.EntityData;
+        Tutorials.Play(tutorial);
+        var builder = Player.Current.Entities.GetEntities<EntityBuilder>().Single();
         Assert.True(Tent(builder).Ribbon.activeSelf);
         EntityBase built = null;
         System.Action<EntityBase, bool> onBuilt = (e, b) => built = e;

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Mimenia.SDK
 {
     /// <summary>
-    ///     A price or time formula of the game's data: numbers, named arguments, + - * /, brackets and round/floor/ceil.
+    ///     A price or time formula of the game's data: numbers, named arguments, + - * /, brackets and round.
     /// </summary>
     [Serializable]
     public class Expression
@@ -38,7 +38,6 @@ namespace Mimenia.SDK
 
         public string Formula
         {
-            get { return formula; }
             set { formula = value; }
         }
 
@@ -104,8 +103,7 @@ namespace Mimenia.SDK
             var _name = text.Substring(_start, at - _start);
             if (at < text.Length && text[at] == '(')
             {
-                float _argument = Factor();
-                return _name == "round" ? Mathf.Round(_argument) : _name == "floor" ? Mathf.Floor(_argument) : (float)Math.Ceiling(_argument);
+                return Mathf.Round(Factor());
             }
             return values[_name];
         }

@@ -8,15 +8,8 @@ namespace Mimenia.SDK
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class ExpressionArgumentAttribute : Attribute
     {
-        public readonly string Name;
-        public readonly int Value;
-        public readonly string Description;
-
         public ExpressionArgumentAttribute(string _name, int _value, string _description)
         {
-            Name = _name;
-            Value = _value;
-            Description = _description;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Mimenia.SDK.Entities
             return jobs.GotDrop();
         }
 
-        public bool IsIdle()
+        public virtual bool IsIdle()
         {
             return !IsWorking() && !IsReady();
         }
