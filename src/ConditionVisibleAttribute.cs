@@ -5,12 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ConditionVisibleAttribute : PropertyAttribute
 {
-    public readonly string Field;
-    public readonly string Value;
-
     public ConditionVisibleAttribute(string _field, string _value)
     {
-        Field = _field;
-        Value = _value;
     }
 }

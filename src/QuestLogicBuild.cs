@@ -8,19 +8,12 @@ using UnityEngine;
 /// </summary>
 public class QuestLogicBuild : QuestLogic
 {
-    public const string Name = "Quests/Build";
-
-    /// <summary>The entry's id in the entity database</summary>
-    public int DataId;
+    /// <summary>The entry of the entity database</summary>
+    public EntityData Data;
     public int Count = 1;
 
     private bool counting;
     private int progress;
-
-    public EntityData Data
-    {
-        get { return EntityDatabase.instance[DataId]; }
-    }
 
     public virtual int GetProgress()
     {
@@ -38,7 +31,7 @@ public class QuestLogicBuild : QuestLogic
         var _entity = Player.Current.Entities.GetEntity(Data);
         if (_entity != null)
         {
-            GameCamera.instance.ShowObject(_entity.ViewObjectTransform);
+            ShowObject(_entity);
         }
     }
 

@@ -106,7 +106,6 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
         }
 
         takeRewardButton.GetComponentInChildren<Text>().text = allDone ? Language.Get("take_reward") : "Ok";
-        takeRewardButton.onClick.RemoveAllListeners();
         takeRewardButton.onClick.AddListener(() =>
          {
              Close();
@@ -243,8 +242,10 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
         speakerMob.transform.SetParent(mobParent.transform);
         speakerMob.transform.localPosition = Vector3.zero;
         speakerMob.transform.localScale = Vector3.one;
-        speakerMob.transform.rotation = Quaternion.identity;
+        speakerMob.transform.rotation = new Quaternion(0, 0, 0, 0);
         speakerMob.SetActive(true);
+
+        allMobs.Add(speakerMob);
 
 
         StartClickerAnim(speakerMob);

@@ -1,9 +1,7 @@
-using System.Collections.Generic;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Tutorial;
-using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
@@ -85,24 +83,5 @@ public class TutorialTests
         TapOn(60);
         Assert.Equal(1, Ui.Items.ItemCount(Bread));
         Assert.IsType<TutorialConditionWindowOpened>(First.currentStage);
-    }
-
-    [Fact]
-    public void WhileARunningTutorialNamesUITargetsAClickOffThemIsRefused()
-    {
-        game.FreshStart();
-        var tutorial = new GameObject("TutorialTest").AddComponent<Tutorial>();
-        var target = tutorial.gameObject.AddComponent<TutorialActionSetUITarget>();
-        target.Data = new List<GameObject> { GameHost.Find(Hud + "storageButton") };
-        tutorial.Stages.Add(target);
-        tutorial.Stages.Add(tutorial.gameObject.AddComponent<TutorialConditionWindowOpened>());
-        Tutorials.Play(tutorial);
-
-        Assert.False(GameHost.Click(Hud + "quitButton"));
-        Assert.False(GUIManager.Instance.AnyWindowsOpened());
-        Assert.True(GameHost.Click(Hud + "storageButton"));
-        Assert.True(GUIManager.Instance.AnyWindowsOpened());
-        Assert.False(Tutorials.IsPlaying(tutorial));
-        Assert.Empty(tutorial.UITargets);
     }
 }

@@ -59,7 +59,6 @@ namespace Mimenia.SDK.Quests
         {
             if (serialized == null || changed)
             {
-                changed = false;
                 JsonObject quest = new JsonObject();
                 JsonArray storeTasks = new JsonArray();
 
@@ -80,6 +79,8 @@ namespace Mimenia.SDK.Quests
 
                 serialized = quest;
             }
+
+            Debug.Log(serialized);
 
             return serialized;
         }

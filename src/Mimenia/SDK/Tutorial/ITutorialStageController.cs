@@ -22,7 +22,6 @@ namespace Mimenia.SDK.Tutorial
         /// <summary>A weak run does not keep the profile from being saved</summary>
         bool IsWeak { get; set; }
 
-        event Action<ITutorialStageController> OnStartEvent;
         event Action<ITutorialStageController> OnStopEvent;
 
         /// <summary>Ends the current stage and begins this one (null ends the run)</summary>

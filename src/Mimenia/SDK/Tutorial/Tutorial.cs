@@ -1,6 +1,3 @@
-using Mimenia.SDK.Entities;
-using Mimenia.SDK.Items;
-
 namespace Mimenia.SDK.Tutorial
 {
     /// <summary>
@@ -9,24 +6,5 @@ namespace Mimenia.SDK.Tutorial
     /// </summary>
     public class Tutorial : TutorialBase
     {
-        // A data file names an entry of a database by its id: the stages get the database's own
-        private void Awake()
-        {
-            foreach (var _stage in GetComponentsInChildren<TutorialStage>(true))
-            {
-                foreach (var _field in _stage.GetType().GetFields())
-                {
-                    var _value = _field.GetValue(_stage);
-                    if (_value is EntityData)
-                    {
-                        _field.SetValue(_stage, EntityDatabase.instance[((EntityData)_value).id]);
-                    }
-                    else if (_value is ItemData)
-                    {
-                        _field.SetValue(_stage, ItemDatabase.instance[((ItemData)_value).id]);
-                    }
-                }
-            }
-        }
     }
 }

@@ -10,8 +10,6 @@ namespace Mimenia.SDK.Tutorial
     /// </summary>
     public class TutorialActionSetTarget : TutorialAction
     {
-        public const string Name = "Targets/Entity";
-
         public enum OrderType
         {
             CameraDistance

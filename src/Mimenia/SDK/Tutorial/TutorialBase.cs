@@ -14,7 +14,6 @@ namespace Mimenia.SDK.Tutorial
         /// <summary>Any run began</summary>
         public static event Action<TutorialBase> OnGlobalStartEvent;
 
-        public event Action<ITutorialStageController> OnStartEvent;
         public event Action<ITutorialStageController> OnStopEvent;
 
         public List<TutorialStage> Stages = new List<TutorialStage>();
@@ -52,7 +51,6 @@ namespace Mimenia.SDK.Tutorial
         public void Play(int _stage = 0)
         {
             RefreshLinks();
-            OnStartEvent.Execute(this);
             OnGlobalStartEvent.Execute(this);
             StateChange(Stages.Get(_stage, null));
         }
