@@ -96,14 +96,8 @@ public class Area : MonoBehaviour
 
     internal void Notify()
     {
-        if (OnUnlocked != null)
-        {
-            OnUnlocked(Unlocked);
-        }
-        if (OnGlobalUnlocked != null)
-        {
-            OnGlobalUnlocked(this, Unlocked);
-        }
+        OnUnlocked.Execute(Unlocked);
+        OnGlobalUnlocked.Execute(this, Unlocked);
     }
 
     public void ToggleHighlight(bool _on)

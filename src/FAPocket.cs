@@ -239,7 +239,7 @@ public class MimeniaAnalytics : MonoBehaviour
 	public static void RemovePocket(FAPocket pPocket)
 	{
 		pockets.Remove(pPocket);
-		if(_curPocket == pPocket) CurrentPocket = null;
+		if(CurrentPocket == pPocket) CurrentPocket = null;
 	}
 
 	static long startSessionTime = 0;
@@ -385,18 +385,18 @@ public class MimeniaAnalytics : MonoBehaviour
 		{
 			FAPocket pocket = pockets[i];
 
-			if(sendAll && pocket == _curPocket) break;
+			if(sendAll && pocket == CurrentPocket) break;
 
 			if(pocket.Ready)
 			{
-				if(pocket.Equals(_curPocket))
+				if(pocket.Equals(CurrentPocket))
 				{
 					CurrentPocket = null;
 				}
 
 				pocket.Send();
 			}
-			else if(pocket != _curPocket && pocket.IsEmpty)
+			else if(pocket != CurrentPocket && pocket.IsEmpty)
 			{
 				RemovePocket(pocket);
 				pocket.Destroy();

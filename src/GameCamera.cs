@@ -274,10 +274,7 @@ public class GameCamera : MonoBehaviour
     public static bool ClickUI(GameObject _target)
     {
         var _results = new List<RaycastResult> { new RaycastResult { gameObject = _target } };
-        if (OnClickUI != null)
-        {
-            OnClickUI(_results, new PointerEventData(EventSystem.current));
-        }
+        OnClickUI.Execute(_results, new PointerEventData(EventSystem.current));
         var _uiTargets = restrictions.Values.Select(r => r.UITarget)
             .Concat(FindObjectsOfType<TutorialBase>().Where(t => t.currentStage != null).SelectMany(t => t.UITargets))
             .Where(t => t != null).ToList();

@@ -12,26 +12,9 @@ namespace UnityEngine
             dir = direction.normalized;
         }
 
-        public Vector3 origin
-        {
-            get { return from; }
-            set { from = value; }
-        }
-
-        public Vector3 direction
-        {
-            get { return dir; }
-            set { dir = value.normalized; }
-        }
-
         public Vector3 GetPoint(float distance)
         {
             return from + dir * distance;
-        }
-
-        public override string ToString()
-        {
-            return "Origin: " + from + ", Dir: " + dir;
         }
     }
 }

@@ -34,9 +34,7 @@ public class IslandTests
 
     static void Rename(string _name)
     {
-        var billboard = ScreenPoint("Map/billboard_40");
-        GameHost.Tap(billboard.x, billboard.y);
-        EngineLoop.Frame(GameHost.FrameTime);
+        Ui.Tap(GameHost.Find("Map/billboard_40").transform.position);
         var window = Ui.Window<BillboardInterface>();
         Assert.True(window.IsOpened);
         Ui.Field<InputField>(window, "inputField").text = _name;

@@ -27,13 +27,6 @@ public class MapTests
         return GameCamera.CameraActive.WorldToScreenPoint(_world);
     }
 
-    static void Tap(Vector3 _world)
-    {
-        var point = PointOf(_world);
-        GameHost.Tap(point.x, point.y);
-        EngineLoop.Frame(GameHost.FrameTime);
-    }
-
     static void Drag(EntityBase _entity, Vector3 _to)
     {
         var from = PointOf(_entity.ViewObjectPosition);
@@ -74,8 +67,8 @@ public class MapTests
         Action onEmpty = () => empty++;
         GameCamera.OnEmptyClick += onEmpty;
 
-        Tap(Entity(House).ViewObjectPosition);
-        Tap(new Vector3(3f, 0f, 3f));
+        Ui.Tap(Entity(House).ViewObjectPosition);
+        Ui.Tap(new Vector3(3f, 0f, 3f));
         GameCamera.OnEmptyClick -= onEmpty;
 
         Assert.Equal(1, selected);
@@ -90,16 +83,16 @@ public class MapTests
         map.OnSelectFirst += _b => { steps.Add("first"); return steps.Count > 1; };
         map.OnSelectSecond += _b => steps.Add("second");
 
-        Tap(Entity(House).ViewObjectPosition);
-        Tap(Entity(House).ViewObjectPosition);
+        Ui.Tap(Entity(House).ViewObjectPosition);
+        Ui.Tap(Entity(House).ViewObjectPosition);
         Assert.Equal(new[] { "first", "second", "first" }, steps);
 
         map.IsClickableSet(this, false, 5);
         map.IsClickableSet(game, true, 1);
-        Tap(Entity(House).ViewObjectPosition);
+        Ui.Tap(Entity(House).ViewObjectPosition);
         Assert.Equal(3, steps.Count);
         map.IsClickableReset(this);
-        Tap(Entity(House).ViewObjectPosition);
+        Ui.Tap(Entity(House).ViewObjectPosition);
         Assert.Equal(4, steps.Count);
     }
 
@@ -123,10 +116,10 @@ public class MapTests
         Entity(OtherHouse).GetData<ComponentMapObjectData>().OnSelectSecond += _b => other++;
 
         GameCamera.Allow(this, GameCamera.Restrictions.None, new List<EntityBase> { Entity(House) }, null);
-        Tap(Entity(OtherHouse).ViewObjectPosition);
-        Tap(Entity(House).ViewObjectPosition);
+        Ui.Tap(Entity(OtherHouse).ViewObjectPosition);
+        Ui.Tap(Entity(House).ViewObjectPosition);
         GameCamera.Disallow(this);
-        Tap(Entity(OtherHouse).ViewObjectPosition);
+        Ui.Tap(Entity(OtherHouse).ViewObjectPosition);
 
         Assert.Equal(1, house);
         Assert.Equal(1, other);

@@ -73,10 +73,7 @@ namespace Mimenia.SDK
             {
                 _area.Notify();
             }
-            if (OnAreasApplied != null)
-            {
-                OnAreasApplied();
-            }
+            OnAreasApplied.Execute();
         }
     }
 }

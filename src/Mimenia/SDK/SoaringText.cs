@@ -46,10 +46,7 @@ namespace Mimenia.SDK
         private void Hide()
         {
             label.text = string.Empty;
-            if (hideMessage != null)
-            {
-                hideMessage();
-            }
+            hideMessage.Execute();
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Mimenia.SDK.Entities {
 		public static List<ScriptableObject> CategoryComponentList(Items.ItemCategory category)
 		{
 			if (ItemDatabase.instance == null) {
-				Debug.LogError ("ItemDatabase not found!");
+				Debug.LogError ("EntityDatabase not found!");
 				return new List<ScriptableObject> ();
 			} else {
 				var pack = ItemDatabase.instance.categorySettings.Find ((e) => e.category == category);

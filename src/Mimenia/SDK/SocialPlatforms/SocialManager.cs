@@ -32,10 +32,7 @@ namespace Mimenia.SDK.SocialPlatforms
             internal void Answered(SaveStatus _status)
             {
                 Status = _status;
-                if (OnServerResponse != null)
-                {
-                    OnServerResponse(this, _status);
-                }
+                OnServerResponse.Execute(this, _status);
             }
         }
 
@@ -93,10 +90,7 @@ namespace Mimenia.SDK.SocialPlatforms
             }
             friends = ((IEnumerable<object>)_data).OfType<IDictionary<string, object>>()
                 .Select(f => new SocialData { id = (string)f["id"], name = (string)f["name"] }).ToList();
-            if (OnFriendsLoaded != null)
-            {
-                OnFriendsLoaded(friends);
-            }
+            OnFriendsLoaded.Execute(friends);
         }
 
         /// <summary>Invites Facebook friends to the game</summary>
