@@ -65,6 +65,9 @@ public static class GameHost
                 case "tap":
                     Tap(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
                     break;
+                case "type":
+                    Console.WriteLine(Type(parts[1], string.Join(" ", parts.Skip(2))) ? "typed" : "nothing to type in at " + parts[1]);
+                    break;
                 case "drag":
                     var points = parts.Skip(2).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
                     if (!Drag(parts[1], Enumerable.Range(0, points.Length / 2).Select(i => new Vector2(points[2 * i], points[2 * i + 1])).ToArray()))
@@ -99,7 +102,7 @@ public static class GameHost
         return null;
     }
 
-    /// <summary>What a player would see: the open windows, then the HUD, each with its texts and buttons by path.</summary>
+    /// <summary>What a player would see: the open windows, then the HUD, each with its texts, buttons and input fields by path.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
@@ -157,6 +160,9 @@ public static class GameHost
                 sb.AppendLine("  " + PathOf(go.transform) + " [button]");
             if (go.GetComponent<IBeginDragHandler>() != null)
                 sb.AppendLine("  " + PathOf(go.transform) + " [drag]");
+            var input = go.GetComponent<InputField>();
+            if (input != null)
+                sb.AppendLine("  " + PathOf(go.transform) + " [input] \"" + input.text + "\"");
         }
     }
 
@@ -178,6 +184,17 @@ public static class GameHost
         foreach (var h in handlers)
             h.OnPointerClick(new PointerEventData(EventSystem.current));
         return handlers.Length > 0 ? null : "nothing to click at ";
+    }
+
+    /// <summary>A player's typing: the input field at the path takes the text.</summary>
+    public static bool Type(string path, string text)
+    {
+        var go = Find(path);
+        var input = go != null && go.activeInHierarchy ? go.GetComponent<InputField>() : null;
+        if (input == null)
+            return false;
+        input.text = text;
+        return true;
     }
 
     /// <summary>A touch at a screen point: the finger is down for one frame and lifted for the next.</summary>

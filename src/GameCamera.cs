@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Fences;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Tutorial;
 using UnityEngine;
@@ -286,7 +287,8 @@ public class GameCamera : MonoBehaviour
         return _reached && _results.Count > 0;
     }
 
-    /// <summary>The topmost object with a collider whose box holds the map point under the screen point</summary>
+    /// <summary>The topmost object with a collider whose box holds the map point under the screen point, passing over map objects
+    ///     that can't be tapped</summary>
     public GameObject ObjectAt(Vector3 _screenPosition)
     {
         var _point = ScreenPointToNavCoord(_screenPosition);
@@ -294,7 +296,9 @@ public class GameCamera : MonoBehaviour
         foreach (var _collider in FindObjectsOfType<Collider>())
         {
             var _box = _collider.bounds;
-            if (!_collider.enabled || _point.x < _box.min.x || _point.x > _box.max.x || _point.z < _box.min.z || _point.z > _box.max.z)
+            var _mapObject = _collider.GetComponent<MapObject>();
+            if (!_collider.enabled || (_mapObject != null && _mapObject.data != null && !_mapObject.data.IsClickable)
+                || _point.x < _box.min.x || _point.x > _box.max.x || _point.z < _box.min.z || _point.z > _box.max.z)
             {
                 continue;
             }
@@ -356,6 +360,7 @@ public class GameCamera : MonoBehaviour
         }
         dragFrom = dragged.transform.position;
         dragged.Release();
+        HouseFenceBuilder.Instance.DragFence(dragged.data.Entity.ID);
         Map.instance.CurrenltyDragged = dragged;
     }
 
@@ -371,6 +376,7 @@ public class GameCamera : MonoBehaviour
         if (_cell != dragged.transform.position)
         {
             dragged.transform.position = _cell;
+            HouseFenceBuilder.Instance.DragFence(dragged.data.Entity.ID);
             if (onDragCellProgress != null)
             {
                 foreach (Func<bool> _handler in onDragCellProgress.GetInvocationList())
@@ -381,7 +387,8 @@ public class GameCamera : MonoBehaviour
         }
     }
 
-    /// <summary>The dragged object stays where it was dropped when it fits there, else it goes back</summary>
+    /// <summary>The dragged object stays where it was dropped when it fits there and crosses no fence, else it goes back; a house's
+    ///     fence is built anew round it</summary>
     private void EndDrag()
     {
         dragging = false;
@@ -390,7 +397,8 @@ public class GameCamera : MonoBehaviour
             return;
         }
         var _target = dragged.transform.position;
-        dragged.Place(dragged.CanPlace(_target) ? _target : dragFrom);
+        dragged.Place(dragged.CanPlace(_target) && !HouseFenceBuilder.Instance.CheckCrossFence(dragged) ? _target : dragFrom);
+        HouseFenceBuilder.Instance.ReBuild(dragged.data.Entity.ID);
         if (onDragEnd != null)
         {
             onDragEnd();

@@ -1,5 +1,6 @@
 using System.Collections;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Fences;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Tools;
 using UnityEngine;
@@ -121,12 +122,13 @@ public class UIMainInterface : MonoBehaviour
         saleButton.gameObject.SetActive(true);
     }
 
-    /// <summary>Ends the editing of the dragged object; with _reset it goes back where it stood before the drag</summary>
+    /// <summary>Ends the editing of the dragged object; with _reset it goes back where it stood before the drag, with its fence</summary>
     public IEnumerator ResetObject(bool _reset)
     {
         if (_reset && edited != null)
         {
             edited.Place(editedFrom);
+            HouseFenceBuilder.Instance.ReBuild(edited.data.Entity.ID);
         }
         edited = null;
         inStorageButton.gameObject.SetActive(false);

@@ -91,7 +91,7 @@ public class DropTests
         EngineLoop.Run(1.5f);
         Assert.True(box.IsOpened);
         Assert.Equal(0, secondCollected);
-        EngineLoop.Run(1.5f);
+        EngineLoop.Run(2f);
         Assert.False(box.IsOpened);
         box.Close();
         EngineLoop.Run(3f);

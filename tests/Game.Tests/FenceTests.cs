@@ -50,6 +50,12 @@ public class FenceTests
         EngineLoop.Run(0.5f);
     }
 
+    static void Drag(EntityBase _house, Vector3 _to)
+    {
+        GameHost.Drag(GameHost.PathOf(_house.ViewObjectTransform), new Vector2[] { GameCamera.CameraActive.WorldToScreenPoint(_to) });
+        EngineLoop.Frame(GameHost.FrameTime);
+    }
+
     [Fact]
     public void AFenceIsBuiltRoundAHouseAndATapOnATileSelectsItForDeletion()
     {
@@ -82,6 +88,20 @@ public class FenceTests
         Assert.DoesNotContain(Object.FindObjectsOfType<FenceView>(), v => v.Tile.Fence.HouseId == OtherHouse);
         Assert.Equal(Tiles(StartingHouse).Count, Object.FindObjectsOfType<FenceView>().Length);
         Assert.False(Ui.Window<UIConfirmAction>().IsOpened);
+    }
+
+    [Fact]
+    public void ADraggedHouseTakesItsFenceAlongAndIsNotDroppedOnItsOwnRing()
+    {
+        var house = Player.Current.Entities.GetEntityByID(StartingHouse);
+        var from = house.ViewObjectPosition;
+        Drag(house, from + Vector3.right);
+        Assert.Equal(from, house.ViewObjectPosition);
+
+        Drag(house, from + 3f * Vector3.right);
+        Assert.Equal(from + 3f * Vector3.right, house.ViewObjectPosition);
+        Assert.All(Tiles(StartingHouse), t => Assert.True(Mathf.Abs(t.go.transform.position.x - house.ViewObjectPosition.x) < 3.5f
+            && Mathf.Abs(t.go.transform.position.z - house.ViewObjectPosition.z) < 3.5f));
     }
 
     [Fact]

@@ -1,5 +1,7 @@
+using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Fences;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,9 +39,16 @@ public class IslandTests
         Ui.Tap(GameHost.Find("Map/billboard_40").transform.position);
         var window = Ui.Window<BillboardInterface>();
         Assert.True(window.IsOpened);
-        Ui.Field<InputField>(window, "inputField").text = _name;
+        var field = GameHost.PathOf(Ui.Field<InputField>(window, "inputField").transform);
+        Assert.True(GameHost.Type(field, _name));
+        Assert.Contains(field + " [input] \"" + _name + "\"", GameHost.Screen());
         Assert.True(Ui.Click(Ui.Field<Button>(window, "okButton")));
         Assert.False(window.IsOpened);
+    }
+
+    static string FencePoints()
+    {
+        return string.Join(" ", Object.FindObjectsOfType<FenceView>().Select(v => v.transform.position).OrderBy(p => p.x).ThenBy(p => p.z));
     }
 
     static string BillboardText()
@@ -57,6 +66,7 @@ public class IslandTests
             Assert.Null(GameHost.Find(house));
             Assert.DoesNotContain(house.Substring(4), GameHost.Screen());
         }
+        Assert.Empty(Object.FindObjectsOfType<FenceView>());
 
         Assert.True(GameHost.Click(Hud + "storageButton"));
         Assert.True(GameHost.Click("GUIManager/UINewStorage/tabs/TabItem0"));
@@ -79,16 +89,19 @@ public class IslandTests
     public void DecliningTheMovePutsTheBuildingBackAndEndsTheEditing()
     {
         var from = ScreenPoint("Map/house_2");
+        var fence = FencePoints();
         Assert.False(GameHost.Find(Hud + "inStorageButton").activeSelf);
         Assert.True(GameHost.Click(Hud + "storageButton"));
         Ui.Window<UINewStorage>().Close();
         Assert.False(GameHost.Find(Hud + "inStorageButton").activeSelf);
 
-        var dialog = DragAndAskToStore("Map/house_2", 400, 200);
+        var dialog = DragAndAskToStore("Map/house_2", 300, 170);
         Assert.NotEqual(from, ScreenPoint("Map/house_2"));
         Assert.True(Ui.Click(Ui.Field<Button>(dialog, "noButton")));
 
         Assert.Equal(from, ScreenPoint("Map/house_2"));
+        EngineLoop.Frame(GameHost.FrameTime);
+        Assert.Equal(fence, FencePoints());
         Assert.False(GameHost.Find(Hud + "inStorageButton").activeSelf);
         Assert.Empty(Player.Current.Entities.GetEntitiesInStorage(EntityCategory.House));
     }
@@ -134,5 +147,13 @@ public class IslandTests
         Assert.Equal(coins + 45, Ui.Items.Coins.Count);
         Assert.Null(GameHost.Find("Map/house_2"));
         Assert.False(Mimenia.SDK.Fences.HouseFenceBuilder.Instance.FenceExists(2));
+        Assert.False(GameHost.Find(Hud + "saleButton").activeSelf);
+    }
+
+    [Fact]
+    public void ATapOnTheFogOfALockedAreaOpensItsExtendWindow()
+    {
+        Ui.Tap(GameHost.Find("Map/zonehider_10").transform.position);
+        Assert.True(Ui.Window<UIExtendAreaInterface>().IsOpened);
     }
 }

@@ -50,7 +50,7 @@ public class MapTests
             Assert.Contains(entity.ViewGameObject.name + " " + entity.EntityData.name + " " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y), screen);
         }
 
-        var moved = Entity(House).ViewObjectPosition + new Vector3(-2f, 0f, 1f);
+        var moved = Entity(House).ViewObjectPosition + new Vector3(3f, 0f, 0f);
         Drag(Entity(House), moved);
         Assert.Equal(moved, Entity(House).ViewObjectPosition);
 

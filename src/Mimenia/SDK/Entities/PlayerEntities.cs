@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Mimenia.SDK.Fences;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Plugins;
 using UnityEngine;
@@ -75,10 +76,11 @@ namespace Mimenia.SDK.Entities
             return storage.FindAll(e => e.id == _entityDataId);
         }
 
-        /// <summary>Takes the entity off the map and keeps its kind in the storage</summary>
+        /// <summary>Takes the entity and its fence off the map and keeps its kind in the storage</summary>
         public void AddEntityInStorage(EntityBase _entity, bool _isClearing)
         {
             storage.Add(_entity.EntityData);
+            HouseFenceBuilder.Instance.DeleteFence(_entity.ID);
             _entity.Destroy(_isClearing);
         }
 

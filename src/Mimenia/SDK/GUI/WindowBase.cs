@@ -5,7 +5,8 @@ using UnityEngine;
 namespace Mimenia.SDK.GUI
 {
     /// <summary>
-    ///     A window under the GUIManager: Open → TryOpen → shown → OnOpen; Close → OnClose → closed events → OnAnimatorFinish.
+    ///     A window under the GUIManager: Open → TryOpen → shown → OnOpen; Close → OnClose → closed events → OnAnimatorFinish when
+    ///     the close animation ends (AnimationTime later).
     /// </summary>
     public abstract class WindowBase : GUIElement<WindowBase>
     {
@@ -96,7 +97,7 @@ namespace Mimenia.SDK.GUI
             }
             CallClosed(this);
             GUIManager.Instance.CallClosed(this);
-            OnAnimatorFinish();
+            Invoke("OnAnimatorFinish", AnimationTime);
         }
 
         protected virtual bool TryOpen()
