@@ -9,8 +9,8 @@ using Xunit;
 [Collection("Game")]
 public class ProductionTests
 {
-    const int Gems = 2, Wheat = 4, Milk = 5, Bread = 6;
-    const string Factory = "GUIManager/UIFactory/", Produce = "GUIManager/UIProduceInterface/";
+    const int Coins = 1, Gems = 2, Wheat = 4, Milk = 5, Bread = 6, Pickaxe = 72;
+    const string Factory = "GUIManager/UIFactory/", Produce = "GUIManager/UIProduceInterface/", Extend = "GUIManager/UIExtendStorageInterface/";
     const string RecipeCell = "RecieptItems/ReceipeItem0", Slots = Factory + "TaskPanel/SlotItemsList/";
     readonly GameFixture game;
 
@@ -81,6 +81,51 @@ public class ProductionTests
         DragOver(Factory + RecipeCell, Bakery);
         Assert.Single(Bakery.jobs.GetJobs());
         Assert.Equal(0, Ui.Items.ItemCount(Wheat));
+    }
+
+    [Fact]
+    public void AGreyedRecipeDraggedShowsItsComponentsInAHint()
+    {
+        Ui.Items.RemoveItem(Wheat, 3);
+        TapOn(Bakery);
+        DragOver(Factory + RecipeCell, Bakery);
+        Assert.Contains("UIReceipeHint/componentsItems/component0/countText: \"0/3\"", GameHost.Screen());
+        Assert.True(Ui.Window<UIFactory>().IsOpened);
+    }
+
+    [Fact]
+    public void TheWorkshopMakesAPickaxeThatATapCollectsAndThatClearsTheStone()
+    {
+        var workshop = Entity<EntityBase>(103);
+        TapOn(workshop);
+        DragOver(Factory + RecipeCell, workshop);
+        EngineLoop.Run(21f, 1f);
+        TapAside();
+        TapOn(workshop);
+        Assert.Equal(1, Ui.Items.ItemCount(Pickaxe));
+
+        TapOn(Entity<EntityGarbage>(74));
+        DragOver("GUIManager/UIGarbageInterface/" + RecipeCell, Entity<EntityGarbage>(74));
+        EngineLoop.Run(3f);
+        Assert.Equal(0, Ui.Items.ItemCount(Pickaxe));
+        Assert.Null(Entity<EntityBase>(74));
+    }
+
+    [Fact]
+    public void TheStorageIsExtendedForItsPriceForGoodAndNotShortOfIt()
+    {
+        Ui.Items.RemoveItem(Coins, 50);
+        Assert.True(GameHost.Click("GUIManager/UIMainInterface/storageButton"));
+        Assert.True(GameHost.Click("GUIManager/UINewStorage/extendButton"));
+        Assert.Contains(Extend + "price/countText: \"50/50\"", GameHost.Screen());
+        Assert.True(GameHost.Click(Extend + "okButton"));
+        Assert.Equal(0, Ui.Items.Coins.Count);
+
+        UIExtendStorageInterface.Show();
+        Assert.True(GameHost.Click(Extend + "okButton"));
+        Assert.Contains(Extend + "capacityText: \"" + Ui.Items.totalCount() + "/60\"", GameHost.Screen());
+        game.Restart();
+        Assert.Equal(60, Ui.Items.Size);
     }
 
     [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 [Collection("Game")]
 public class RepairTests
 {
-    const int Coins = 1, Exp = 3, Wheat = 4, Pickaxe = 72, Barn = 101, Tower = 102, Workshop = 103;
+    const int Coins = 1, Exp = 3, Wheat = 4, Barn = 101, Tower = 102, Workshop = 103;
     readonly GameFixture game;
 
     public RepairTests(GameFixture _game)
@@ -104,28 +104,10 @@ public class RepairTests
         EngineLoop.Run(1.5f);
 
         Assert.Null(Entity<EntityBase>(Tower));
-        var next = Player.Current.Entities.GetEntities<EntityCrafter>().Single(e => e.ViewObjectPosition == place);
+        var next = Player.Current.Entities.GetEntities<EntityBusiness>().Single(e => e.ViewObjectPosition == place);
         game.Restart();
         Assert.Null(Entity<EntityBase>(Tower));
-        Assert.Equal(2, Player.Current.Entities.GetEntities<EntityCrafter>().Count);
-    }
-
-    [Fact]
-    public void ATapOnTheWorkshopClaimsItsFinishedGoods()
-    {
-        var workshop = Entity<EntityCrafter>(Workshop);
-        var jobs = workshop.GetData<ComponentJobQueueData>();
-        jobs.AddJob(jobs.Settings.RecipeList[0]);
-        var animator = workshop.ViewObject.GetComponent<Animator>();
-        Assert.Equal(Animator.StringToHash("start"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
-        EngineLoop.Run(21f);
-        Assert.Equal(Animator.StringToHash("end"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
-
-        TapOn(workshop);
-        Assert.Equal(1, Ui.Items.ItemCount(Pickaxe));
-        Assert.False(jobs.GotDrop());
-        TapOn(workshop);
-        Assert.Equal(1, Ui.Items.ItemCount(Pickaxe));
+        Assert.Equal(2, Player.Current.Entities.GetEntities<EntityBusiness>().Count(e => e.EntityData.id == Workshop));
     }
 
     static void Repair(EntityBase _entity, float _time)

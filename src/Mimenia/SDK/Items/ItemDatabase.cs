@@ -25,6 +25,10 @@ namespace Mimenia.SDK.Items
         /// <summary>How many items with weight the storage holds</summary>
         public int storageSize;
 
+        /// <summary>The price of an extension of the storage and the capacity it adds</summary>
+        public Item storageExtendPrice;
+        public int storageExtendStep;
+
         /// <summary>What a new player starts with</summary>
         public List<Item> startItems = new List<Item>();
 

@@ -56,6 +56,7 @@ namespace Mimenia.SDK.Items
         public static event Action<VirtualGood> OnGlobalPurchased;
 
         private readonly Dictionary<int, long> counts = new Dictionary<int, long>();
+        private long extended;
         private EffectStack delayed;
 
         public Item Coins
@@ -76,7 +77,13 @@ namespace Mimenia.SDK.Items
         /// <summary>Storage capacity: how many items with weight the player can keep</summary>
         public long Size
         {
-            get { return ItemDatabase.instance.storageSize; }
+            get { return ItemDatabase.instance.storageSize + extended; }
+        }
+
+        /// <summary>Raises the capacity by the database's step</summary>
+        public void ExtendStorage()
+        {
+            extended += ItemDatabase.instance.storageExtendStep;
         }
 
         private Item Get(int _id)
@@ -348,12 +355,14 @@ namespace Mimenia.SDK.Items
             }
             var _result = new JsonObject();
             _result.Add("i", _list);
+            _result.Add("s", extended);
             return _result;
         }
 
         public override void Deserialize(JsonObject _data)
         {
             counts.Clear();
+            extended = JSONHelper.Get(_data, "s", 0L);
             if (_data == null)
             {
                 foreach (var _item in ItemDatabase.instance.startItems)
