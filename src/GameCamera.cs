@@ -307,7 +307,7 @@ public class GameCamera : MonoBehaviour
         return _best != null ? _best.gameObject : null;
     }
 
-    /// <summary>A tap: the hit object's tap path, or OnEmptyClick; nothing while a window is open or off the allowed targets</summary>
+    /// <summary>A tap: the hit object's tap path, or OnEmptyClick; the back's while a window is open; nothing off the allowed targets</summary>
     private void Tap(Vector3 _screenPosition)
     {
         if (preClick != null)
@@ -316,6 +316,7 @@ public class GameCamera : MonoBehaviour
         }
         if (GUIManager.Instance != null && GUIManager.Instance.AnyWindowsOpened())
         {
+            GUIManager.Instance.OnBackTap();
             return;
         }
         var _hit = ObjectAt(_screenPosition);

@@ -68,12 +68,19 @@ namespace UnityEngine
                 Frame(deltaTime);
         }
 
-        /// <summary>Ends the player: OnApplicationQuit goes to every behaviour, as Unity sends it before it quits.</summary>
+        /// <summary>Ends the player: OnApplicationQuit goes to every behaviour, as Unity sends it before it quits; then every
+        /// object is disabled and destroyed (OnDisable, OnDestroy) and the PlayerPrefs are written.</summary>
         public static void Quit()
         {
             foreach (var b in behaviours.ToArray())
                 if (!b.destroyed)
                     SendMessage(b, "OnApplicationQuit");
+            foreach (var go in roots.ToArray())
+                if (go.activeInHierarchy)
+                    HierarchyActivation(go, false);
+            foreach (var go in roots.ToArray())
+                go.DestroyNow();
+            PlayerPrefs.Save();
             QuitRequested = true;
         }
 

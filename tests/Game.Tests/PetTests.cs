@@ -31,7 +31,7 @@ public class PetTests
     {
         var window = TapPet();
         Assert.True(window.IsOpened);
-        Assert.Equal("pet_cat", Ui.Field<Text>(window, "petName").text);
+        Assert.Equal("Cat", Ui.Field<Text>(window, "petName").text);
         Assert.True(Ui.Click(Ui.Field<Button>(window, "okButton")));
         Assert.False(window.IsOpened);
         Assert.True(Pet.IsRepaired);

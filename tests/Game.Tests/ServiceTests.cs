@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Mimenia.SDK;
+using Mimenia.SDK.Config;
 using Mimenia.SDK.IAP;
 using Mimenia.SDK.Tools;
 using UnityEngine;
@@ -167,5 +168,12 @@ public class ServiceTests
         Assert.All(posted, line => Assert.Contains("&SN=", line));
         Assert.All(posted, line => Assert.Contains("@1@", line));
         Assert.False(PlayerPrefs.HasKey("PD_" + pocket));
+    }
+
+    [Fact]
+    public void AQuitRecordsTheSessionsEnd()
+    {
+        EngineLoop.Quit();
+        Assert.Contains("@" + (uint)AnalyticsTag.SESSION_END + "@", PlayerPrefs.GetString("PD_" + PlayerPrefs.GetString("A_PN")));
     }
 }

@@ -69,4 +69,20 @@ public class WindowTests
         Assert.Equal("declined", result);
         Assert.Equal(1, Ui.Items.ItemCount(Wheat));
     }
+
+    [Fact]
+    public void ATapWhileAWindowIsOpenClosesItUnlessTheWindowKeepsTheTapsFromTheBack()
+    {
+        var centre = Player.Current.Entities.GetEntityByID((ushort)131).ViewObjectPosition;
+        Ui.Tap(centre);
+        var window = Ui.Window<UITouristCenter>();
+        Assert.True(window.IsOpened);
+        Ui.Tap(centre);
+        Assert.False(window.IsOpened);
+
+        var levelUp = WindowBase.Open<UILevelUpInterface>();
+        Ui.Tap(centre);
+        Assert.True(levelUp.IsOpened);
+        Assert.False(window.IsOpened);
+    }
 }

@@ -96,6 +96,17 @@ namespace Mimenia.SDK.GUI
             }
         }
 
+        /// <summary>A tap on the back behind the windows closes the top one, unless it closes only by its own buttons or UI
+        /// targets leave the back out</summary>
+        public void OnBackTap()
+        {
+            var _top = WindowBase.Opened.LastOrDefault();
+            if (_top != null && !_top.Settings.IsManualCloseOnly() && GameCamera.ClickUI(gameObject))
+            {
+                _top.Close();
+            }
+        }
+
         public bool AnyWindowsOpened()
         {
             return WindowBase.Opened.Count > 0;
