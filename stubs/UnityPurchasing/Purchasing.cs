@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing; not Unity's code). Billing answers unpaid: the store answers an
-// initialisation a second of game time later with the products it was configured with, at the price its fake store shows
-// ("$0.01"), and every purchase fails as declined unless a test's own call (StoreStandIn.PayNext) set the next one paid.
+// initialisation a second of game time later with the products it was configured with, each titled by its id and with no
+// price (so the game keeps its bundles' own), and every purchase fails as declined unless a test's own call
+// (StoreStandIn.PayNext) set the next one paid; a paid purchase's receipt is its transaction id.
 // Each Initialize opens its own connection to the store at once, and the answer to a paid purchase goes to every open
 // connection, as after a repeated initialisation of the store.
 using System;
@@ -151,11 +152,7 @@ namespace UnityEngine.Purchasing
                 {
                     definition = d,
                     availableToPurchase = true,
-                    metadata = new ProductMetadata
-                    {
-                        localizedPrice = 0.01m, localizedPriceString = "$0.01", isoCurrencyCode = "USD",
-                        localizedTitle = "Fake title for " + d.id, localizedDescription = "Fake description"
-                    }
+                    metadata = new ProductMetadata { localizedTitle = d.id }
                 }).ToArray()
             };
         }
@@ -201,7 +198,7 @@ namespace UnityEngine.Purchasing
                 return;
             }
             StoreStandIn.paidNext = false;
-            var receipt = "{\"Store\":\"fake\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"Payload\":\"ThisIsFakeReceiptData\"}";
+            var receipt = Guid.NewGuid().ToString("N");
             foreach (var connection in open.Where(c => c).ToArray())
             {
                 var bought = connection.products.all.FirstOrDefault(p => p.definition.id == product.definition.id);
