@@ -307,16 +307,21 @@ public class GameCamera : MonoBehaviour
         return _best != null ? _best.gameObject : null;
     }
 
-    /// <summary>A tap: the hit object's tap path, or OnEmptyClick; the back's while a window is open; nothing off the allowed targets</summary>
+    /// <summary>A tap: the hit object's tap path, or OnEmptyClick; while a window is open, the back's unless windows take the tap
+    ///     first (preClick); nothing off the allowed targets</summary>
     private void Tap(Vector3 _screenPosition)
     {
+        var _back = preClick == null;
         if (preClick != null)
         {
             preClick();
         }
         if (GUIManager.Instance != null && GUIManager.Instance.AnyWindowsOpened())
         {
-            GUIManager.Instance.OnBackTap();
+            if (_back)
+            {
+                GUIManager.Instance.OnBackTap();
+            }
             return;
         }
         var _hit = ObjectAt(_screenPosition);

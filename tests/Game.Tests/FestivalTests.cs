@@ -181,6 +181,7 @@ public class FestivalTests
     {
         TapOn(Entity<EntityTrader>());
         Click(Fest + "goods/Good0");
+        TapOn(Entity<EntityTrader>());
         LoadHoney(2);
         var goods = Entity<EntityTrader>().Goods.Select(g => g.ToString()).ToArray();
         Player.Current.Save();
