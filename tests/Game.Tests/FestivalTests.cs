@@ -54,8 +54,14 @@ public class FestivalTests
     {
         var tree = Entity<EntityChristmasTree>();
         var indicator = Ui.Window<UIChristmasTreeIndicator>();
+        // the decor comes from the trader's first goods
+        Ui.Items.RemoveItem(Garland, 2);
+        TapOn(Entity<EntityTrader>());
+        Click(Fest + "goods/Good1");
+        Ui.Window<UINewFestivalInterface>().Close();
         Hang(0);
         Assert.True(indicator.IsOpened);
+        Assert.Contains("UIChristmasTreeIndicator/Slider/countText: \"6/10\"", GameHost.Screen());
         Assert.Equal(new[] { 1, 6, 0 }, new[] { Ui.Items.ItemCount(Garland), Ui.Items.ItemCount(Joy), tree.TreeLevel });
         Hang(0);
         Assert.Equal(new[] { 0, 2, 1 }, new[] { Ui.Items.ItemCount(Garland), Ui.Items.ItemCount(Joy), tree.TreeLevel });

@@ -78,6 +78,7 @@ namespace Mimenia.SDK.Entities
             }
             Player.Items.AddItems(_recipe.Components, ViewGameObject, StatisticTag.RECIPE);
             OnProduceBegin?.Invoke();
+            OnRequrementsUpdated?.Invoke();
             CheckLevel();
             return true;
         }
