@@ -68,7 +68,6 @@ public class OrdersTests
     {
         EngineLoop.Run(1.5f);
         Assert.True(Ui.Click(UIQuestNotification.Instance));
-        Mimenia.SDK.Fences.HouseFenceBuilder.Instance.AddFence(EntityDatabase.instance[20], 110);
         Player.Current.Quests.GetReward(Running("cottage"));
         for (int i = 0; i < 2; i++)
         {

@@ -1,7 +1,6 @@
 using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
-using Mimenia.SDK.Fences;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,7 +8,7 @@ using Xunit;
 [Collection("Game")]
 public class QuestTests
 {
-    const ushort Cottage = 110;
+    const ushort House = 2;
     const string Window = "GUIManager/QuestsInterface/";
     readonly GameFixture game;
 
@@ -48,59 +47,38 @@ public class QuestTests
         return GameHost.Screen();
     }
 
-    static void FenceTheCottage()
-    {
-        HouseFenceBuilder.Instance.AddFence(EntityDatabase.instance[20], Cottage);
-        EngineLoop.Run(0.2f);
-    }
-
     [Fact]
-    public void AStoryQuestIsTakenFromTheNotificationProgressesFromPlayAndPaysItsRewardOnce()
+    public void AStoryQuestIsTakenFromTheNotificationRunsItsActsAndPaysItsRewardOnceThenTheNextOneWaitsForPlay()
     {
         TakePending();
-        Assert.NotNull(Running("cottage"));
+        var order = Running("cottage");
+        // the cottage and the houses stand: each act's stage completed inside its Begin and the last act waits for its reward
+        Assert.True(order.Acts[0].Stages[0].IsComplete);
+        Assert.Same(order.Acts[1], order.Active);
+        Assert.True(order.Acts[1].Stages[0].IsComplete);
+        EngineLoop.Run(1f);
         var screen = OpenWindow("cottage");
-        Assert.Contains(Window + "titleText: \"A fence for the cottage\"", screen);
-        Assert.Contains(Window + "questItem/objective1/text: \"Put a fence round a building\"", screen);
-        Assert.Contains(Window + "questItem/objective1/progressText: \"0/1\"", screen);
-        Assert.Contains(Window + "takeRewardButton: \"Ok\"", screen);
-        long coins = Ui.Items.Coins.Count, gems = Ui.Items.Gems.Count;
-        Assert.True(GameHost.Click(Window + "takeRewardButton"));
-        Assert.Equal(coins, Ui.Items.Coins.Count);
-
-        FenceTheCottage();
-        Assert.Contains("quest0/indicatorDone: \"done\"", GameHost.Screen());
-        screen = OpenWindow("cottage");
-        Assert.Contains(Window + "questItem/objective1/progressText: \"1/1\"", screen);
+        Assert.Contains(Window + "titleText: \"The cottage\"", screen);
+        Assert.Contains(Window + "questItem/objective1/text: \"Build: House\"", screen);
+        Assert.Contains(Window + "questItem/objective1/progressText: \"2/2\"", screen);
         Assert.Contains(Window + "rewardsItem/reward0/countText: \"50\"", screen);
+        long coins = Ui.Items.Coins.Count, gems = Ui.Items.Gems.Count;
         Assert.True(GameHost.Click(Window + "takeRewardButton"));
         EngineLoop.Run(1f);
         Assert.Equal(coins + 50, Ui.Items.Coins.Count);
         Assert.Equal(gems + 1, Ui.Items.Gems.Count);
         Assert.Null(Running("cottage"));
-        Assert.DoesNotContain("quest1/", GameHost.Screen());
         Assert.True(Quests.IsComplete(Quests.QuestsStory.Quests[0]));
-    }
 
-    [Fact]
-    public void AnActRunsItsStagesInOrderAndThenTheNextActBegins()
-    {
+        // the bakery's quest, then the orders quest, whose order is still to be sent
         TakePending();
-        var order = Running("cottage");
-        QuestActions first = order.Acts[0], second = order.Acts[1];
-        // the first act's only stage completed inside its Begin: it ended and the second act began
-        Assert.True(first.Stages[0].IsComplete);
-        Assert.Null(first.currentStage);
-        Assert.Same(second, order.Active);
-        // the fence waits; the houses stand already, but their stage has not begun
-        Assert.Same(second.Stages[0], second.currentStage);
-        Assert.False(second.Stages[1].IsComplete);
-
-        FenceTheCottage();
-        Assert.True(second.Stages[0].IsComplete);
-        Assert.True(second.Stages[1].IsComplete);
-        Assert.Null(second.currentStage);
-        Assert.Same(second, order.Active);
+        TakePending();
+        screen = OpenWindow("orders");
+        Assert.Contains(Window + "questItem/objective0/progressText: \"0/1\"", screen);
+        Assert.Contains(Window + "takeRewardButton: \"Ok\"", screen);
+        Assert.True(GameHost.Click(Window + "takeRewardButton"));
+        Assert.Equal(coins + 50, Ui.Items.Coins.Count);
+        Assert.NotNull(Running("orders"));
     }
 
     [Fact]
@@ -120,7 +98,7 @@ public class QuestTests
     }
 
     [Fact]
-    public void ARunningQuestGoesOnFromItsStageAfterARestartAndADoneOneStaysDone()
+    public void ARunningQuestGoesOnFromItsActAfterARestartAndADoneObjectiveStaysDone()
     {
         TakePending();
         TakePending();
@@ -132,13 +110,12 @@ public class QuestTests
         Assert.Same(Quests.QuestsCharacter.Quests[1], UIQuestNotification.Instance.Quest);
         var order = Running("cottage");
         Assert.True(order.IsLoaded);
-        Assert.Same(order.Acts[1].Stages[0], order.Acts[1].currentStage);
-        Assert.Contains("questItem/objective0/progressText: \"1/1\"", OpenWindow("cottage"));
+        Assert.Same(order.Acts[1], order.Active);
 
-        FenceTheCottage();
-        HouseFenceBuilder.Instance.DeleteFence(Cottage);
+        // a house gone, its done objective stays done
+        Player.Current.Entities.GetEntityByID(House).Destroy();
         game.Restart();
-        Assert.Contains("questItem/objective1/progressText: \"1/1\"", OpenWindow("cottage"));
+        Assert.Contains("questItem/objective1/progressText: \"2/2\"", OpenWindow("cottage"));
         Assert.Contains("takeRewardButton: \"Take reward\"", GameHost.Screen());
     }
 }
