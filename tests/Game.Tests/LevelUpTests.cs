@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Game")]
 public class LevelUpTests
 {
-    const int Coins = 1, Gems = 2, Pickaxe = 72;
+    const int Coins = 1, Gems = 2, Pickaxe = 72, Star = 90;
 
     public LevelUpTests(GameFixture _game)
     {
@@ -45,6 +45,9 @@ public class LevelUpTests
         EngineLoop.Run(0.5f);
         Assert.False(LevelUp.IsOpened);
         Assert.Equal(coins + 100, Ui.Items.Coins.Count);
+        // the level's unique item shows in its popup
+        Assert.True(Ui.Window<ItemDropInterface>().IsOpened);
+        Assert.Equal(1, Ui.Items.ItemCount(Star));
     }
 
     [Fact]
