@@ -41,6 +41,7 @@ public class ServiceTests
         Ui.Items.AddItem(Exp, 10);
         EngineLoop.Run(0.6f);
         Ui.Window<UILevelUpInterface>().Close();
+        Ui.Window<ItemDropInterface>().Close();
         EngineLoop.Run(0.6f);
     }
 
