@@ -92,6 +92,12 @@ public class FAPocket
 		}
 
 		header[pKey] = pVal;
+
+		if(saved)
+		{
+			saved = false;
+			Save();
+		}
 	}
 
 	public void AddEvent(AnalyticsTag pTag, string pVal1 = "", string pVal2 = "")
@@ -155,7 +161,7 @@ public class FAPocket
 
 public class MimeniaAnalytics : MonoBehaviour
 {
-	public static readonly string serverURL = "http://stats.example/analytics3/";
+	public static readonly string serverURL = "https://stats.example/analytics3/";
 	public static int PluginVersion = 3;
 
 	private static uint _pocketNum = 0;
@@ -239,7 +245,7 @@ public class MimeniaAnalytics : MonoBehaviour
 	public static void RemovePocket(FAPocket pPocket)
 	{
 		pockets.Remove(pPocket);
-		if(CurrentPocket == pPocket) CurrentPocket = null;
+		if(_curPocket == pPocket) CurrentPocket = null;
 	}
 
 	static long startSessionTime = 0;
@@ -272,7 +278,7 @@ public class MimeniaAnalytics : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if(startSessionTime > 1)
+		if(startSessionTime > 1 && instance == this)
 		{
 			EndSession();
 		}
@@ -400,6 +406,7 @@ public class MimeniaAnalytics : MonoBehaviour
 			{
 				RemovePocket(pocket);
 				pocket.Destroy();
+				--i;
 			}
 
 			if(!sendAll) break;

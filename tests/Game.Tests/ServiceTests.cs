@@ -172,6 +172,14 @@ public class ServiceTests
     }
 
     [Fact]
+    public void TheSessionsHeadersAreStoredWithItsPocket()
+    {
+        var header = PlayerPrefs.GetString("PK_" + PlayerPrefs.GetString("A_PN"));
+        Assert.Contains("\"IT\"", header);
+        Assert.Contains("\"LV\"", header);
+    }
+
+    [Fact]
     public void AQuitRecordsTheSessionsEnd()
     {
         EngineLoop.Quit();
