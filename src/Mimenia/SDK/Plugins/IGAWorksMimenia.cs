@@ -71,7 +71,8 @@ namespace Mimenia.SDK.Plugins
 
 		void OnDestroy()
 		{
-			instance = null;
+			if(instance == this) instance = null;
+			Player.OnLevelUp -= OnLevelUp;
 		}
 
 		IEnumerator WaitForWindow()
