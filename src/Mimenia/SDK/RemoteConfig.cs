@@ -33,8 +33,8 @@ namespace Mimenia.SDK
                 FirebaseRemoteConfig.FetchAsync().ContinueWith(Task =>
                 {
                     if (Task.IsFaulted) { Debug.Log("params fetching fault "); }
-                    else if (Task.IsCompleted) { Debug.Log("params fetching completed "); }
                     else if (Task.IsCanceled) { Debug.Log("params fetching cancelled "); }
+                    else if (Task.IsCompleted) { Debug.Log("params fetching completed "); }
 
                     FirebaseRemoteConfig.ActivateFetched();
 
@@ -48,7 +48,7 @@ namespace Mimenia.SDK
                     ApplyParams();
 
                     Player.OnAfterLoaded += OnAfterLoad;
-                });
+                }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
             }
             else
             {
