@@ -36,6 +36,7 @@ public class zipLoader
         s.Seek(0, SeekOrigin.Begin);
         ZipInputStream ZIS = new ZipInputStream(s);
         ZIS.Password = bp + FBID + ";";
+        loaded.Clear();
         ZipEntry ZE = ZIS.GetNextEntry();
         byte[] dataBuffer = new byte[4096];
         while (ZE != null)
@@ -106,6 +107,7 @@ public class zipLoader
         }
         else if (www.text == "+")
         {
+            working = false;
             yield break;
         }
         else

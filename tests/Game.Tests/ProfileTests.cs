@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Mimenia.SDK;
 using Mimenia.SDK.Items;
 using Mimenia.SDK.Plugins;
@@ -112,5 +113,35 @@ public class ProfileTests
         Assert.Equal(new[] { Player.Current }, MigrationTo1.Migrated);
         Assert.Equal(3, Player.Current.level);
         Assert.Equal(new GameVersion(0, 5), Player.Current.VersionLoaded);
+    }
+
+    [Fact]
+    public void AFullStorageTakesNoMoreGoodsAndATappedItemStaysOnTheMapTillThereIsRoom()
+    {
+        Assert.True(Ui.Items.AddItem(Wheat, (int)Ui.Items.Size - Ui.Items.totalCount()));
+        int wheat = Ui.Items.ItemCount(Wheat);
+        var spot = new Vector3(3f, 0f, 3f);
+        var item = ItemObject.Create(new Item(Wheat, 1), spot);
+        Assert.False(Ui.Items.AddItem(Wheat, 1));
+        Ui.Tap(spot);
+        Assert.Equal(wheat, Ui.Items.ItemCount(Wheat));
+        Assert.True(item != null);
+
+        Assert.True(Ui.Items.RemoveItem(Wheat, 1));
+        Ui.Tap(spot);
+        Assert.Equal(wheat, Ui.Items.ItemCount(Wheat));
+        Assert.True(item == null);
+    }
+
+    [Fact]
+    public void AServerThatAnswersAPlusLetsTheStartGoOnAsANewPlayer()
+    {
+        game.Restart(() =>
+        {
+            PlayerPrefs.DeleteAll();
+            File.WriteAllText(Path.Combine(game.ServerDir, "profile_" + SystemInfo.deviceUniqueIdentifier + ".zip"), "+");
+        });
+        Assert.True(Player.Current.Loaded);
+        Assert.False(Player.HaveSaves);
     }
 }

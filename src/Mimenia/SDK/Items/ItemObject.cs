@@ -24,8 +24,10 @@ namespace Mimenia.SDK.Items
 
         public void OnTap()
         {
-            Player.Current.Items.AddItem(item.id, (int)item.Count, gameObject, StatisticTag.DEFAULT);
-            Destroy(gameObject);
+            if (Player.Current.Items.AddItem(item.id, (int)item.Count, gameObject, StatisticTag.DEFAULT))
+            {
+                Destroy(gameObject);
+            }
         }
     }
 }

@@ -146,7 +146,7 @@ namespace Mimenia.SDK.Items
             ProcessMethod _method = ProcessMethod.Reject, DisplayType _display = DisplayType.Automatic)
         {
             long _have = ItemCount(_id);
-            if (_have + _count < 0)
+            if (_have + _count < 0 || _count > 0 && !CanAddItems(new[] { new Item(_id, _count) }, _method))
             {
                 return false;
             }
