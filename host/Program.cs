@@ -59,8 +59,8 @@ public static class GameHost
                     Console.Write(Screen());
                     break;
                 case "click":
-                    var refusal = ClickAt(line.Trim().Substring(6));
-                    Console.WriteLine(refusal == null ? "clicked" : refusal + line.Trim().Substring(6));
+                    var refusal = ClickAt(line.Trim().Substring(5).Trim());
+                    Console.WriteLine(refusal == null ? "clicked" : refusal + line.Trim().Substring(5).Trim());
                     break;
                 case "tap":
                     Tap(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
@@ -133,7 +133,7 @@ public static class GameHost
         foreach (var collider in Object.FindObjectsOfType<Collider>().OrderBy(c => PathOf(c.transform), StringComparer.Ordinal))
         {
             var point = camera.WorldToScreenPoint(collider.bounds.center);
-            if (point.x < 0 || point.y < 0 || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
+            if (point.z < 0 || point.x < 0 || point.y < 0 || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
                 continue;
             var line = collider.name;
             var view = collider.GetComponent<Mimenia.SDK.Entities.EntityView>();

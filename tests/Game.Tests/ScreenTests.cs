@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using Mimenia.SDK;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
@@ -94,5 +97,33 @@ public class ScreenTests
         Assert.True(Ui.Click(Ui.Field<Button>(storage, "extendButton")));
         Assert.False(storage.IsOpened);
         Assert.True(Ui.Window<UIExtendStorageInterface>().IsOpened);
+    }
+
+    [Fact]
+    public void TheMapLeavesOutWhatLiesBehindTheCamera()
+    {
+        var camera = GameCamera.CameraActive.transform;
+        new GameObject("behind", typeof(BoxCollider)).transform.position = camera.position - camera.forward * 5f;
+        Assert.DoesNotContain("  behind ", GameHost.Screen());
+    }
+
+    [Fact]
+    public void AClickLineWithNoPathIsAnsweredAndTheHostRunsOn()
+    {
+        var input = Console.In;
+        var output = Console.Out;
+        var printed = new StringWriter();
+        Console.SetIn(new StringReader("click\nquit\n"));
+        Console.SetOut(printed);
+        try
+        {
+            typeof(GameHost).GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
+        finally
+        {
+            Console.SetIn(input);
+            Console.SetOut(output);
+        }
+        Assert.Equal("nothing to click at", printed.ToString().Trim());
     }
 }
