@@ -9,7 +9,7 @@ public class ScriptInfo
 	public List<Type>                       Subtypes;
 	public UnityEngine.GUIContent[]         Names;
 	
-	private static Dictionary<Type, ScriptInfo> scriptSearchIndexer = new Dictionary<Type, ScriptInfo>();
+	private static Dictionary<KeyValuePair<Type, bool>, ScriptInfo> scriptSearchIndexer = new Dictionary<KeyValuePair<Type, bool>, ScriptInfo>();
 	
 	public Type this[int _i]
 	{
@@ -71,11 +71,12 @@ public class ScriptInfo
 	
 	public static ScriptInfo Get(Type _baseClass, bool includeBase)
 	{
-		if(scriptSearchIndexer.ContainsKey(_baseClass))
-			return scriptSearchIndexer[_baseClass];
+		var key = new KeyValuePair<Type, bool>(_baseClass, includeBase);
+		if(scriptSearchIndexer.ContainsKey(key))
+			return scriptSearchIndexer[key];
 		
 		var scriptSearchers = new ScriptInfo(_baseClass, includeBase, true);
-		scriptSearchIndexer.Add(_baseClass, scriptSearchers);
+		scriptSearchIndexer.Add(key, scriptSearchers);
 		return scriptSearchers;
 	}
 	

@@ -50,6 +50,7 @@ public class UIBank : WindowBase
 
 	public static void ShowPage(int pItemID, StatisticTag pStatisticTag = StatisticTag.NONE)
 	{
+		statisticTag = pStatisticTag;
 		var window = GUIManager.Instance.GetWindow<UIBank>();
 
 		window.Open();
