@@ -299,7 +299,9 @@ public class FestivalManager : MonoBehaviour {
         }
 
         var tool = (ItemData)ItemDatabase.instance.getByCategory(ItemCategory.Tool).GetRandom<DatabaseEntry>(null);
-        AddItem(new ItemFlagged(tool, GetSellCount(tool)));
+        if (GetSellCount(tool) > 0) {
+            AddItem(new ItemFlagged(tool, GetSellCount(tool)));
+        }
 
         var slots = new List<Item>(ItemDatabase.instance.entries.Count);
         foreach (ItemData item in ItemDatabase.instance.entries) {

@@ -116,6 +116,18 @@ public class FestivalTests
         Assert.True(Entity<EntityChristmasTree>().RewardReady);
     }
 
+    [Fact]
+    public void TheTraderOffersNoToolThePlayersLevelDoesNotReach()
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            FestivalManager.Instance.GenerateItems();
+            Assert.DoesNotContain(Entity<EntityTrader>().Goods, g => g.Count == 0);
+        }
+        TapOn(Entity<EntityTrader>());
+        Assert.DoesNotContain("itemCountText: \"x0\"", GameHost.Screen());
+    }
+
     static FestivalBoxItem Box(int _index)
     {
         return GameObject.Find(Fest + "boxes/Box" + _index).GetComponent<FestivalBoxItem>();
