@@ -225,7 +225,7 @@ public class ChristmasTreeView : MonoBehaviour, IEntityView
 			presentRoutine = StartCoroutine (ShowBoxes (Tree.RewardReady));
 		else
 		foreach (var present in Presents)
-			present.gameObject.SetActive (true);
+			present.gameObject.SetActive (Tree.RewardReady);
 	}
 
 	LevelImage GetLevelInfo(int _treeLevel) {
