@@ -59,6 +59,7 @@ public class FestivalManager : MonoBehaviour {
 
     protected List<ItemFlagged> items;
     private Coroutine routine;
+    private Coroutine refreshRoutine;
     private bool isFirst = true;
 
     public List<ItemFlagged> Items {
@@ -410,7 +411,7 @@ public class FestivalManager : MonoBehaviour {
         RewardCount = _jsonObject.Get("r", 0);
         TryCall();
         closestHour = Clocks.GetClosestHour(Instance.RestockHours);
-        StartCoroutine(RefreshImport(closestHour));
+        this.StartCoroutine(RefreshImport(closestHour), ref refreshRoutine);
     }
 
     void TryCall() {
@@ -431,12 +432,14 @@ public class FestivalManager : MonoBehaviour {
         }
         OnAvailable.Execute();
 
-        Mimenia.SDK.Player.OnLevelUp += (player) => {
-            if (player.level == Level) {
-                GenerateItems();
-                TryCall();
-            }
-        };
+        Mimenia.SDK.Player.OnLevelUp += OnPlayerLevelUp;
+    }
+
+    private void OnPlayerLevelUp(Mimenia.SDK.Player player) {
+        if (player.level == Level) {
+            GenerateItems();
+            TryCall();
+        }
     }
 
     int closestHour;
@@ -456,6 +459,7 @@ public class FestivalManager : MonoBehaviour {
         if (!string.IsNullOrEmpty(SaveKey)) {
             PlayerData.SerializationUnsubscribe(SaveKey);
         }
+        Mimenia.SDK.Player.OnLevelUp -= OnPlayerLevelUp;
     }
 
     public class ItemFlagged : Item {
