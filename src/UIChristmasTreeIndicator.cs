@@ -49,7 +49,10 @@ public class UIChristmasTreeIndicator : WindowBase
             return;
 
         if (_entityView == null || _entityView.Entity == null)
+        {
             Debug.LogError("wtf?");
+            return;
+        }
 
         tree = _entityView.Entity as EntityChristmasTree;
         if (tree != null)
@@ -72,7 +75,9 @@ public class UIChristmasTreeIndicator : WindowBase
     void OnDestroy()
     {
         EntityBase.OnEntityVisibility    -= FindTree;
+        Player.Current.Items.ItemsUpdatedEvent -= ItemsChanged;
         if (tree != null) tree.OnRequrementsUpdated -= UpdateSlider;
+        if (tree != null) tree.OnThisEntityDestroy -= OnTreeDestroyed;
     }
     
     void UpdateSlider()
