@@ -63,7 +63,7 @@ public class FestivalFireworks : MonoBehaviour
     {
         AudioController.Play("firework");
 
-        WaitForSeconds sec = new WaitForSeconds(0.2f);
+        WaitForSeconds sec = new WaitForSeconds(timeDelay);
 
         if (fireworks.Count < fireworkCount)
         {
