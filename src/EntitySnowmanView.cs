@@ -64,7 +64,7 @@ public class EntitySnowmanView : MonoBehaviour, IEntityView
 		for (int i = 0; i < mods.Length; i++)
 		{
 			ItemModifier mod = mods[i];
-			if (!Owner.ItemsAcquired.Contains(mod.ItemID)) continue;
+			if (!Array.Exists(_items, _item => _item.id == mod.ItemID)) continue;
 			foreach (var link in mod.Links)
 			{
 				ClickerObjectBase.PlayPuff(link.Renderer.transform.position);
