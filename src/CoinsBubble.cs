@@ -13,7 +13,7 @@ public class CoinsBubble : BubbleButton {
             _shine.SetParent(transform);
             _shine.localPosition = Vector3.zero;
             _shine.localScale = Vector3.one;
-            _shine.rotation = new Quaternion(0,0,0,0);
+            _shine.rotation = Quaternion.identity;
         } else {
             _shine.gameObject.SetActive(true);
         }
