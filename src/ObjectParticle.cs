@@ -32,14 +32,14 @@ public class ObjectParticle : MonoBehaviour {
     private void Awake () {
         this.Spr = GetComponentsInChildren<SpriteRenderer>();
         this.Trans = transform;
-        this.hideFlags = HideFlags.HideInHierarchy;
+        this.gameObject.hideFlags = HideFlags.HideInHierarchy;
     }
 
     private void Start ()
     {
-        if (Trans.position.y < FloorLevel)
+        if (Trans.localPosition.y < FloorLevel)
         {
-            FloorLevel = Trans.position.y;
+            FloorLevel = Trans.localPosition.y;
         }
        
         
