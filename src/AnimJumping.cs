@@ -5,13 +5,20 @@ public class AnimJumping:PopOnEnable
 {
     public float JumpHeight = 0.8f;
     public bool JumpInLocalSpace = true;
+    private Vector3 basePosition;
 
     protected override void OnEnable()
     {
         TransformTarget.localScale = baseScale;
         base.OnEnable();
+        basePosition = TransformTarget.localPosition;
 
         StartCoroutine(JumpAnimation(TransformTarget, (JumpInLocalSpace ? TransformTarget.up : Vector3.up) * JumpHeight));
+    }
+
+    void OnDisable()
+    {
+        TransformTarget.localPosition = basePosition;
     }
 
     public static IEnumerator JumpAnimation(Transform _obj, float _height, bool _isLooped=true)
