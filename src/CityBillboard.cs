@@ -31,7 +31,7 @@ public class CityBillboard : LanguageReciever
         var result = string.Empty;
         int current = 0;
         for (int i = 0; i < split.Length; i++) {
-            if (current + split[i].Length <= max) {
+            if (i == 0 || current + split[i].Length <= max) {
                 result += split[i] + " ";
                 current += split[i].Length + 1;
             }
