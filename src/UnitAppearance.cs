@@ -202,7 +202,7 @@ public abstract class UnitAppearance : MonoBehaviour, ISerializationCallbackRece
 	{
 		yield return null;
 		AnimatorStateInfo info = Animator.GetCurrentAnimatorStateInfo(0);
-		yield return new WaitForSeconds(info.length * (1f - info.normalizedTime));
+		yield return new WaitForSeconds(info.length * (1f - (info.normalizedTime % 1f)));
 	}
 
 	IEnumerator RWaitForAnimPrecise()
@@ -283,7 +283,8 @@ public abstract class UnitAppearance : MonoBehaviour, ISerializationCallbackRece
 	static IEnumerator UpdateAnimation(SkeletonAnimation _spine, List<AnimationState> _animations, StringHashed _firstAnimation = null)
 	{
 		while (true) {
-			AnimationState currentState = _animations.GetRandom();
+			AnimationState currentState = _firstAnimation != null && _firstAnimation.IsDefined ? new AnimationState(_firstAnimation) : _animations.GetRandom();
+			_firstAnimation = null;
 			_spine.AnimationName = currentState;
 			yield return null;
 			var state = _spine.state.GetCurrent(0);
