@@ -20,6 +20,11 @@ public class DropContainer : MonoBehaviour
         Instance = this;
     }
 
+    void OnDestroy () {
+        Mimenia.SDK.Player.Current.Items.ItemUpdatedEventEnd -= OnItemUpdate;
+        Mimenia.SDK.Player.OnActiveChanged -= PlayerOnOnActiveChanged;
+    }
+
     private void PlayerOnOnActiveChanged(Mimenia.SDK.Player player)
     {
         time = Time.time;
