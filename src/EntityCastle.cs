@@ -10,6 +10,12 @@ public class EntityCastle : EntityStatic
 		Player.OnAfterLoaded += Player_OnAfterLoaded;
 	}
 
+	public override void Destroy(bool _isClearing = false, bool _removeViewObject = true)
+	{
+		base.Destroy(_isClearing, _removeViewObject);
+		Player.OnAfterLoaded -= Player_OnAfterLoaded;
+	}
+
 	void Player_OnAfterLoaded(Player arg1, bool arg2) {
 	    
 		var mapObject = GetData<ComponentMapObjectData>();
