@@ -35,8 +35,8 @@ public class FestivalBoxItem : GUIItem , IPointerClickHandler
 
     void DoUnload()
     {
-        ShowEmpty();
         Owner.AddItem(_myItem, index);
+        ShowEmpty();
     }
 
     public void ShowEmpty()

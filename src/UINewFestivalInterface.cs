@@ -75,7 +75,7 @@ public class UINewFestivalInterface : WindowBase
     /// <summary>The goods of the box at the index go back to the storage</summary>
     public void AddItem(Item _item, int _index)
     {
-        Trader.GetReward(Trader.Box(_index));
+        Trader.GetReward(_item);
         Refresh();
     }
 
