@@ -56,7 +56,7 @@ public class UINewStorage : WindowBase
     public void ChangeCategory(StorageCategories cat = null)
     {
         currentCategory = cat ?? Categories[2];
-        FillTabs(2);
+        FillTabs(Array.IndexOf(Categories, currentCategory));
         FillItems();
     }
 
@@ -109,7 +109,7 @@ public class UINewStorage : WindowBase
             int count = (int) item.Count;
             if (count > 0)
             {
-                (items.getElement(i) as StorageItem).Init(item);
+                items.GetItem<StorageItem>().Init(item);
             }
             yield return new WaitForSeconds(AnimationTime / (itemsArray.Count * 10));
         }
@@ -130,7 +130,7 @@ public class UINewStorage : WindowBase
         while (i < singleEntities.Count)
         {
             var entityData = singleEntities[i];
-            (items.getElement(i) as StorageItem).Init(entityData);
+            items.GetItem<StorageItem>().Init(entityData);
             i++;
             yield return null;
         }
@@ -173,6 +173,7 @@ public class UINewStorage : WindowBase
             time += Time.deltaTime;
             yield return null;
         }
+        progressBar.calcProgress(_to, size);
         animRoutine = null;
     }
 
@@ -191,6 +192,7 @@ public class UINewStorage : WindowBase
             time += Time.deltaTime;
             yield return null;
         }
+        progressBar.calcProgress(currentCount, _to);
         animRoutine = null;
     }
 

@@ -19,7 +19,7 @@ public class StorageProgressBar : MonoBehaviour
 
     public void calcProgress(int current, int capacity)
     {
-        progress = Mathf.Clamp(0, (float)current / capacity, 1);
+        progress = Mathf.Clamp((float)current / capacity, 0, 1);
 
         if (count != null) count.text = current + "/" + capacity;
     }
@@ -27,7 +27,7 @@ public class StorageProgressBar : MonoBehaviour
     public IEnumerator CalcCorotuineProgress(int current, int capacity)
     {
         if (count != null) count.text = current + "/" + capacity;
-        float max = Mathf.Clamp(0, (float)current / capacity, 1);
+        float max = Mathf.Clamp((float)current / capacity, 0, 1);
         float step = 1f / (10 * capacity);
         if (progress > max)
         {
