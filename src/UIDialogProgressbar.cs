@@ -49,7 +49,7 @@ public class UIDialogProgressbar : UIDialogPart
 				SpeedUpButton.gameObject.SetActive(currentTimer.OnSpeedup != null);
 				SpeedUpButton.onClick.AddListener(delegate
 				{
-					currentTimer.OnSpeedup();
+					((UIDialog.TimerProgressbar)progressbar).OnSpeedup();
 					_owmer.Close();
 				});
 			}

@@ -86,4 +86,15 @@ public class DialogTests
         Assert.True(gifts.IsOpened);
         Assert.Equal(new[] { "2", "1" }, gifts.GetComponentsInChildren<ItemPrefab>().Select(c => c.GetComponentInChildren<UnityEngine.UI.Text>().text));
     }
+
+    [Fact]
+    public void TheSpeedUpButtonOfAReachedTimerStillSpeedsUpAndCloses()
+    {
+        bool sped = false;
+        UIDialog.Show("Timer", new UIDialog.TimerProgressbar(Mimenia.SDK.Tools.Clocks.time, 10, null, () => sped = true));
+        var dialog = Ui.Window<UIDialog>();
+        Assert.True(Ui.Click(dialog.GetComponentInChildren<UIDialogProgressbar>().SpeedUpButton));
+        Assert.True(sped);
+        Assert.False(dialog.IsOpened);
+    }
 }
