@@ -123,6 +123,11 @@ public class UIFactory : UIFarm
         }
 
         TaskPanel.Close();
+
+        var jobs = target.GetData<ComponentJobQueueData>();
+        jobs.OnDropUpdate -= JobOnOnDropUpdate;
+        jobs.OnProduceBegin -= JobOnOnProduceBegin;
+        jobs.OnProduceFinish -= JobOnOnProduceBegin;
         
         _factory = null;
         

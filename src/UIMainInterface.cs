@@ -118,8 +118,8 @@ public class UIMainInterface : MonoBehaviour
     {
         edited = Map.instance.CurrenltyDragged;
         editedFrom = GameCamera.instance.DragFrom;
-        inStorageButton.gameObject.SetActive(true);
-        saleButton.gameObject.SetActive(true);
+        inStorageButton.gameObject.SetActive(shown && edited != null);
+        saleButton.gameObject.SetActive(shown && edited != null);
     }
 
     /// <summary>Ends the editing of the dragged object; with _reset it goes back where it stood before the drag, with its fence</summary>

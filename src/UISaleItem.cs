@@ -122,7 +122,7 @@ public class UISaleItem : WindowBase
             {
                 entityCount--;
                 itemForLoadText.text = string.Format("{0}/{1}", entityCount, count);
-                priceText.text = GetEntityPriceCoin().ToString();
+                priceText.text = (entityCount * GetEntityPriceCoin()).ToString();
             }
         }
     }

@@ -263,4 +263,20 @@ public class ProductionTests
         TapOn(Bakery);
         Assert.Equal(1, Ui.Items.ItemCount(Bread));
     }
+
+    [Fact]
+    public void TheFactoryWindowTakesTheJobEventsOfItsFactoryWhileOpenOnly()
+    {
+        var jobs = Bakery.GetData<ComponentJobQueueData>();
+        int Handlers() => new[] { "OnDropUpdate", "OnProduceBegin", "OnProduceFinish" }.Select(n => Ui.Field<System.Delegate>(jobs, n))
+            .Sum(d => d == null ? 0 : d.GetInvocationList().Count(h => h.Target is UIFactory));
+        TapOn(Bakery);
+        Assert.Equal(3, Handlers());
+        TapAside();
+        TapOn(Bakery);
+        Assert.True(Ui.Window<UIFactory>().IsOpened);
+        Assert.Equal(3, Handlers());
+        TapAside();
+        Assert.Equal(0, Handlers());
+    }
 }

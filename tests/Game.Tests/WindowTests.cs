@@ -85,4 +85,60 @@ public class WindowTests
         Assert.True(levelUp.IsOpened);
         Assert.False(window.IsOpened);
     }
+
+    [Fact]
+    public void StorageShowsStoredBuildingsBesideItemsWithoutGapsAndItsBarEndsPastCapacity()
+    {
+        Player.Current.Entities.AddEntityInStorage(Player.Current.Entities.GetEntityByID((ushort)2), false);
+        var storage = WindowBase.Open<UINewStorage>();
+        var categories = Ui.Field<StorageCategories[]>(storage, "Categories");
+        storage.ChangeCategory(new StorageCategories { EntityCategory = categories[0].EntityCategory, ItemCategory = categories[2].ItemCategory });
+        EngineLoop.Run(0.5f);
+        var cells = storage.GetComponentsInChildren<StorageItem>();
+        int goods = categories[2].ItemCategory.Sum(c => Ui.Items.GetItemTypesByCategory(c).Count(i => i.Count > 0));
+        Assert.Equal(1 + goods, cells.Length);
+        Assert.Single(cells, c => Ui.Field<Mimenia.SDK.Entities.EntityData>(c, "entity") != null);
+
+        var fill = Ui.Field<StorageProgressBar>(storage, "progressBar").CalcCorotuineProgress(60, 50);
+        int steps = 0;
+        while (fill.MoveNext() && steps < 10000)
+            steps++;
+        Assert.True(steps < 10000);
+    }
+
+    [Fact]
+    public void SellingSeveralStoredBuildingsShowsTheTotalPriceAfterUpAndDown()
+    {
+        var house = Player.Current.Entities.GetEntityByID((ushort)2).EntityData;
+        var stored = Ui.Field<List<Mimenia.SDK.Entities.EntityData>>(Player.Current.Entities, "storage");
+        stored.AddRange(new[] { house, house, house });
+        Assert.True(GameHost.Click("GUIManager/UIMainInterface/storageButton"));
+        Assert.True(GameHost.Click("GUIManager/UINewStorage/tabs/TabItem0"));
+        EngineLoop.Run(0.5f);
+        Assert.True(Ui.Click(Ui.Window<UINewStorage>().GetComponentInChildren<StorageItem>()));
+        var sale = Ui.Window<UISaleItem>();
+        var price = Ui.Field<UnityEngine.UI.Text>(sale, "priceText");
+        int one = int.Parse(price.text);
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(sale, "upButton")));
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(sale, "upButton")));
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(sale, "downButton")));
+        Assert.Equal((2 * one).ToString(), price.text);
+        long coins = Ui.Items.Coins.Count;
+        Assert.True(Ui.Click(Ui.Field<UnityEngine.UI.Button>(sale, "saleButton")));
+        Assert.Equal(coins + 2 * one, Ui.Items.Coins.Count);
+    }
+
+    [Fact]
+    public void ABuildingDraggedWhileTheHudIsHiddenShowsItsEditButtonsOnlyWithTheHud()
+    {
+        const string Hud = "GUIManager/UIMainInterface/";
+        UIEventManager.SetUIHidden(true, null);
+        Assert.True(GameHost.Drag("Map/house_2", new[] { new Vector2(430, 255) }));
+        EngineLoop.Frame(GameHost.FrameTime);
+        Assert.False(GameHost.Find(Hud + "saleButton").activeSelf);
+        Assert.False(GameHost.Find(Hud + "inStorageButton").activeSelf);
+        UIEventManager.SetUIHidden(false, null);
+        Assert.True(GameHost.Click(Hud + "saleButton"));
+        Assert.True(Ui.Window<UISaleBuilding>().IsOpened);
+    }
 }
