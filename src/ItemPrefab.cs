@@ -32,11 +32,10 @@ public class ItemPrefab : GUIItem
         }
 
         image.sprite = component.Data.icon;
+        myId = component.id;
 
         if (countText == null)
             return;
-
-        myId = component.id;
 
         int max = (int)component.Count;
         int count = Mimenia.SDK.Player.Current.Items.ItemCount(component.id);
@@ -57,12 +56,12 @@ public class ItemPrefab : GUIItem
     {
         var item = ItemDatabase.instance[id];
         image.sprite = item != null ? item.icon : null;
+        myId = id;
 
         if (countText == null)
             return;
 
         countText.text = count;
-        myId = id;
     }
 
     public virtual void Init(Sprite _sprite, string _text = null)
@@ -80,7 +79,8 @@ public class ItemPrefab : GUIItem
     {
         myId = -1;
         Init(_sprite, _text);
-        countText.color = _color;
+        if (countText != null)
+            countText.color = _color;
     }
 
     public virtual void Init(int id)

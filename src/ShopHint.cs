@@ -30,6 +30,7 @@ public class ShopHint : MonoBehaviour {
   Animator animator;
 
   public void Init(EntityData entity) {
+    StopAllCoroutines();
     descriptionItems.Clear();
     hintName.text = entity.name.Localize();
     switch (entity.Category)

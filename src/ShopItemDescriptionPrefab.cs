@@ -41,7 +41,7 @@ public class ShopItemDescriptionPrefab : ItemPrefab
         image.enabled = true;
         image.sprite = ShopWindow.GetPriceSprite(SpritesEnum.People);
         maxText.enabled = true;
-        countText.text = plus ? count.ToString() : "+" + count;
+        countText.text = plus ? "+" + count : count.ToString();
     }
 
     internal void Init(Icons icon, int showBonus)

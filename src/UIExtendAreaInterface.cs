@@ -41,12 +41,14 @@ public class UIExtendAreaInterface : UINeedBuyItemWithPicture
         else
         {
             SoaringText.instance.Init(_minLevel, 1f);
+            SoaringText.instance.hideMessage -= instance_hideMessage;
             SoaringText.instance.hideMessage += instance_hideMessage;
         }
     }
 
     protected void instance_hideMessage()
     {
+        SoaringText.instance.hideMessage -= instance_hideMessage;
         _myArea.ToggleHighlight(false);
     }
 

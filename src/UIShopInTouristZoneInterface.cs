@@ -135,7 +135,7 @@ public class UIShopInTouristZoneInterface : WindowBase
         instance.transform.SetParent(myPrefab.transform);
         instance.transform.localPosition = Vector3.zero;
         instance.transform.localScale = Vector3.one * (1f / mobGameobject.transform.localScale.x);
-        instance.transform.rotation = new Quaternion(0, 0, 0, 0);
+        instance.transform.rotation = Quaternion.identity;
         StartAnim(mobGameobject.GetComponent<Animator>());
     }
 

@@ -25,7 +25,7 @@ namespace Mimenia.SDK.GUI
                 rows[_i].gameObject.SetActive(_i < _items.Count);
                 if (_i < _items.Count)
                 {
-                    rows[_i].SendMessage("Init");
+                    rows[_i].SendMessage("Init", _items[_i]);
                 }
             }
         }
