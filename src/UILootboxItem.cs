@@ -37,7 +37,8 @@ public class UILootboxItem : ItemPrefab
         Unpause();
 
         Animations.SetTrigger(AnimHit);
-        visibleCount = (int)Mathf.Lerp(visibleCount, _actualCount, 0.2f);
+        float visible = Mathf.Lerp(visibleCount, _actualCount, 0.2f);
+        visibleCount = _actualCount > visibleCount ? Mathf.CeilToInt(visible) : (int)visible;
         countText.text = visibleCount.ToString();
     }
 
