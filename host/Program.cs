@@ -48,34 +48,41 @@ public static class GameHost
             var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0)
                 continue;
-            switch (parts[0])
+            try
             {
-                case "quit":
-                    return;
-                case "wait":
-                    EngineLoop.Run(float.Parse(parts[1], CultureInfo.InvariantCulture), FrameTime);
-                    break;
-                case "screen":
-                    Console.Write(Screen());
-                    break;
-                case "click":
-                    var refusal = ClickAt(line.Trim().Substring(5).Trim());
-                    Console.WriteLine(refusal == null ? "clicked" : refusal + line.Trim().Substring(5).Trim());
-                    break;
-                case "tap":
-                    Tap(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
-                    break;
-                case "type":
-                    Console.WriteLine(Type(parts[1], string.Join(" ", parts.Skip(2))) ? "typed" : "nothing to type in at " + parts[1]);
-                    break;
-                case "drag":
-                    var points = parts.Skip(2).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
-                    if (!Drag(parts[1], Enumerable.Range(0, points.Length / 2).Select(i => new Vector2(points[2 * i], points[2 * i + 1])).ToArray()))
-                        Console.WriteLine("nothing to drag at " + parts[1]);
-                    break;
-                default:
-                    Console.WriteLine("unknown command: " + parts[0]);
-                    break;
+                switch (parts[0])
+                {
+                    case "quit":
+                        return;
+                    case "wait":
+                        EngineLoop.Run(float.Parse(parts[1], CultureInfo.InvariantCulture), FrameTime);
+                        break;
+                    case "screen":
+                        Console.Write(Screen());
+                        break;
+                    case "click":
+                        var refusal = ClickAt(line.Trim().Substring(5).Trim());
+                        Console.WriteLine(refusal == null ? "clicked" : refusal + line.Trim().Substring(5).Trim());
+                        break;
+                    case "tap":
+                        Tap(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
+                        break;
+                    case "type":
+                        Console.WriteLine(Type(parts[1], string.Join(" ", parts.Skip(2))) ? "typed" : "nothing to type in at " + parts[1]);
+                        break;
+                    case "drag":
+                        var points = parts.Skip(2).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+                        if (!Drag(parts[1], Enumerable.Range(0, points.Length / 2).Select(i => new Vector2(points[2 * i], points[2 * i + 1])).ToArray()))
+                            Console.WriteLine("nothing to drag at " + parts[1]);
+                        break;
+                    default:
+                        Console.WriteLine("unknown command: " + parts[0]);
+                        break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            {
+                Console.WriteLine("bad line: " + line.Trim());
             }
             EngineLoop.Frame(FrameTime);
         }

@@ -108,12 +108,12 @@ public class ScreenTests
     }
 
     [Fact]
-    public void AClickLineWithNoPathIsAnsweredAndTheHostRunsOn()
+    public void ALineShortOfItsArgumentsIsAnsweredAndTheHostRunsOn()
     {
         var input = Console.In;
         var output = Console.Out;
         var printed = new StringWriter();
-        Console.SetIn(new StringReader("click\nquit\n"));
+        Console.SetIn(new StringReader("click\nwait\ntap 5 x\nquit\n"));
         Console.SetOut(printed);
         try
         {
@@ -124,6 +124,6 @@ public class ScreenTests
             Console.SetIn(input);
             Console.SetOut(output);
         }
-        Assert.Equal("nothing to click at", printed.ToString().Trim());
+        Assert.Equal("nothing to click at \nbad line: wait\nbad line: tap 5 x", printed.ToString().Trim().Replace("\r", ""));
     }
 }
