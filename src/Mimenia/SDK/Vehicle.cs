@@ -115,14 +115,15 @@ namespace Mimenia.SDK
             yield return StartPathPrepareRoutine(null);
             PathBegin();
             int _last = path.count - 1;
+            var _position = transform.position;
             for (int _i = 1; _i <= _last; _i++)
             {
                 var _target = path[IsGoingBack ? _last - _i : _i];
-                while (transform.position != _target)
+                while (_position != _target)
                 {
-                    var _previous = transform.position;
-                    transform.position = Vector3.MoveTowards(_previous, _target, speed * Time.deltaTime);
-                    OnMove(transform, _previous, transform.position, Quaternion.identity);
+                    var _previous = _position;
+                    transform.position = _position = Vector3.MoveTowards(_previous, _target, speed * Time.deltaTime);
+                    OnMove(transform, _previous, _position, Quaternion.identity);
                     yield return null;
                 }
             }
