@@ -58,7 +58,7 @@ public class AreaBorder : MonoBehaviour
                 _state = true;
                 for (int _index = Dependencies.Length - 1; _index >= 0; _index--)
                 {
-                    if (Dependencies[_index].Unlocked)
+                    if (Dependencies[_index] != null && Dependencies[_index].Unlocked)
                     {
                         _state = false;
                         break;
@@ -69,7 +69,7 @@ public class AreaBorder : MonoBehaviour
                 _state = false;
                 for (int _index = Dependencies.Length - 1; _index >= 0; _index--)
                 {
-                    if (Dependencies[_index].EnabledForOpen)
+                    if (Dependencies[_index] != null && Dependencies[_index].EnabledForOpen)
                     {
                         _state = true;
                         break;

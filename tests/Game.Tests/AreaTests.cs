@@ -113,4 +113,18 @@ public class AreaTests
         Assert.True(empty);
         Assert.False(GUIManager.Instance.AnyWindowsOpened());
     }
+
+    [Fact]
+    public void ABorderWithAnEmptyDependencySlotHidesWhenItsAreaIsBought()
+    {
+        var border = new GameObject("Border");
+        border.SetActive(false);
+        border.AddComponent<AreaBorder>().Dependencies = new[] { AreaManager.GetArea(1), null };
+        border.SetActive(true);
+        Ui.Items.AddItem(Milk, 1);
+        TapOn("Area_1");
+        Assert.True(Ok<UIExtendAreaInterface>());
+        Assert.True(AreaManager.GetArea(1).Unlocked);
+        Assert.False(border.activeSelf);
+    }
 }
