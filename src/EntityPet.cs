@@ -42,7 +42,7 @@ public class EntityPet : EntityRepairable
             Map.OnSelectFirst += (_b) => {
                 if (!_b || RepairInfo == null) return true;
 
-                if (IsRepairing)
+                if (IsRepairing || Job.GotDrop())
                 {
                     if (Job.GotDrop())
                     {

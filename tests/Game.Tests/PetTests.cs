@@ -1,5 +1,6 @@
 using Mimenia.SDK;
 using Mimenia.SDK.GUI;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -52,5 +53,27 @@ public class PetTests
         Assert.False(Pet.IsRepaired);
         Assert.Equal(100, Ui.Items.ItemCount(Coins));
         Assert.Equal(1, Ui.Items.ItemCount(Wheat));
+    }
+
+    [Fact]
+    public void ATamingThatTakesTimeIsClaimedByATapOnceItEnds()
+    {
+        Pet.RepairInfo.Time = 10;
+        try
+        {
+            bool claimed = false;
+            Pet.OnFinalClick += () => claimed = true;
+            Assert.True(Ui.Click(Ui.Field<Button>(TapPet(), "okButton")));
+            Assert.Equal(0, Ui.Items.ItemCount(Exp));
+            EngineLoop.Run(11f);
+            Ui.Tap(Pet.ViewObjectPosition);
+            Assert.True(claimed);
+            Assert.True(Pet.IsRepaired);
+            Assert.Equal(5, Ui.Items.ItemCount(Exp));
+        }
+        finally
+        {
+            Pet.RepairInfo.Time = 0;
+        }
     }
 }
