@@ -127,4 +127,12 @@ public class FenceTests
         Ui.Click(Ui.Field<UnityEngine.UI.Button>(Ui.Window<UIConfirmAction>(), "cancelButton"));
         Assert.True(Builder.FenceExists(StartingHouse));
     }
+
+    [Fact]
+    public void TappingATileAgainKeepsOneDeleteAction()
+    {
+        Ui.Tap(Tile(StartingHouse));
+        Ui.Tap(Tile(StartingHouse));
+        Assert.Single(Builder.DeleteButton.bubbles[0].GetComponent<BubbleButton>().onClick.GetInvocationList());
+    }
 }

@@ -78,7 +78,7 @@ namespace Mimenia.SDK.Fences
             HouseFence HF = GetHouseFenceByTile(target);
             if (HF != null)
             {
-                DeleteButton.bubbles[0].GetComponent<BubbleButton>().onClick += () =>
+                DeleteButton.bubbles[0].GetComponent<BubbleButton>().onClick = () =>
                     {
                         var confirm = GUIManager.Instance.OpenWindow<UIConfirmAction>();
                         confirm.Init(() => { DeleteFence(); }, null, DeleteTag);
