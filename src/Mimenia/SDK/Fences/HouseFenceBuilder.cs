@@ -255,7 +255,7 @@ namespace Mimenia.SDK.Fences
             houseFence.FenceID = fenceEntity.id;
             houseFence.HouseId = houseId;
 
-            if (FenceExists(houseFence.HouseId))
+            if (GetFenceByHouseID(houseFence.HouseId) != null)
             {
                 DeleteFence(houseId);
             }
