@@ -115,4 +115,14 @@ public class TouristTests
         Assert.Equal(40, Ui.Items.ItemCount(Coins));
         Assert.Equal(3, Centre.Capacity.Value);
     }
+
+    [Fact]
+    public void AMetRequestStaysMetOverARestart()
+    {
+        EngineLoop.Run(61f);
+        Player.Current.Entities.GetEntities<EntityTourist>().Single().Requests[0].IsComplete = true;
+        game.Restart();
+        var tourist = Player.Current.Entities.GetEntities<EntityTourist>().Single();
+        Assert.Equal(new[] { true, false }, tourist.Requests.Select(r => r.IsComplete));
+    }
 }

@@ -61,7 +61,9 @@ namespace Mimenia.SDK.Entities
             var _requests = new JsonArray();
             foreach (var _request in Requests)
             {
-                _requests.Add(_request.Item.Serialize());
+                var _item = _request.Item.Serialize();
+                _item.Add("d", _request.IsComplete);
+                _requests.Add(_item);
             }
             _json.Add("q", _requests);
             return _json;
@@ -72,7 +74,7 @@ namespace Mimenia.SDK.Entities
             base.Deserialize(_data);
             foreach (JsonObject _request in JSONHelper.Get(_data, "q", new JsonArray()))
             {
-                Requests.Add(new Request { Item = new Item(_request) });
+                Requests.Add(new Request { Item = new Item(_request), IsComplete = JSONHelper.Get(_request, "d", false) });
             }
         }
     }
