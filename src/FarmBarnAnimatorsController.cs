@@ -39,8 +39,23 @@ public class FarmBarnAnimatorsController : MonoBehaviour {
      
     private void EntityOnOnThisEntityVisibility(EntityView entityView, bool create) 
     {
+        if (entityView != View)
+            return;
         if (create)
             Event(); 
+        else if (JobData != null)
+        {
+            JobData.OnDropClaimed -= OnDropUpdate;
+            JobData.OnProduceUpdate -= OnProduceUpdate;
+            JobData.OnProduceFinish -= OnProduceFinish;
+            JobData.OnProduceBegin -= OnProduceBegin;
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (View != null && View.Entity != null)
+            View.Entity.OnThisEntityVisibility -= EntityOnOnThisEntityVisibility;
     }
     void Event() {
         foreach (var anim in animators)

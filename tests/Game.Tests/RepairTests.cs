@@ -163,4 +163,15 @@ public class RepairTests
         Assert.True(((EntityBusiness)built).IsWorking());
         Assert.Empty(Player.Current.Entities.GetEntities<EntityBuilder>());
     }
+
+    [Fact]
+    public void TheRepairedBarnsYardMadeAgainIsTheOnlyOneListeningToItsJobs()
+    {
+        var barn = Entity<EntityRepairableBusiness>(Barn);
+        Repair(barn, 30f);
+        barn.ViewObjectCreate();
+        EngineLoop.Frame(GameHost.FrameTime);
+        var claimed = Ui.Field<System.Action<ComponentJobQueueData, EntityDrop>>(barn.GetData<ComponentJobQueueData>(), "OnDropClaimed");
+        Assert.Same(barn.ViewObject.GetComponentInChildren<FarmBarnAnimatorsController>(), Assert.Single(claimed.GetInvocationList()).Target);
+    }
 }
