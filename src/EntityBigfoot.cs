@@ -90,15 +90,15 @@ public class EntityBigfoot : EntityNPC {
 		if (isMoving == false)
 			return;
 
-		if (IsActive ())
-			PlayHello ((string)this.unit.appearance.IdleAnimationStates.GetRandom ());
-
 		if (isMoving) {
 			isMoving = false;
 			map.IsClickableReset(this);
 			onGlobalArrived.Execute(this);
 			onArrived.Execute(this);
 		}
+
+		if (IsActive ())
+			PlayHello ((string)this.unit.appearance.IdleAnimationStates.GetRandom ());
 	}
 
 	StringHashed[] joyAnims = {"Joy1","Joy2"};
