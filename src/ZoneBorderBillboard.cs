@@ -38,7 +38,7 @@ public class ZoneBorderBillboard : ZoneBorderElement
     }
     public override float Init(Side _side)
     {
-        if (chanceRoutine == null)
+        if (chanceRoutine == null || variantChances.Length != Variants.Length)
         {
             GameObject obj = new GameObject();
             chanceRoutine = obj.AddComponent<MonoBase>().StartCoroutine(RChanceRoutine(obj, Variants.Length));
