@@ -43,6 +43,7 @@ public class BatchReplacer : BatchAnimatorBase
             switch (step.Kind)
             {
                 case StepKind.Enable:
+                    step.TargetA.gameObject.SetActive(true);
                     DoScaling(step.TargetA, 0.3f, Vector2.one * 0.2f, new Vector2(1.1f, 0.8f), new Vector2(0.95f, 1.1f), Vector2.one);
                     AudioController.Play("pop", step.TargetA.position);
                     break;

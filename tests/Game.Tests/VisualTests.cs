@@ -73,4 +73,26 @@ public class VisualTests
         EngineLoop.Run(1f);
         Assert.Equal(y, foam.transform.localPosition.y);
     }
+
+    [Fact]
+    public void ABatchReplacerShowsATargetPartThatReplacesNoSourcePart()
+    {
+        var root = new GameObject("Replace");
+        root.SetActive(false);
+        var replacer = root.AddComponent<BatchReplacer>();
+        replacer.Source = new GameObject("Source").transform;
+        replacer.Target = new GameObject("Target").transform;
+        replacer.Source.SetParent(root.transform);
+        replacer.Target.SetParent(root.transform);
+        var part = new GameObject("part");
+        part.transform.SetParent(replacer.Target);
+        typeof(BatchReplacer).GetMethod("OnValidate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(replacer, null);
+        root.SetActive(true);
+        Assert.False(part.activeSelf);
+
+        replacer.Show();
+        EngineLoop.Run(0.5f);
+        Assert.True(part.activeSelf);
+        Assert.Equal(Vector3.one, part.transform.localScale);
+    }
 }
