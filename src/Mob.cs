@@ -8,6 +8,7 @@ public class Mob : TownUnit
     [HideInInspector]
     public int index;
     new BoxCollider collider;
+    System.Action<byte> onMenuDragStart;
 
     [QuestGiver(QuestType.Citizen)]
     public int giverId;
@@ -51,7 +52,7 @@ public class Mob : TownUnit
 
     void OrderFeedingSetup()
     {
-        UIEventManager.onMobMenuDragStart += delegate(byte id)
+        UIEventManager.onMobMenuDragStart += onMenuDragStart = delegate(byte id)
         {
             if (id != index)
                 return;
@@ -65,5 +66,10 @@ public class Mob : TownUnit
             });
 
         };
+    }
+
+    void OnDestroy()
+    {
+        UIEventManager.onMobMenuDragStart -= onMenuDragStart;
     }
 }

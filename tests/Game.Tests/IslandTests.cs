@@ -156,4 +156,13 @@ public class IslandTests
         Ui.Tap(GameHost.Find("Map/zonehider_10").transform.position);
         Assert.True(Ui.Window<UIExtendAreaInterface>().IsOpened);
     }
+
+    [Fact]
+    public void ARestartLeavesOnlyTheLiveMobsWaitingForAnOrdersDrag()
+    {
+        game.Restart();
+        var handlers = (System.Delegate)typeof(Mimenia.SDK.GUI.UIEventManager).GetField("onMobMenuDragStart",
+            System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        Assert.Equal(Object.FindObjectsOfType<Mob>().Length, handlers.GetInvocationList().Length);
+    }
 }
