@@ -164,7 +164,11 @@ namespace Mimenia.SDK.Entities
             _view.name = EntityData.name + "_" + ID;
             _view.transform.SetParent(Map.instance.transform, false);
             _view.transform.position = _position;
-            ViewObject = _view.GetComponent<EntityView>() ?? _view.AddComponent<EntityView>();
+            ViewObject = _view.GetComponent<EntityView>();
+            if (ViewObject == null)
+            {
+                ViewObject = _view.AddComponent<EntityView>();
+            }
             foreach (var _component in components)
             {
                 _component.OnViewCreate(_view);
