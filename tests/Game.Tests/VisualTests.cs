@@ -1,4 +1,5 @@
 using System.Linq;
+using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using UnityEngine;
 using Xunit;
@@ -94,5 +95,16 @@ public class VisualTests
         EngineLoop.Run(0.5f);
         Assert.True(part.activeSelf);
         Assert.Equal(Vector3.one, part.transform.localScale);
+    }
+
+    [Fact]
+    public void AWigglingSleighStillEndsItsDrive()
+    {
+        var sleigh = Player.Current.Entities.GetEntity<EntitySleds>().Vehicle;
+        sleigh.Go(true);
+        EngineLoop.Run(1.5f);
+        sleigh.ToggleWiggle(true);
+        EngineLoop.Run(20f);
+        Assert.Null(Ui.Field<Coroutine>(sleigh, "drive"));
     }
 }
