@@ -1,4 +1,5 @@
 using System.Linq;
+using Mimenia.SDK;
 using Mimenia.SDK.Entities;
 using UnityEngine;
 using Xunit;
@@ -72,5 +73,38 @@ public class VisualTests
         y = foam.transform.localPosition.y;
         EngineLoop.Run(1f);
         Assert.Equal(y, foam.transform.localPosition.y);
+    }
+
+    [Fact]
+    public void ABatchReplacerShowsATargetPartThatReplacesNoSourcePart()
+    {
+        var root = new GameObject("Replace");
+        root.SetActive(false);
+        var replacer = root.AddComponent<BatchReplacer>();
+        replacer.Source = new GameObject("Source").transform;
+        replacer.Target = new GameObject("Target").transform;
+        replacer.Source.SetParent(root.transform);
+        replacer.Target.SetParent(root.transform);
+        var part = new GameObject("part");
+        part.transform.SetParent(replacer.Target);
+        typeof(BatchReplacer).GetMethod("OnValidate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(replacer, null);
+        root.SetActive(true);
+        Assert.False(part.activeSelf);
+
+        replacer.Show();
+        EngineLoop.Run(0.5f);
+        Assert.True(part.activeSelf);
+        Assert.Equal(Vector3.one, part.transform.localScale);
+    }
+
+    [Fact]
+    public void AWigglingSleighStillEndsItsDrive()
+    {
+        var sleigh = Player.Current.Entities.GetEntity<EntitySleds>().Vehicle;
+        sleigh.Go(true);
+        EngineLoop.Run(1.5f);
+        sleigh.ToggleWiggle(true);
+        EngineLoop.Run(20f);
+        Assert.Null(Ui.Field<Coroutine>(sleigh, "drive"));
     }
 }

@@ -78,7 +78,7 @@ namespace Mimenia.SDK.Fences
             HouseFence HF = GetHouseFenceByTile(target);
             if (HF != null)
             {
-                DeleteButton.bubbles[0].GetComponent<BubbleButton>().onClick += () =>
+                DeleteButton.bubbles[0].GetComponent<BubbleButton>().onClick = () =>
                     {
                         var confirm = GUIManager.Instance.OpenWindow<UIConfirmAction>();
                         confirm.Init(() => { DeleteFence(); }, null, DeleteTag);
@@ -255,7 +255,7 @@ namespace Mimenia.SDK.Fences
             houseFence.FenceID = fenceEntity.id;
             houseFence.HouseId = houseId;
 
-            if (FenceExists(houseFence.HouseId))
+            if (GetFenceByHouseID(houseFence.HouseId) != null)
             {
                 DeleteFence(houseId);
             }
