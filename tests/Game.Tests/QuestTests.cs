@@ -1,6 +1,7 @@
 using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
+using Mimenia.SDK.Quests;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -117,5 +118,20 @@ public class QuestTests
         game.Restart();
         Assert.Contains("questItem/objective1/progressText: \"2/2\"", OpenWindow("cottage"));
         Assert.Contains("takeRewardButton: \"Take reward\"", GameHost.Screen());
+    }
+
+    [Fact]
+    public void AnEntityTasksProgressMakesItsQuestReadyAndIsKeptEachTimeTheProfileIsSaved()
+    {
+        var quest = new QuestInfo { tasks = { new QuestTask { type = QuestTaskType.Entity_Get, itemID = 4, itemCount = 2 } } };
+        Player.Current.Tasks.AddQuest(quest);
+        quest.tasks[0].progress = 2;
+        Assert.True(quest.ready);
+        game.Restart();
+        quest = Player.Current.Tasks.ActiveQuests.Single(q => q.tasks.Exists(t => t.type == QuestTaskType.Entity_Get));
+        Assert.Equal(2, quest.tasks[0].progress);
+        quest.tasks[0].progress = 1;
+        game.Restart();
+        Assert.Equal(1, Player.Current.Tasks.ActiveQuests.Single(q => q.tasks.Exists(t => t.type == QuestTaskType.Entity_Get)).tasks[0].progress);
     }
 }

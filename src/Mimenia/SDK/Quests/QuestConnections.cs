@@ -68,8 +68,7 @@ namespace Mimenia.SDK.Quests {
 		{
 			return !(
 				type == QuestTaskType.Items_Sell 
-				|| type == QuestTaskType.Items_Get 
-				|| type == QuestTaskType.Entity_Get);
+				|| type == QuestTaskType.Items_Get);
 		}
 
 		public static int GetTaskProgress(QuestTask task)

@@ -198,7 +198,7 @@ namespace Mimenia.SDK.Quests
 
         public virtual JsonObject Serialize()
         {
-            if (serialized == null || changed)
+            // a task's progress and the state change with nothing marking them, so the quest is written anew each time
             {
                 changed = false;
 
