@@ -23,12 +23,12 @@ public class TutorialConditionPortQuestDone : Mimenia.SDK.Tutorial.TutorialCondi
 		mng = (TaskManagerBasic)Player.Current.GetComponent(ManagerType);
 		Player.Current.Items.ItemsUpdatedEvent += Check;
 		mng.OnQuestNew += Check;
+		addLacking = AddLackingItems;
 		if (!mng.IsReady)
 		{
 			mng.OnReady += Check;
 			return;
 		}
-		addLacking = AddLackingItems;
 		if (ContinueIfAlreadyDone)
 			Check(0, 0, 0);
 	}

@@ -13,9 +13,11 @@ public class PortStageTests
 {
     const int Wheat = 4, Bread = 6;
     readonly Tutorial tutorial;
+    readonly GameFixture game;
 
     public PortStageTests(GameFixture _game)
     {
+        game = _game;
         _game.FreshStart();
         tutorial = new GameObject("TutorialTest").AddComponent<Tutorial>();
     }
@@ -79,6 +81,26 @@ public class PortStageTests
     {
         Ui.Items.RemoveItem(Wheat, (int)Ui.Items.ItemCount(Wheat));
         var stage = Play<TutorialConditionPortQuestDone>(s => { s.ManagerType = typeof(TaskManagerBasic); s.AddLackingItems = true; });
+        Assert.True(stage.IsComplete);
+        Assert.True(Tasks.ActiveQuests[0].ready);
+    }
+
+    [Fact]
+    public void PortQuestDoneBegunWhileTheProfileLoadsGivesTheLackingItemsOnceTheQuestsAreIn()
+    {
+        Ui.Items.RemoveItem(Wheat, (int)Ui.Items.ItemCount(Wheat));
+        TutorialConditionPortQuestDone stage = null;
+        Action<Player, bool> begin = (_player, _start) =>
+        {
+            var early = new GameObject("TutorialEarly").AddComponent<Tutorial>();
+            stage = early.gameObject.AddComponent<TutorialConditionPortQuestDone>();
+            stage.ManagerType = typeof(TaskManagerBasic);
+            stage.AddLackingItems = true;
+            early.Stages.Add(stage);
+            Tutorials.Play(early);
+        };
+        game.Restart(() => Player.OnBeforeLoad += begin);
+        Player.OnBeforeLoad -= begin;
         Assert.True(stage.IsComplete);
         Assert.True(Tasks.ActiveQuests[0].ready);
     }
