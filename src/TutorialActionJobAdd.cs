@@ -17,7 +17,7 @@ public class TutorialActionJobAdd : TutorialAction
 	public bool InstantFinished = true;
 
 	protected override void Begin() {
-		if (Job != null) {
+		if (Job != null || InstantFinished) {
 			foreach (var kvp in Owner.Targets) {
 				var queue = kvp.GetData<ComponentJobQueueData>();
 				if (queue == null)

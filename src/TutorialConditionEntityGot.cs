@@ -37,7 +37,7 @@ public class TutorialConditionEntityGot : Mimenia.SDK.Tutorial.TutorialCondition
 
 	private void OnBuilt(EntityBase _entityBase, bool _isBuilt)
 	{
-		if (_isBuilt && _entityBase.EntityData == Entity)
+		if (_isBuilt && _entityBase.EntityData == Entity && Mimenia.SDK.Player.Current.Entities.GetEntities(Entity).FindAll(e => IncludeNotComplete || !(e is EntityBuilder)).Count >= Count)
 			{Complete();}
 	}
 

@@ -11,7 +11,7 @@ public class TutorialConditionViewEnable : Mimenia.SDK.Tutorial.TutorialConditio
 	protected override void Begin()
 	{
 		EntityBase selectedEntity = Player.Current.Entities.GetEntity(Entity);
-		if (selectedEntity.ViewObject != null)
+		if (selectedEntity != null && selectedEntity.ViewObject != null)
 		{
 			Complete();
 			return;

@@ -217,6 +217,31 @@ public class StageTests
     }
 
     [Fact]
+    public void AnEntityConditionWaitsForItsCountAndAViewConditionForAnEntityNotYetOwned()
+    {
+        Play(Stage<TutorialConditionEntityGot>(s => { s.Entity = Data(3); s.Count = 3; }));
+        EntityBuilder.CreateStatic(Data(3), new Vector3(-10f, 0f, -10f), true).Build();
+        Assert.True(Waiting);
+        EntityBuilder.CreateStatic(Data(3), new Vector3(-12f, 0f, -10f), true).Build();
+        Assert.False(Waiting);
+
+        Play(Stage<TutorialConditionViewEnable>(s => s.Entity = Data(100)));
+        Assert.True(Waiting);
+        EntityBase.Create(Data(100), new Vector3(-10f, 0f, -12f)).ViewObjectCreate();
+        Assert.False(Waiting);
+    }
+
+    [Fact]
+    public void AJobStageWithNoJobStillFinishesTheTargetsRunningJobs()
+    {
+        Play(Target(60), Stage<TutorialActionJobAdd>(s => { s.Job = ItemDatabase.instance[Bread]; s.InstantFinished = false; }));
+        var jobs = Entity(60).GetData<ComponentJobQueueData>();
+        Play(Target(60), Stage<TutorialActionJobAdd>(s => s.Job = null));
+        Assert.Null(jobs.GetCurrentJob());
+        Assert.True(jobs.GotDrop());
+    }
+
+    [Fact]
     public void ItemAndLevelConditionsWaitForTheCountTheLevelsAnimationAndItsWindow()
     {
         Play(Stage<TutorialConditionsOnItemCollected>(s => { s.ItemData = ItemDatabase.instance[Bread]; s.Count = 2; }));
