@@ -73,7 +73,10 @@ public class QuestFeedMobsQueue : QuestLogic
         var entity = Mimenia.SDK.Player.Current.Entities.GetEntity(MobQueue[Progress]);
         if (entity != entityNPC) return;
 
-        entity.Destroy(false, true);
+        if (destroyAfterComplete)
+        {
+            entity.Destroy(false, true);
+        }
 
         Progress++;
 
@@ -107,7 +110,7 @@ public class QuestFeedMobsQueue : QuestLogic
             return;
         }
 
-        EntityCitizen mob = EntityBase.Create(MobQueue[0], Position) as EntityCitizen;
+        EntityCitizen mob = EntityBase.Create(MobQueue[Progress], Position) as EntityCitizen;
 
         if (mob == null)
         {

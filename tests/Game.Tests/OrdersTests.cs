@@ -246,4 +246,20 @@ public class OrdersTests
         Assert.Equal(115, Ui.Items.ItemCount(Coins));
         Assert.False(Ui.Window<UIShopInTouristZoneInterface>().IsOpened);
     }
+
+    [Fact]
+    public void TheVisitorQueueGoesOnFromTheMobOfItsSavedProgress()
+    {
+        var order = BeginOrdersQuest();
+        var queue = (QuestFeedMobsQueue)order.Acts[1].Stages[0];
+        queue.MobQueue = new[] { EntityDatabase.instance[Citizen], EntityDatabase.instance[Visitor] };
+        queue.Deserialize(new JsonObject { { "p", 1 } });
+        OpenBoard();
+        Assert.True(Click(Orders + "detailPanel/sendButton"));
+        Assert.True(Click(Orders + "closeButton"));
+        Assert.Same(order.Acts[1], order.Active);
+        Assert.NotNull(Player.Current.Entities.GetEntity(EntityDatabase.instance[Visitor]));
+        Assert.Single(Player.Current.Entities.GetEntities(EntityDatabase.instance[Citizen]));
+        order.Active.Stop();
+    }
 }
