@@ -8,6 +8,7 @@ using UnityEngine;
 
 public class DeskShipController : MonoBehaviour, IEntityView {
     private EntityPort port;
+    private Coroutine loading;
     public BoatBoxes[] BoatBoxes = new BoatBoxes[3];
 
     private void Refresh() {
@@ -79,8 +80,8 @@ public class DeskShipController : MonoBehaviour, IEntityView {
         if (port.Level > Player.Current.level)
             return;
 
-        StopCoroutine(LoadBoxes());
-        StartCoroutine(LoadBoxes());
+        this.StopCoroutine(ref loading);
+        loading = StartCoroutine(LoadBoxes());
     }
     private IEnumerator LoadBoxes() {
         int max = port.Requests.Length > BoatBoxes.Length ? BoatBoxes.Length : port.Requests.Length;

@@ -67,7 +67,10 @@ public class QuestLogicBoardComplete : QuestLogic
 
     private void OnComplete(EntityBoard _entityBoard, QuestInfo _questInfo)
     {
-        if (++completeCount >= Count)
+        completeCount++;
+        onProgressUpdate.Execute();
+
+        if (completeCount >= Count)
         {
             Complete();
         }

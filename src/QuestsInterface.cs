@@ -187,7 +187,7 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
 
         foreach (var mob in allMobs)
         {
-            if (prefab.name.Contains(mob.name) || mob.name.Contains(prefab.name))
+            if (prefab.name == mob.name)
             {
                 mob.gameObject.SetActive(true);
                 StartClickerAnim(mob);
@@ -242,7 +242,7 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
         speakerMob.transform.SetParent(mobParent.transform);
         speakerMob.transform.localPosition = Vector3.zero;
         speakerMob.transform.localScale = Vector3.one;
-        speakerMob.transform.rotation = new Quaternion(0, 0, 0, 0);
+        speakerMob.transform.rotation = Quaternion.identity;
         speakerMob.SetActive(true);
 
         allMobs.Add(speakerMob);

@@ -87,7 +87,11 @@ public class TutorialActionSetUITarget : TutorialAction
             {
                 children[c] = t.GetChild(c).gameObject;
             }
-            return GetObjectAtPath(children, _pathParts, _depth + 1);
+            var found = GetObjectAtPath(children, _pathParts, _depth + 1);
+            if (found != null)
+            {
+                return found;
+            }
         }
         return null;
     }

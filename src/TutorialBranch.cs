@@ -118,7 +118,8 @@ public abstract class TutorialBranch<T> : Mimenia.SDK.Tutorial.TutorialAction, I
 		base.ResetComplete();
 		stageIndex = -1;
 		for (int i = Stages.Count - 1; i >= 0; i--)
-			Stages[i].ResetComplete();
+			if (Stages[i] != null)
+				Stages[i].ResetComplete();
 	}
 
 	public System.Collections.Generic.List<ITutorialStage> GetStages()

@@ -21,6 +21,8 @@ public class UIQuestProgressBar : MonoBehaviour
 
     private int myIndex = -1;
 
+    private Coroutine updating;
+
     private EntityBoard questManager => UIOrdersInterface.questManager;
 
     public void Init(QuestInfo questInfo, int index)
@@ -33,8 +35,8 @@ public class UIQuestProgressBar : MonoBehaviour
         speedUpButton.onClick.RemoveAllListeners();
         speedUpButton.onClick.AddListener(SpeedUp);
 
-        StopCoroutine(UpdateProgress());
-        StartCoroutine(UpdateProgress());
+        this.StopCoroutine(ref updating);
+        updating = StartCoroutine(UpdateProgress());
     }
 
     private void SpeedUp()

@@ -33,7 +33,8 @@ public class UITraningAnimation : WindowBase
 	}
 
     IEnumerator WaitForUnblock() {
-
+        // the crossfade to the state is made after this starts: its length is read once it plays
+        yield return null;
         yield return new WaitForSeconds(Animator.GetCurrentAnimatorStateInfo(0).length-2.5f);
 		Animator okAnimator = okButton.GetComponent<Animator>();
 		if (okAnimator != null) {
