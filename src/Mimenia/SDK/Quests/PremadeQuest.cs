@@ -57,7 +57,7 @@ namespace Mimenia.SDK.Quests
 
         public override JsonObject Serialize()
         {
-            if (serialized == null || changed)
+            // a task's progress changes with nothing marking it, so the quest is written anew each time
             {
                 JsonObject quest = new JsonObject();
                 JsonArray storeTasks = new JsonArray();
