@@ -37,8 +37,8 @@ public class TutorialConditionEntityGot : Mimenia.SDK.Tutorial.TutorialCondition
 
 	private void OnBuilt(EntityBase _entityBase, bool _isBuilt)
 	{
-		if (_isBuilt && _entityBase.EntityData == Entity && Mimenia.SDK.Player.Current.Entities.GetEntities(Entity).FindAll(e => IncludeNotComplete || !(e is EntityBuilder)).Count >= Count)
-			{Complete();}
+		if (_isBuilt && _entityBase.EntityData == Entity)
+			{End(); Begin();}
 	}
 
 
