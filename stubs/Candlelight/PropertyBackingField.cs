@@ -14,10 +14,7 @@ namespace Candlelight
 
         public string PropertyName { get; private set; }
     }
-}
 
-namespace Candlelight
-{
     public interface IPropertyBackingFieldCompatible : System.ICloneable
     {
         int GetSerializedPropertiesHash();
