@@ -65,22 +65,22 @@ public class BuyItemPrefab : ItemPrefab
 
 	protected virtual void CheckEnough()
 	{
-		int num = (int)myItem.Count;
-		int num2 = Player.Current.Items.ItemCount(myItem.id);
-		bool flag = num <= num2;
-		countText.color = (flag ? GUIItem.GoodColor : GUIItem.BadColor);
-		if (num2 > 999 || num > 999)
+		int need = (int)myItem.Count;
+		int have = Player.Current.Items.ItemCount(myItem.id);
+		bool enough = need <= have;
+		countText.color = (enough ? GUIItem.GoodColor : GUIItem.BadColor);
+		if (have > 999 || need > 999)
 		{
-			countText.text = num.ToString();
+			countText.text = need.ToString();
 		}
 		else
 		{
-			countText.text = num2 + "/" + num;
+			countText.text = have + "/" + need;
 		}
-		okImage.enabled = flag;
-		buyItemButton.transform.parent.gameObject.SetActive(!flag);
+		okImage.enabled = enough;
+		buyItemButton.transform.parent.gameObject.SetActive(!enough);
 		buyItemButton.onClick.RemoveAllListeners();
-		if (!flag)
+		if (!enough)
 		{
 			buyItemButton.onClick.AddListener(BuyItem);
 			gemPrice = Payment.GetHardPrice(new Item(myItem.Data, Player.Current.Items.NotEnought(myItem.id, (int)myItem.Count)));
