@@ -68,13 +68,13 @@ public class UIExtendBigAreaInterface : UINeedItem
 
     public override void SetItems(IList<Item> items, StatisticTag pTag, GameObject pObj)
     {
-        int num = 0;
+        int index = 0;
         myObj = pObj;
         myTag = pTag;
         itemsList.Clear();
         foreach (Item item in items)
         {
-            (itemsList.getElement(num++, true) as ItemPrefab).Init(item.id, item.Count.ToString());
+            (itemsList.getElement(index++, true) as ItemPrefab).Init(item.id, item.Count.ToString());
         }
     }
 

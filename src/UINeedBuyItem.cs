@@ -14,12 +14,12 @@ public class UINeedBuyItem : UINeedItem
         myObj = pObj;
         myTag = pTag;
         if (!IsOpened) Open();
-        int num = 0;
+        int index = 0;
 
         itemsList.Clear();
         foreach (Item item in items)
         {
-            (itemsList.getElement(num++, true) as BuyItemPrefab).Init(item, delegate
+            (itemsList.getElement(index++, true) as BuyItemPrefab).Init(item, delegate
                 {
                     SetItems(items, myTag, myObj);
                 }, myTag, myObj);

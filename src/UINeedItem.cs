@@ -21,11 +21,11 @@ public class UINeedItem : WindowBase
 
     public virtual void SetItems(IList<Item> items, StatisticTag pTag, GameObject pObj)
     {
-        int num = 0;
+        int index = 0;
         itemsList.Clear();
         foreach (Item item in items)
         {
-            (itemsList.getElement(num++, true) as ClickableItemPrefab).Init(item.id, item.Count.ToString());
+            (itemsList.getElement(index++, true) as ClickableItemPrefab).Init(item.id, item.Count.ToString());
         }
     }
 

@@ -12,7 +12,7 @@ public class UINeedQuestItem : UINeedBuyItem
     {
         if (!IsOpened) Open();
 
-        int num = 0;
+        int index = 0;
         itemsList.Clear();
         OtherQuestTask[] tasks = questInfo.tasks;
         
@@ -20,7 +20,7 @@ public class UINeedQuestItem : UINeedBuyItem
 
         foreach (OtherQuestTask task in tasks)
         {
-            (itemsList.getElement(num++, true) as LoadItemPrefab).Init(task, () =>
+            (itemsList.getElement(index++, true) as LoadItemPrefab).Init(task, () =>
                 {
                     SetItems(questInfo);
                 });

@@ -75,11 +75,11 @@ public class UINeedResourcesInterface : UINeedItem
     {
         myObj = pObj;
         myTag = pTag;
-        int num = 0;
+        int index = 0;
         itemsList.Clear();
         foreach (Item item in items)
         {
-            (itemsList.getElement(num++, true) as ClickableItemPrefab).Init(item.id, item.Count.ToString());
+            (itemsList.getElement(index++, true) as ClickableItemPrefab).Init(item.id, item.Count.ToString());
         }
     }
 }
