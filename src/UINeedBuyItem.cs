@@ -32,9 +32,9 @@ public class UINeedBuyItem : UINeedItem
         var resEnougth = true;
         foreach (Item item in items)
         {
-            int n = (int)item.Count;
-            int m = Player.Current.Items.ItemCount(item.id);
-            resEnougth = resEnougth && (n <= m);
+            int need = (int)item.Count;
+            int have = Player.Current.Items.ItemCount(item.id);
+            resEnougth = resEnougth && (need <= have);
         }
         okButton.GetComponent<SpriteToggle>().Active = resEnougth;
     }
