@@ -52,8 +52,8 @@ public class DayItemPrefab : ItemPrefab {
 		myDay = day;
 		if (Active) {
 			UIDailyBonus.Bonus bonus = UIDailyBonus.Instance.DailyBonusFind(day);
-			Item bonus2 = ((bonus.Gems <= 0) ? new Item(Player.Current.Items.Coins.id, bonus.Coins) : new Item(Player.Current.Items.Gems.id, bonus.Gems));
-			Init(bonus2, day, UIDailyBonus.Instance.CurrentDailyBonus);
+			Item reward = ((bonus.Gems <= 0) ? new Item(Player.Current.Items.Coins.id, bonus.Coins) : new Item(Player.Current.Items.Gems.id, bonus.Gems));
+			Init(reward, day, UIDailyBonus.Instance.CurrentDailyBonus);
 		}
 	}
 }
