@@ -89,8 +89,8 @@ public class UINewStorage : WindowBase
         foreach (ItemCategory cat in currentCategory.ItemCategory)
         {
             if (_numberBox != -1 && cat == ItemCategory.Unique) continue; 
-            List<Item> items1 = Player.Current.Items.GetItemTypesByCategory(cat);
-            if (items1 != null) itemList.AddRange(items1);
+            List<Item> categoryItems = Player.Current.Items.GetItemTypesByCategory(cat);
+            if (categoryItems != null) itemList.AddRange(categoryItems);
         }
 
         if (itemList != null) StartCoroutine(LoadItemCoroutine(itemList));
