@@ -62,14 +62,12 @@ public class UINewStorage : WindowBase
 
     void FillTabs(int pTabNo = 2)
     {
-        int count = Categories.Length;
         int tabNo = 0;
         foreach (StorageCategories c in Categories)
         {
             TabItem e = tabs.getElement(tabNo).GetComponent<TabItem>();
             e.Init(c.icon, c.name, tabNo == pTabNo, tabNo, OnTabClick);
             tabNo++;
-            count--;
         }
     }
 
