@@ -48,7 +48,7 @@ public class UIActiveQuest : MonoBehaviour
         _newtList.Clear();
     }
 
-    private void GUIManager_OnWindowClosed(WindowBase obj = null)
+    private void GUIManager_OnWindowClosed(WindowBase window = null)
     {
         if (GUIManager.Instance.AnyWindowsOpened())
         {
@@ -65,9 +65,9 @@ public class UIActiveQuest : MonoBehaviour
         }
     }
 
-    private void GUIManager_OnWindowOpened(WindowBase obj = null)
+    private void GUIManager_OnWindowOpened(WindowBase window = null)
     {
-        if (obj != null && (obj.Settings & WindowBase.WindowSettings.Secondary) != 0)
+        if (window != null && (window.Settings & WindowBase.WindowSettings.Secondary) != 0)
         {
             return;
         }
@@ -87,9 +87,9 @@ public class UIActiveQuest : MonoBehaviour
         }
     }
 
-    private void Player_OnAfterLoaded(Player arg1, bool arg2)
+    private void Player_OnAfterLoaded(Player player, bool arg2)
     {
-        if (arg1.IsCurrent())
+        if (player.IsCurrent())
         {
             _newtList.Clear();
             Reset();
@@ -123,9 +123,9 @@ public class UIActiveQuest : MonoBehaviour
         Reset(questActionsOrder);
     }
 
-    private void CBQuestManager_OnQuestPending(QuestData obj)
+    private void CBQuestManager_OnQuestPending(QuestData quest)
     {
-        Reset(obj.Order);
+        Reset(quest.Order);
     }
 
     private void CbQuestManagerOnOnQuestBegin(QuestActionsOrder questActionsOrder)
@@ -145,9 +145,9 @@ public class UIActiveQuest : MonoBehaviour
 
     public void Reset(QuestActionsOrder current = null)
     {
-        foreach (UiActiveQuestButton i in questGuiList.entries)
+        foreach (UiActiveQuestButton button in questGuiList.entries)
         {
-            if (i.isPlayAnim)
+            if (button.isPlayAnim)
             {
                 return;
             }
@@ -161,17 +161,17 @@ public class UIActiveQuest : MonoBehaviour
             activeList.AddRange(_l.GetCurrents());
         }
 
-        int i2 = 0;
-        foreach (QuestActionsOrder isActive in activeList)
+        int index = 0;
+        foreach (QuestActionsOrder order in activeList)
         {
-            if (isActive.Active == null)
+            if (order.Active == null)
             {
                 continue;
             }
 
             bool show;
 
-            switch (isActive.Active.WindowStatus)
+            switch (order.Active.WindowStatus)
             {
                 case QuestActions.QuestWindowStatus.ForcedHidden:
                     show = false;
@@ -180,7 +180,7 @@ public class UIActiveQuest : MonoBehaviour
                     show = true;
                     break;
                 default:
-                    show = isActive.Active.IsConditionalStage;
+                    show = order.Active.IsConditionalStage;
                     break;
             }
 
@@ -189,10 +189,10 @@ public class UIActiveQuest : MonoBehaviour
                 bool isNew = false;
                 if (_newtList != null)
                 {
-                    isNew = _newtList.Contains(isActive.OwnerQuest);
+                    isNew = _newtList.Contains(order.OwnerQuest);
                 }
 
-                ((UiActiveQuestButton)questGuiList.getElement(i2++)).Init(isActive, isNew);
+                ((UiActiveQuestButton)questGuiList.getElement(index++)).Init(order, isNew);
             }
         }
     }
