@@ -128,9 +128,9 @@ public class UiActiveQuestButton : GUIItem
         return true;
     }
 
-    private void CBQuestManager_OnQuestUpdateProgress(QuestActions arg1, QuestLogic arg2)
+    private void CBQuestManager_OnQuestUpdateProgress(QuestActions stage, QuestLogic arg2)
     {
-        if (_questActionsOrder.Active == arg1)
+        if (_questActionsOrder.Active == stage)
         {
             if (IsComplete())
             {
