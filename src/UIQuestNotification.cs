@@ -77,17 +77,17 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         Player.Current.Quests.QuestPendingBegin();
     }
 
-    private void OnQuestPending(QuestData obj)
+    private void OnQuestPending(QuestData quest)
     {
         StopAllCoroutines();
 
         if (Quest == null)
         {
-            StartCoroutine(WaitPend(obj));
+            StartCoroutine(WaitPend(quest));
         }
         else
         {
-            PendQuest(obj);
+            PendQuest(quest);
         }
     }
 
@@ -101,9 +101,9 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         GUIManager_OnWindowOpened();
     }
 
-    private void GUIManager_OnWindowOpened(WindowBase obj = null)
+    private void GUIManager_OnWindowOpened(WindowBase window = null)
     {
-        if (obj != null && (obj.Settings & WindowBase.WindowSettings.Secondary) != 0)
+        if (window != null && (window.Settings & WindowBase.WindowSettings.Secondary) != 0)
         {
             return;
         }
@@ -120,7 +120,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
             }
     }
 
-    private void GUIManager_OnWindowClosed(WindowBase obj = null)
+    private void GUIManager_OnWindowClosed(WindowBase window = null)
     {
         if (CanShow)
         {
@@ -138,14 +138,14 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         PendQuest(questData);
     }
 
-    private void PendQuest(QuestData obj)
+    private void PendQuest(QuestData quest)
     {
-        if (obj == null)
+        if (quest == null)
         {
             return;
         }
 
-        Quest = obj;
+        Quest = quest;
         Panel.gameObject.SetActive(CanShow);
         HideMobPrefabs();
         GameObject giver = Quest.GiverPrefab;
