@@ -59,7 +59,7 @@ public class UIQuestNotification : MonoBehaviour, IPointerClickHandler
         {
             return
                 Player.Active.IsCurrent() &&
-                ((int)GameCamera.GetRestrictions() & 1) <= 0 &&
+                (GameCamera.GetRestrictions() & CameraRestrictions.LocalSpace) <= 0 &&
                 !GUIManager.Instance.AnyWindowsOpened();
         }
     }
