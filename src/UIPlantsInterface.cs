@@ -42,8 +42,7 @@ public class UIPlantsInterface : UIFeedBase {
 	}
 
 	private EntityPlant CheckPlantTargets(GameObject _object) {
-		EntityBase[] array = targets;
-		foreach (EntityBase entityBase in array) {
+		foreach (EntityBase entityBase in targets) {
 			EntityPlant entityPlant = (EntityPlant)entityBase;
 			if (entityBase.ViewGameObject == _object) {
 				return entityPlant;
