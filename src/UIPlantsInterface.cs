@@ -70,14 +70,14 @@ public class UIPlantsInterface : UIFeedBase {
 	}
 
 	protected override void InitReciept(List<ItemCraftData> _reciept) {
-		int num = -1;
+		int index = -1;
 		foreach (ItemCraftData item in _reciept) {
-			ReceipeItem component = RecieptItems.getElement(++num, true).GetComponent<ReceipeItem>();
+			ReceipeItem receipeItem = RecieptItems.getElement(++index, true).GetComponent<ReceipeItem>();
 			Sprite sprite = GetSawingIcon(target);
 			Sprite icon = ((item.Components.Count <= 0) ? item.Item.Data.icon : item.Components[0].Data.icon);
-			int num2 = ((item.Components.Count <= 0) ? item.Item.id : item.Components[0].id);
-			component.ActiveBG(true);
-			component.Init(sprite ?? icon, target, null, true, num2);
+			int itemId = ((item.Components.Count <= 0) ? item.Item.id : item.Components[0].id);
+			receipeItem.ActiveBG(true);
+			receipeItem.Init(sprite ?? icon, target, null, true, itemId);
 		}
 	}
 
@@ -88,8 +88,8 @@ public class UIPlantsInterface : UIFeedBase {
 			Payment.Pay(new List<Item> {
 				item
 			}, StatisticTag.QuickFinish, delegate {
-				foreach (EntityCollectable item2 in queue) {
-					item2.Collect();
+				foreach (EntityCollectable entityCollectable in queue) {
+					entityCollectable.Collect();
 				}
 			}, null, startQueue[0].ViewGameObject);
 			StartQueueClear();
