@@ -358,27 +358,27 @@ public class UIDialog : WindowBase
 	[Obsolete]
 	public static void Show(string _title, string _dialog, IList<Item> _items, params ButtonInfo[] _buttons)
 	{
-		UIDialogButton.Data[] array = new UIDialogButton.Data[_buttons.Length];
-		for (int num = array.Length - 1; num >= 0; num--)
+		UIDialogButton.Data[] buttons = new UIDialogButton.Data[_buttons.Length];
+		for (int i = buttons.Length - 1; i >= 0; i--)
 		{
-			ButtonInfo buttonInfo = _buttons[num];
+			ButtonInfo buttonInfo = _buttons[i];
 			switch (buttonInfo.Type)
 			{
 			case ButtonType.Default:
-				array[num] = new ButtonDefault(buttonInfo.Text, buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
+				buttons[i] = new ButtonDefault(buttonInfo.Text, buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
 				break;
 			case ButtonType.Blue:
-				array[num] = new ButtonBlue(buttonInfo.Text, buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
+				buttons[i] = new ButtonBlue(buttonInfo.Text, buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
 				break;
 			case ButtonType.Red:
-				array[num] = new ButtonRed(buttonInfo.Text, buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
+				buttons[i] = new ButtonRed(buttonInfo.Text, buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
 				break;
 			case ButtonType.Confirm:
-				array[num] = new ButtonConfirm(buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
+				buttons[i] = new ButtonConfirm(buttonInfo.OnPressed, buttonInfo.CallOnClose, buttonInfo.Item);
 				break;
 			}
 		}
-		Show(_title, _dialog, _items, array);
+		Show(_title, _dialog, _items, buttons);
 	}
 
 	public static void ShowQueued(string _title, string _dialog, IList<Item> _items, params ButtonInfo[] _buttons)
