@@ -91,13 +91,13 @@ public class UIDialogProgressbar : UIDialogPart
 			Clocks.OnTick -= ClockTicked;
 			return;
 		}
-		int num = Math.Max(0, (int)(currentTimer.TargetTime - Clocks.time));
-		CurrentPart.flexibleWidth = currentTimer.Max - num;
-		EmptyPart.flexibleWidth = num;
-		FillText.text = Clocks.SecToTime(num);
+		int secondsLeft = Math.Max(0, (int)(currentTimer.TargetTime - Clocks.time));
+		CurrentPart.flexibleWidth = currentTimer.Max - secondsLeft;
+		EmptyPart.flexibleWidth = secondsLeft;
+		FillText.text = Clocks.SecToTime(secondsLeft);
 		if (SpeedUpButton != null && SpeedUpButton.gameObject.activeSelf)
 		{
-			SpeedUpPrice.text = GamePricing.SpeedUpPrice(num).ToString();
+			SpeedUpPrice.text = GamePricing.SpeedUpPrice(secondsLeft).ToString();
 		}
 		if (Clocks.time >= currentTimer.TargetTime)
 		{
