@@ -24,14 +24,13 @@ public class TightImage : BaseMeshEffect
 		Rect rect = this.GetComponent<RectTransform>().rect;
 		if (spriteHolder.preserveAspect)
 		{
-			float num = 1f;
-			num = sprite.rect.width / sprite.rect.height;
+			float aspect = sprite.rect.width / sprite.rect.height;
 			Rect tempRect = new Rect(rect);
-			tempRect.width = rect.height * num;
+			tempRect.width = rect.height * aspect;
 			if (rect.width <= tempRect.width)
 			{
 				tempRect.width = rect.width;
-				tempRect.height = tempRect.width / num;
+				tempRect.height = tempRect.width / aspect;
 			}
 			tempRect.center = rect.center;
 			rect = tempRect;
