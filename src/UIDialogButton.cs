@@ -39,14 +39,13 @@ public class UIDialogButton : UIDialogPart
 		Data info = (Data)_data;
 		if (info.CallOnClose && info.OnPressed != null)
 		{
-			_onClosed = (Action)Delegate.Combine(_onClosed, (Action)delegate
+			_onClosed += delegate
 			{
 				info.OnPressed();
-			});
+			};
 		}
 		Button.onClick.RemoveAllListeners();
-		UnityEngine.Events.UnityAction call = _owmer.ExecuteAndClose(info.OnPressed);
-		Button.onClick.AddListener(call);
+		Button.onClick.AddListener(_owmer.ExecuteAndClose(info.OnPressed));
 		if (Text != null)
 		{
 			Text.text = info.Text;
