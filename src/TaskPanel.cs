@@ -196,8 +196,8 @@ public class TaskPanel : MonoBehaviour
 
     private void InitSlotUp()
     {
-        int slotNumber = (int)(_jobData.GetQueueSlots() + 1);
-        int price = (int)_jobData.SlotPrice(slotNumber);
+        int slotNumber = _jobData.GetQueueSlots() + 1;
+        int price = _jobData.SlotPrice(slotNumber);
 
         TaskItem item = (TaskItem)this.SlotItemsList.getElement(slotNumber - 2);
         item.Init(BuySlot, price);
