@@ -23,7 +23,7 @@ public class QuitWindow : BannerRouterWindow
             Player.Current.Save(true, false); 
         }
 
-        QuitWindow window = GUIManager.Instance.GetWindow<QuitWindow>() as QuitWindow;
+        QuitWindow window = GUIManager.Instance.GetWindow<QuitWindow>();
 
         window.QuitButton.gameObject.SetActive(pShowQuitButton);
 
