@@ -64,12 +64,12 @@ public class UIProduceInterface : UIFeedBase {
 	}
 
 	protected override bool DragHandle(GameObject _mouseObject, int _reciepeId) {
-		EntityView component = _mouseObject.GetComponent<EntityView>();
+		EntityView view = _mouseObject.GetComponent<EntityView>();
 		producing = ItemDatabase.instance[_reciepeId];
-		if (component == null) {
+		if (view == null) {
 			return false;
 		}
-		EntityProducer entityProducer = component.Entity as EntityProducer;
+		EntityProducer entityProducer = view.Entity as EntityProducer;
 		if (entityProducer == null || ((IList<EntityBase>)targets).IndexOf(entityProducer) < 0 || IsInCollectedItem(entityProducer)) {
 			return false;
 		}
