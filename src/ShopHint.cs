@@ -43,8 +43,7 @@ public class ShopHint : MonoBehaviour {
       descriptionItems.gameObject.SetActive(true);
 
       int i = 0;
-      ComponentJobQueueSettings ent = null;
-      ent = entity.GetSettings<ComponentJobQueueSettings>();
+      ComponentJobQueueSettings ent = entity.GetSettings<ComponentJobQueueSettings>();
       produceText.text = "produce".Localize();
       produceText.enabled = true;
       if (ent.RecipeList != null && ent.RecipeList.Count > 0) {
