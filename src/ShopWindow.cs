@@ -10,6 +10,6 @@ public class ShopWindow : WindowBase
 
     public static Sprite GetPriceSprite(SpritesEnum _sprite)
     {
-        return GUIManager.Instance.GetWindow<ShopWindow>().priceSprites.Get((int)_sprite, (Sprite)null);
+        return GUIManager.Instance.GetWindow<ShopWindow>().priceSprites.Get((int)_sprite, null);
     }
 }
