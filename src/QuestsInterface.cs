@@ -172,9 +172,9 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
 
     private void HideMobsPrefabs()
     {
-        foreach (var a in allMobs)
+        foreach (var mob in allMobs)
         {
-            a.SetActive(false);
+            mob.SetActive(false);
         }
     }
     private void SetMob(GameObject mob)
