@@ -62,14 +62,12 @@ public class UINewStorage : WindowBase
 
     void FillTabs(int pTabNo = 2)
     {
-        int count = Categories.Length;
         int tabNo = 0;
         foreach (StorageCategories c in Categories)
         {
             TabItem e = tabs.getElement(tabNo).GetComponent<TabItem>();
             e.Init(c.icon, c.name, tabNo == pTabNo, tabNo, OnTabClick);
             tabNo++;
-            count--;
         }
     }
 
@@ -89,8 +87,8 @@ public class UINewStorage : WindowBase
         foreach (ItemCategory cat in currentCategory.ItemCategory)
         {
             if (_numberBox != -1 && cat == ItemCategory.Unique) continue; 
-            List<Item> items1 = Player.Current.Items.GetItemTypesByCategory(cat);
-            if (items1 != null) itemList.AddRange(items1);
+            List<Item> categoryItems = Player.Current.Items.GetItemTypesByCategory(cat);
+            if (categoryItems != null) itemList.AddRange(categoryItems);
         }
 
         if (itemList != null) StartCoroutine(LoadItemCoroutine(itemList));
