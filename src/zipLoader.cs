@@ -7,10 +7,8 @@ using Pathfinding;
 using Pathfinding.Ionic.Zip;
 using UnityEngine; 
 using Mimenia.SDK; 
-using Mimenia.SDK.Networking;
 using Mimenia.SDK.Tools;
 using Random = UnityEngine.Random;
-using System.IO;
 using System.Text;
 
 public class zipLoader
