@@ -78,11 +78,9 @@ public class zipLoader
         float loadingTime = 0f;
         working = true;
         loaded.Clear();
-        string baseURL = pUrl;
-        int mode = (int)ServerModeName.LOAD;
         var pParams = new MessageArgs();
         pParams.Add(StoreParamName.USER_ID, FBID); 
-        WWW www = new WWW(baseURL, ServerDataTransfer.makeRequest((ServerModeName)mode, pParams));
+        WWW www = new WWW(pUrl, ServerDataTransfer.makeRequest(ServerModeName.LOAD, pParams));
         yield return www; 
         while (!www.isDone && loadingTime < LOADING_TIMEOUT)
         {
@@ -125,8 +123,7 @@ public class zipLoader
         foreach (var _pair in pData)
         {
             var str = _pair.Value ?? string.Empty;
-            var tmpKey = _pair.Key;
-            zip.PutNextEntry(tmpKey);
+            zip.PutNextEntry(_pair.Key);
             var _stg = new MemoryStream();
             byte[] _b = System.Text.Encoding.UTF8.GetBytes(str);
             _stg.Write(_b, 0, _b.Length);
