@@ -41,7 +41,7 @@ public class PlayerData : PlayerStored
         }
 
         SerializatorDelegate<object> _serializeAdapter =
-                _onSerialize != null ? _player => (object) _onSerialize(_player) : (SerializatorDelegate<object>) null;
+                _onSerialize != null ? _player => _onSerialize(_player) : (SerializatorDelegate<object>) null;
 
         DeserializatorDelegate<object> _deserializeAdapter = _onDeserialize != null ? (_player, _data) => _onDeserialize(_player, _data.Cast(default(T))) : (DeserializatorDelegate<object>) null;
 
