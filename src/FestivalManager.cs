@@ -215,7 +215,7 @@ public class FestivalManager : MonoBehaviour {
         Mimenia.SDK.Player.Current.Items.RemoveItem(priceValue, (int)priceValue.Count, Festival.Instance.MapObject);
         _item.IsBought = true;
 
-        Statistics.TrackEvent("Info", "buy_on_fest", _item.name, "count", (long)(int)_item.Count);
+        Statistics.TrackEvent("Info", "buy_on_fest", _item.name, "count", (int)_item.Count);
         return true;
     }
 
