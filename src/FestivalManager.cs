@@ -353,12 +353,12 @@ public class FestivalManager : MonoBehaviour {
             }
         }
         if (items != null && items.Count > 0) {
-            var array = new JsonArray(items.Count);
+            var savedItems = new JsonArray(items.Count);
             foreach (var item in items) {
-                array.Add(item.Serialize());
+                savedItems.Add(item.Serialize());
             }
 
-            obj["g"] = array;
+            obj["g"] = savedItems;
         }
 
         obj["r"] = RewardCount;
@@ -398,9 +398,9 @@ public class FestivalManager : MonoBehaviour {
         }
         if (!process && _jsonObject != null) {
             Items.Clear();
-            JsonArray array = _jsonObject.Get("g", (JsonArray)null);
-            if (array != null) {
-                foreach (object item in array) {
+            JsonArray savedItems = _jsonObject.Get("g", (JsonArray)null);
+            if (savedItems != null) {
+                foreach (object item in savedItems) {
                     Items.Add(new ItemFlagged((JsonObject)item));
                 }
             }
