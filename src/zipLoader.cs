@@ -40,15 +40,15 @@ public class zipLoader
         while (ZE != null)
         {
             string _name = ZE.FileName;
-            Stream unZops = new MemoryStream();
-            StreamUtils.Copy(ZIS, unZops, dataBuffer);
-            unZops.Position = 0;
-            unZops.Seek(0, SeekOrigin.Begin);
-            byte[] tmp = new byte[unZops.Length];
-            unZops.Read(tmp, 0, (int)unZops.Length);
-            var strValue = System.Text.Encoding.UTF8.GetString(tmp);
+            Stream unzipped = new MemoryStream();
+            StreamUtils.Copy(ZIS, unzipped, dataBuffer);
+            unzipped.Position = 0;
+            unzipped.Seek(0, SeekOrigin.Begin);
+            byte[] entryBytes = new byte[unzipped.Length];
+            unzipped.Read(entryBytes, 0, (int)unzipped.Length);
+            var strValue = System.Text.Encoding.UTF8.GetString(entryBytes);
             loaded[_name.Replace(".txt", string.Empty)] = strValue;  
-            unZops.Dispose();
+            unzipped.Dispose();
             ZE = ZIS.GetNextEntry();
         }
         s.Dispose(); 
