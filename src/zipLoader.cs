@@ -7,10 +7,8 @@ using Pathfinding;
 using Pathfinding.Ionic.Zip;
 using UnityEngine; 
 using Mimenia.SDK; 
-using Mimenia.SDK.Networking;
 using Mimenia.SDK.Tools;
 using Random = UnityEngine.Random;
-using System.IO;
 using System.Text;
 
 public class zipLoader
@@ -42,15 +40,15 @@ public class zipLoader
         while (ZE != null)
         {
             string _name = ZE.FileName;
-            Stream unZops = new MemoryStream();
-            StreamUtils.Copy(ZIS, unZops, dataBuffer);
-            unZops.Position = 0;
-            unZops.Seek(0, SeekOrigin.Begin);
-            byte[] tmp = new byte[unZops.Length];
-            unZops.Read(tmp, 0, (int)unZops.Length);
-            var strValue = System.Text.Encoding.UTF8.GetString(tmp);
+            Stream unzipped = new MemoryStream();
+            StreamUtils.Copy(ZIS, unzipped, dataBuffer);
+            unzipped.Position = 0;
+            unzipped.Seek(0, SeekOrigin.Begin);
+            byte[] entryBytes = new byte[unzipped.Length];
+            unzipped.Read(entryBytes, 0, (int)unzipped.Length);
+            var strValue = System.Text.Encoding.UTF8.GetString(entryBytes);
             loaded[_name.Replace(".txt", string.Empty)] = strValue;  
-            unZops.Dispose();
+            unzipped.Dispose();
             ZE = ZIS.GetNextEntry();
         }
         s.Dispose(); 
@@ -80,11 +78,9 @@ public class zipLoader
         float loadingTime = 0f;
         working = true;
         loaded.Clear();
-        string baseURL = pUrl;
-        int mode = (int)ServerModeName.LOAD;
         var pParams = new MessageArgs();
         pParams.Add(StoreParamName.USER_ID, FBID); 
-        WWW www = new WWW(baseURL, ServerDataTransfer.makeRequest((ServerModeName)mode, pParams));
+        WWW www = new WWW(pUrl, ServerDataTransfer.makeRequest(ServerModeName.LOAD, pParams));
         yield return www; 
         while (!www.isDone && loadingTime < LOADING_TIMEOUT)
         {
@@ -127,8 +123,7 @@ public class zipLoader
         foreach (var _pair in pData)
         {
             var str = _pair.Value ?? string.Empty;
-            var tmpKey = _pair.Key;
-            zip.PutNextEntry(tmpKey);
+            zip.PutNextEntry(_pair.Key);
             var _stg = new MemoryStream();
             byte[] _b = System.Text.Encoding.UTF8.GetBytes(str);
             _stg.Write(_b, 0, _b.Length);
