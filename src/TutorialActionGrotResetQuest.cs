@@ -7,8 +7,8 @@ public class TutorialActionGrotResetQuest : TutorialAction
 	public const string Name = "Misc/GrotResetQuest";
 
 	protected override void Begin() {
-		foreach (var kvp in Owner.Targets) {
-			var entityGrot = kvp as EntityGrot;
+		foreach (var entity in Owner.Targets) {
+			var entityGrot = entity as EntityGrot;
 			if (!entityGrot) continue;
 
 			entityGrot.GiveQuest(null);

@@ -18,12 +18,12 @@ public class TutorialActionJobAdd : TutorialAction
 
 	protected override void Begin() {
 		if (Job != null || InstantFinished) {
-			foreach (var kvp in Owner.Targets) {
-				var queue = kvp.GetData<ComponentJobQueueData>();
+			foreach (var entity in Owner.Targets) {
+				var queue = entity.GetData<ComponentJobQueueData>();
 				if (queue == null)
 					continue;
 				
-				if (!(kvp is EntityBuilder) && Job != null) {
+				if (!(entity is EntityBuilder) && Job != null) {
 					if (!FreeOnly || !queue.GotJob() && !queue.GotDrop()) {
 						var job = queue.AddJob(Job);
 
@@ -34,7 +34,7 @@ public class TutorialActionJobAdd : TutorialAction
 									builder.Append(", ");
 								builder.Append(Owner.Targets[i].name);
 							}
-							Debug.LogError("Error adding job for object " + kvp.name + " at " + Owner + ", " + Root + ". Full list: " + builder.ToString());
+							Debug.LogError("Error adding job for object " + entity.name + " at " + Owner + ", " + Root + ". Full list: " + builder.ToString());
 						}
 					}
 				}

@@ -11,8 +11,8 @@ public class TutorialActionJobComplete : TutorialAction
 	public bool CollectDrop;
 
 	protected override void Begin() {
-		foreach (var kvp in Owner.Targets) {
-			var queue = kvp.GetData<ComponentJobQueueData>();
+		foreach (var entity in Owner.Targets) {
+			var queue = entity.GetData<ComponentJobQueueData>();
 			if (queue == null)
 				continue;
 

@@ -25,19 +25,19 @@ public class TutorialActionMove : TutorialAction
 	{
 		waitList.Clear();
 
-		foreach (var kvp in Owner.Targets) {
-			var reactor = kvp as TutorialActionMoveReactor;
+		foreach (var entity in Owner.Targets) {
+			var reactor = entity as TutorialActionMoveReactor;
 			if (reactor != null)
 				reactor.TutorialMoveBegin();
-			if (Move(kvp.ViewGameObject)) {
+			if (Move(entity.ViewGameObject)) {
 				if (FirstTargetOnly) {
 					TryComplete();
 					return;
 				}
 			}
 		}
-		foreach (var kvp in Owner.UITargets) {
-			if (Move(kvp)) {
+		foreach (var uiTarget in Owner.UITargets) {
+			if (Move(uiTarget)) {
 				if (FirstTargetOnly) {
 					TryComplete();
 					return;

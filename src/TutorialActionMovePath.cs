@@ -26,8 +26,8 @@ public class TutorialActionMovePath : TutorialAction
 
 		waitList.Clear();
 		
-		foreach (var kvp in Owner.Targets) {
-			if (Move(kvp.ViewGameObject)) {
+		foreach (var entity in Owner.Targets) {
+			if (Move(entity.ViewGameObject)) {
 				if (FirstTargetOnly) {
 					if (!WaitForComplete) {
 						Complete();
@@ -36,8 +36,8 @@ public class TutorialActionMovePath : TutorialAction
 				}
 			}
 		}
-		foreach (var kvp in Owner.UITargets) {
-			if (Move(kvp)) {
+		foreach (var uiTarget in Owner.UITargets) {
+			if (Move(uiTarget)) {
 				if (FirstTargetOnly) {
 					if (!WaitForComplete) {
 						Complete();

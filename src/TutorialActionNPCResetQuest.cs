@@ -7,8 +7,8 @@ public class TutorialActionNPCResetQuest : TutorialAction
 	public const string Name = "Misc/NPCResetQuest";
 
 	protected override void Begin() {
-		foreach (var kvp in Owner.Targets) {
-			var entityCitizen = kvp as EntityCitizen;
+		foreach (var entity in Owner.Targets) {
+			var entityCitizen = entity as EntityCitizen;
 			if (entityCitizen != null) {
 				entityCitizen.GiveQuest(null);
 				continue;

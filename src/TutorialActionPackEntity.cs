@@ -7,8 +7,8 @@ public class TutorialActionPackEntity : TutorialAction
 	public const string Name = "Entities/Pack";
 
 	protected override void Begin() {
-		foreach (var kvp in Owner.Targets) {
-			PackEntity(kvp);
+		foreach (var entity in Owner.Targets) {
+			PackEntity(entity);
 		}
 		Complete();
 	}

@@ -17,12 +17,12 @@ public class TutorialActionPlayAnim : TutorialAction
 
 	protected override void Begin()
 	{
-		foreach (var kvp in Owner.Targets) {
-			PlayOn(kvp.ViewGameObject);
+		foreach (var entity in Owner.Targets) {
+			PlayOn(entity.ViewGameObject);
 		}
 
-		foreach (var kvp in Owner.UITargets) {
-			PlayOn(kvp);
+		foreach (var uiTarget in Owner.UITargets) {
+			PlayOn(uiTarget);
 		}
 
 		Complete();

@@ -21,8 +21,8 @@ public class TutorialActionPlayEffect : TutorialAction
 		var pool = PoolManager.Pools["particles"];
 		var effect = pool.Spawn(EffectName);
 		effect.transform.position = _position;
-		foreach (var kvp in effect.GetComponentsInChildren<ParticleSystem>(true)) {
-			kvp.Play();
+		foreach (var particles in effect.GetComponentsInChildren<ParticleSystem>(true)) {
+			particles.Play();
 		}
 		pool.Despawn(effect, 4);
 	}

@@ -8,15 +8,15 @@ public class TutorialActionReverseUnit : TutorialAction
 	public bool IsReversed = true;
 
 	protected override void Begin() {
-		foreach (var kvp in Owner.Targets) {
-			var appearance = kvp.GetViewComponent<UnitAppearance>();
+		foreach (var entity in Owner.Targets) {
+			var appearance = entity.GetViewComponent<UnitAppearance>();
 			if (appearance != null) {
 				appearance.Reverted = IsReversed;
 			}
 		}
 
-		foreach (var kvp in Owner.UITargets) {
-			var appearance = kvp.GetComponent<UnitAppearance>();
+		foreach (var uiTarget in Owner.UITargets) {
+			var appearance = uiTarget.GetComponent<UnitAppearance>();
 			if (appearance != null) {
 				appearance.Reverted = IsReversed;
 			}
