@@ -64,9 +64,9 @@ public class QuestLogicTreeCollect : QuestLogic
         onProgressUpdate.Execute();
     }
 
-    private void Subscribe(EntityChristmasTree _board)
+    private void Subscribe(EntityChristmasTree _tree)
     {
-        _board.OnRewardCollected += OnRewardCollect;
+        _tree.OnRewardCollected += OnRewardCollect;
     }
 
     public override QuestActions.Objective GetObjectivesInfo()

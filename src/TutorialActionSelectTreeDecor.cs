@@ -11,8 +11,8 @@ public class TutorialActionSelectTreeDecor : TutorialAction
     {
         ItemCraftData _neededData = null;
 
-        var _board = Player.Current.Entities.GetEntity<EntityChristmasTree>();
-        var _settings = _board.GetSettings<ComponentJobQueueSettings>();
+        var _tree = Player.Current.Entities.GetEntity<EntityChristmasTree>();
+        var _settings = _tree.GetSettings<ComponentJobQueueSettings>();
         foreach (ItemCraftData _data in _settings.RecipeList)
         {
             int _count = Player.Current.Items.ItemCount(_data.Item.id);
