@@ -13,7 +13,7 @@ namespace Mimenia.SDK.Tutorial
 		[Tooltip("Добавляет игроку предметы для выполнения квеста если нету ни одного квеста, который он бы мог выполнить")]
 		public bool AddLackingItems = false;
 
-		EntityBoard mng;
+		EntityBoard board;
 		bool addLacking;
 		
 		public bool ContinueIfAlreadyDone = true;
@@ -22,11 +22,11 @@ namespace Mimenia.SDK.Tutorial
 		{
 			foreach (EntityBase entity in this.Owner.Targets)
 			{
-				mng = entity as EntityBoard;
-				if (mng != null)
+				board = entity as EntityBoard;
+				if (board != null)
 					break;
 			}
-			if (mng == null)
+			if (board == null)
 			{
 				Debug.LogError("No EntityBoard selected");
 				this.Complete();
@@ -34,12 +34,12 @@ namespace Mimenia.SDK.Tutorial
 			}
 			
 			Player.Current.Items.ItemsUpdatedEvent += Check;
-			mng.OnGenerateTasks += Check;
+			board.OnGenerateTasks += Check;
 			addLacking = AddLackingItems;
 			
-			if (!mng.IsAvailable)
+			if (!board.IsAvailable)
 			{
-				mng.OnAvailable += Check;
+				board.OnAvailable += Check;
 			}
 			else
 			{
@@ -51,10 +51,10 @@ namespace Mimenia.SDK.Tutorial
 		private void Check(){Check(0,0, StatisticTag.DEFAULT);}
 		private void Check(int _pId, int _pCount, StatisticTag pStatisticTag)
 		{
-			if (!mng.IsAvailable)
+			if (!board.IsAvailable)
 				return;
 			
-			foreach (QuestInfo task in mng.Tasks)
+			foreach (QuestInfo task in board.Tasks)
 			{
 				if (!task.ready)
 					continue;
@@ -65,12 +65,12 @@ namespace Mimenia.SDK.Tutorial
 			
 			if (addLacking)
 			{
-				if (mng.Tasks.Length == 0)
+				if (board.Tasks.Length == 0)
 				{
-					Debug.LogError("No active quests for "+mng.name);
+					Debug.LogError("No active quests for "+board.name);
 					return;
 				}
-				QuestInfo quest = mng.Tasks[0];
+				QuestInfo quest = board.Tasks[0];
 				Item[] items = new Item[quest.tasks.Count];
 				for (int i = items.Length-1;i >= 0;--i)
 					items[i] = (Item)quest.tasks[i];
@@ -85,10 +85,10 @@ namespace Mimenia.SDK.Tutorial
 		
 		protected override void End()
 		{
-			if (mng == null) return;
+			if (board == null) return;
 			Player.Current.Items.ItemsUpdatedEvent -= Check;
-			mng.OnGenerateTasks -= Check;
-			mng.OnAvailable -= Check;
+			board.OnGenerateTasks -= Check;
+			board.OnAvailable -= Check;
 		}
 	}
 }
