@@ -62,10 +62,10 @@ public class TutorialConditionPortQuestDone : Mimenia.SDK.Tutorial.TutorialCondi
 				Debug.LogError("No active quests for " + mng.name);
 				return;
 			}
-			var notEnoughItems = mng.ActiveQuests[0];
-			var reqItems = new Mimenia.SDK.Items.Item[notEnoughItems.tasks.Count];
+			var quest = mng.ActiveQuests[0];
+			var reqItems = new Mimenia.SDK.Items.Item[quest.tasks.Count];
 			for (int i = reqItems.Length - 1; i >= 0; i--)
-				reqItems[i] = (Mimenia.SDK.Items.Item)notEnoughItems.tasks[i];
+				reqItems[i] = (Mimenia.SDK.Items.Item)quest.tasks[i];
 			reqItems = Player.Current.Items.NotEnought(reqItems);
 			Player.Current.Items.AddItems(reqItems, statisticTag:Mimenia.SDK.Plugins.StatisticTag.TUTORIAL);
 			addLacking = false;
