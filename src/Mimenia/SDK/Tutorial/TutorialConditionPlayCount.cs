@@ -48,10 +48,10 @@ namespace Mimenia.SDK.Tutorial
 			return result;
 		}
 
-		private void OnTutorial(Tutorial _tutorial, int _i)
+		private void OnTutorial(Tutorial _tutorial, int _playCount)
 		{
 			if (_tutorial == Target &&
-					CheckCondition(_i))
+					CheckCondition(_playCount))
 			{
 				Complete();
 			}
