@@ -29,9 +29,9 @@ public class TutorialActionShowQuestITem : TutorialAction
 		List<QuestActionsOrder> aOrder = new List<QuestActionsOrder>();
 
 		CBQuestManager.QuestList[] lists = Mimenia.SDK.Player.Current.Quests.AllQuests;
-        foreach (var questList1 in lists)
+        foreach (var list in lists)
 		{
-			var orders = questList1.GetCurrents();
+			var orders = list.GetCurrents();
             
             aOrder.AddRange(orders);
 		}
