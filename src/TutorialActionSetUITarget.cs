@@ -109,7 +109,7 @@ public class TutorialActionSetUITarget : TutorialAction
         SceneManager.activeSceneChanged += ClearData;
     }
 
-    private void ClearData(Scene _arg0, Scene _scene)
+    private void ClearData(Scene _previousScene, Scene _scene)
     {
         data.Clear();
         isInitialized = false;
