@@ -123,11 +123,11 @@ public class QuestFeedMobsQueue : QuestLogic
 
     public override JsonObject Serialize()
     {
-        JsonObject val = base.Serialize();
+        JsonObject _obj = base.Serialize();
 
-        val["p"] = Progress;
+        _obj["p"] = Progress;
 
-        return val;
+        return _obj;
     }
 
     public override void Deserialize(JsonObject _data)
