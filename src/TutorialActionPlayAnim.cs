@@ -54,9 +54,9 @@ public class TutorialActionPlayAnim : TutorialAction
 			}
 			return;
 		} 
-		var o = _target.GetComponentInChildren<SkeletonAnimation>();
-		if (o != null) {
-			o.AnimationName = AnimationName;
+		var skeleton = _target.GetComponentInChildren<SkeletonAnimation>();
+		if (skeleton != null) {
+			skeleton.AnimationName = AnimationName;
 			return;
 		}
 		Debug.LogWarning("Object " + _target.name + " does not have MechAnim/Spine animator components!");
