@@ -80,9 +80,9 @@ public class TutorialActionMove : TutorialAction
 		_caller.OnStop -= StopChecker;
 		waitList.Remove(_caller);
 
-		var v = _caller.GetComponent<EntityView>();
-		if (v != null) {
-			var reactor = v.Entity as TutorialActionMoveReactor;
+		var view = _caller.GetComponent<EntityView>();
+		if (view != null) {
+			var reactor = view.Entity as TutorialActionMoveReactor;
 			if (reactor != null)
 				reactor.TutorialMoveEnd();
 		}
