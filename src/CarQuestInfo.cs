@@ -74,9 +74,7 @@ public class CarQuestInfo : OtherQuestInfo
             }
         }
 
-        var _result = Player.Current.Items.CanRemoveItems(_summary, 1);
-
-        return _result;
+        return Player.Current.Items.CanRemoveItems(_summary, 1);
     }
 
     public override void Deserialize(JsonObject data)

@@ -178,9 +178,7 @@ public class OtherQuestInfo {
 
     public OtherQuestInfo Clone()
     {
-        var c = MemberwiseClone() as OtherQuestInfo;
-
-        return c;
+        return MemberwiseClone() as OtherQuestInfo;
     }
 
 }

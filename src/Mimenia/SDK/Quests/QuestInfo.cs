@@ -260,9 +260,7 @@ namespace Mimenia.SDK.Quests
 
         public QuestInfo Clone()
         {
-            QuestInfo clone = MemberwiseClone() as QuestInfo;
-
-            return clone;
+            return MemberwiseClone() as QuestInfo;
         }
     }
 }
