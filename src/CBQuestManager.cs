@@ -156,7 +156,7 @@ public class CBQuestManager : PlayerStored
         var _done = new JsonArray();
         _done.AddRange(done);
         var _runs = new JsonArray();
-        _runs.AddRange(running.Select(o => (object)o.Serialize()));
+        _runs.AddRange(running.Select(o => o.Serialize()));
         var _data = new JsonObject();
         _data.Add("d", _done);
         _data.Add("r", _runs);

@@ -29,7 +29,7 @@ public class QuestActionsOrder : MonoBehaviour
     internal JsonObject Serialize()
     {
         var _progress = new JsonArray();
-        _progress.AddRange(GetComponentsInChildren<QuestLogic>(true).Select(l => (object)l.Serialize()));
+        _progress.AddRange(GetComponentsInChildren<QuestLogic>(true).Select(l => l.Serialize()));
         var _data = new JsonObject();
         _data.Add("q", OwnerQuest.name);
         _data.Add("a", Acts.IndexOf(Active));

@@ -122,7 +122,7 @@ namespace Mimenia.SDK.Quests
         {
             var _json = base.Serialize();
             var _orders = new JsonArray();
-            _orders.AddRange(Array.ConvertAll(Tasks, q => (object)q.Serialize()));
+            _orders.AddRange(Array.ConvertAll(Tasks, q => q.Serialize()));
             _json.Add("o", _orders);
             return _json;
         }
