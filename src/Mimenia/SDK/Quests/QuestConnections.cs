@@ -51,7 +51,7 @@ namespace Mimenia.SDK.Quests {
 			if (task == QuestTaskType.Items_Sell) {
 				List<ItemCategory> cl = new List<ItemCategory> ();
 				foreach (int c in categoryList) {
-					cl.Add (((ItemCategory)((byte)c)));
+					cl.Add ((ItemCategory)c);
 				}
 		
 			}
