@@ -17,12 +17,12 @@ public class TutorialActionPlayAnim : TutorialAction
 
 	protected override void Begin()
 	{
-		foreach (var kvp in Owner.Targets) {
-			PlayOn(kvp.ViewGameObject);
+		foreach (var entity in Owner.Targets) {
+			PlayOn(entity.ViewGameObject);
 		}
 
-		foreach (var kvp in Owner.UITargets) {
-			PlayOn(kvp);
+		foreach (var uiTarget in Owner.UITargets) {
+			PlayOn(uiTarget);
 		}
 
 		Complete();
@@ -54,9 +54,9 @@ public class TutorialActionPlayAnim : TutorialAction
 			}
 			return;
 		} 
-		var o = _target.GetComponentInChildren<SkeletonAnimation>();
-		if (o != null) {
-			o.AnimationName = AnimationName;
+		var skeleton = _target.GetComponentInChildren<SkeletonAnimation>();
+		if (skeleton != null) {
+			skeleton.AnimationName = AnimationName;
 			return;
 		}
 		Debug.LogWarning("Object " + _target.name + " does not have MechAnim/Spine animator components!");
