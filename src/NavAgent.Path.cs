@@ -31,7 +31,7 @@ public partial class NavAgent : MonoBehaviour
 	IEnumerator ConstructPathRoutine()
 	{
 		constructingPath = true;
-		while (!Map.a) {
+		while (!Map.gridReady) {
 			yield return null;
 		}
 		ConstructPath();

@@ -11,7 +11,7 @@ namespace Mimenia.SDK.Entities
         public static Map instance;
 
         /// <summary>The map's grid is built</summary>
-        public static bool a;
+        public static bool gridReady;
 
         public MapObject CurrenltyDragged;
 
@@ -27,7 +27,7 @@ namespace Mimenia.SDK.Entities
             var _graph = new GridGraph { width = width, depth = depth, center = transform.position };
             _graph.Scan();
             gameObject.AddComponent<AstarPath>().astarData.gridGraph = _graph;
-            a = true;
+            gridReady = true;
         }
 
         private void OnDestroy()
@@ -35,7 +35,7 @@ namespace Mimenia.SDK.Entities
             if (instance == this)
             {
                 instance = null;
-                a = false;
+                gridReady = false;
             }
         }
     }
