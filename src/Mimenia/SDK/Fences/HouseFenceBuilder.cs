@@ -35,9 +35,7 @@ namespace Mimenia.SDK.Fences
             EntityData Entity = EntityDatabase.instance[HF.FenceID];
             var Local = Filter<FilterValuesGlobalData, FilterValuesLocalData>.GetLocals(Entity);
 
-            float Value = Local.GetValue<short>("coins", 0) / 100f;
-
-            return Value;
+            return Local.GetValue<short>("coins", 0) / 100f;
         }
 
         private void Awake()
@@ -335,8 +333,8 @@ namespace Mimenia.SDK.Fences
             MapObject mo = mapData.mapObject;
             if (mo == null) return;
 
-            int _sizeX = (int)Math.Round((double)mo.MapSize.x);
-            int _sizeY = (int)Math.Round((double)mo.MapSize.z);
+            int _sizeX = (int)Math.Round(mo.MapSize.x);
+            int _sizeY = (int)Math.Round(mo.MapSize.z);
 
             ComponentMapObjectSettings settings = houseEntity.GetSettings<ComponentMapObjectSettings>();
             Vector3 entrance = settings.EntrancePosition;
@@ -925,18 +923,14 @@ namespace Mimenia.SDK.Fences
         public JsonObject Serialize(Player player)
         {
             JsonArray fence = new JsonArray(fences.Count);
-            int i = 0;
             foreach (HouseFence HF in fences)
             {
-                int fenceId = HF.FenceID;
                 JsonObject res = new JsonObject();
 
-                res.Add("eId", fenceId);
+                res.Add("eId", HF.FenceID);
                 res.Add("houseID", HF.HouseId);
 
                 fence.Add(res);
-
-                i++;
             }
 
             JsonObject save = new JsonObject();
@@ -969,7 +963,7 @@ namespace Mimenia.SDK.Fences
             {
                 foreach (JsonObject item in fence)
                 {
-                    ushort houseID = JSONHelper.Get<ushort>(item, "houseID", (ushort)0);
+                    ushort houseID = JSONHelper.Get<ushort>(item, "houseID", 0);
                     int fenceId = JSONHelper.Get<int>(item, "eId", 0);
 
                     HouseFence HF = new HouseFence
