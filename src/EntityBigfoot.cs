@@ -98,7 +98,7 @@ public class EntityBigfoot : EntityNPC {
 		}
 
 		if (IsActive ())
-			PlayHello ((string)this.unit.appearance.IdleAnimationStates.GetRandom ());
+			PlayHello (this.unit.appearance.IdleAnimationStates.GetRandom ());
 	}
 
 	StringHashed[] joyAnims = {"Joy1","Joy2"};
@@ -266,7 +266,7 @@ public class EntityBigfoot : EntityNPC {
 			}
 
 			if (!isMoving)	// already arrived (NPC on top of the door sometimes)
-				PlayHello ((string)this.unit.appearance.IdleAnimationStates.GetRandom ());
+				PlayHello (this.unit.appearance.IdleAnimationStates.GetRandom ());
 
 		} else
 			unit.MoveAround (ViewObjectPosition, Vector2.one * 2f);

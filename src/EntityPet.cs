@@ -64,7 +64,7 @@ public class EntityPet : EntityRepairable
                 {
                     return false;
                 }
-                int require_level = Mathf.Max((int)Area.Level, RepairInfo.Level);
+                int require_level = Mathf.Max(Area.Level, RepairInfo.Level);
                 if (!Area.Unlocked)
                 {
                     if (Area.IsClickable)

@@ -36,7 +36,7 @@ public class Snowcar : FlyingShip
     protected override void PathBegin()
     {
         Anims.CrossFadeInFixedTime("Load", 0.2f);
-        Modes.Mode = IsGoingBack ? (byte)1 : Port.IsAllCompleted() ? (byte)2 : (byte)0;
+        Modes.Mode = IsGoingBack ? 1 : Port.IsAllCompleted() ? 2 : 0;
         speedVector = Vector3.zero;
         for (int i = FrontWheels.Length - 1; i >= 0; i--)
         {
@@ -49,7 +49,7 @@ public class Snowcar : FlyingShip
 
     protected override void PathDone()
     {
-        Modes.Mode = Port.IsAllCompleted() ? (byte)2 : (byte)0;
+        Modes.Mode = Port.IsAllCompleted() ? 2 : 0;
         Anims.CrossFadeInFixedTime(IsGoingBack ? "Move" : Port.IsAllCompleted() ? "Ready" : "Stay", 0.1f);
         if (!IsGoingBack)
         {

@@ -115,7 +115,7 @@ public abstract class UnitAppearance : MonoBehaviour, ISerializationCallbackRece
 
 	public static UnitAppearance Spawn(Transform _appearanceNode, Transform _appearancePrefab)
 	{
-		Transform app = (Transform)Instantiate(_appearancePrefab);
+		Transform app = Instantiate(_appearancePrefab);
 		app.parent = _appearanceNode;
 		app.localPosition = Vector3.zero;
 		TweenScaleMulti.Begin(app.gameObject, 0.75f, app.transform.localScale, new[] { Vector3.one * 0.05f, Vector3.one * 1.1f, Vector3.one });
