@@ -22,10 +22,10 @@ public class EntityPet : EntityRepairable
             {
                 if (ViewObject != null)
                 {
-                    TentGenerator ccc = ViewObject.GetComponent<TentGenerator>();
-                    if (ccc != null)
+                    TentGenerator tent = ViewObject.GetComponent<TentGenerator>();
+                    if (tent != null)
                     {
-                        ccc.RibbonVisible = true;
+                        tent.RibbonVisible = true;
                     }
                 }
                 IsRepaired = true;
