@@ -42,9 +42,9 @@ public class Sleds : Vehicle, IClickable {
     protected override void Start() {
         base.Start();
 
-        var objECO = GetComponentInParent<EntityView>();
-        if (objECO != null)
-            owner = objECO.Entity as EntitySleds;
+        var entityView = GetComponentInParent<EntityView>();
+        if (entityView != null)
+            owner = entityView.Entity as EntitySleds;
 
         if (owner != null) {
             owner.OnBeforeCollectReward += DoBeforeCollect;
