@@ -7,37 +7,37 @@ public class ColorChanger : MonoBehaviour
 
     public int timer;
 
-    private float tm;
+    private float colorTimer;
 
     public Image image;
 
     public Animation animation;
 
-    private int cno;
+    private int colorIndex;
 
     void Update()
     {
-        tm -= Time.deltaTime;
+        colorTimer -= Time.deltaTime;
 
-        if (tm < 0)
+        if (colorTimer < 0)
         {
-            tm = timer;
+            colorTimer = timer;
 
-            if (++cno >= Colors.Length)
-                cno = 0;
+            if (++colorIndex >= Colors.Length)
+                colorIndex = 0;
 
-            image.color = Colors[cno];
+            image.color = Colors[colorIndex];
         }
 
-        tm2 -= Time.deltaTime;
+        animationTimer -= Time.deltaTime;
 
-        if (tm2 < 0)
+        if (animationTimer < 0)
         {
-            tm2 = Random.Range(5, 30);
+            animationTimer = Random.Range(5, 30);
 
             animation.Play();
         }
     }
 
-    private float tm2;
+    private float animationTimer;
 }
