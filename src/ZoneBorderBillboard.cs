@@ -45,23 +45,23 @@ public class ZoneBorderBillboard : ZoneBorderElement
         }
         
 
-        int r = 0;
-        double rr = UnityEngine.Random.value * variantChancesSum;
-        double rs = variantChancesSum;
+        int variantIndex = 0;
+        double roll = UnityEngine.Random.value * variantChancesSum;
+        double chancesBelow = variantChancesSum;
         for (int i = variantChances.Length - 1; i >= 0; i--)
         {
-            rs -= variantChances[i];
-            if (rr >= rs)
+            chancesBelow -= variantChances[i];
+            if (roll >= chancesBelow)
             {
-                r = i;
+                variantIndex = i;
                 break;
             }
         }
-        double lss = variantChances[r] * 0.7;
-        variantChancesSum -= variantChances[r] - lss;
-        variantChances[r] = lss;
+        double lowered = variantChances[variantIndex] * 0.7;
+        variantChancesSum -= variantChances[variantIndex] - lowered;
+        variantChances[variantIndex] = lowered;
 
-        Variant v = Variants[r];
+        Variant v = Variants[variantIndex];
         bool useFlip = v.RandomizeSide ? Choose(true, false) : (byte)_side % 2 != 0;
         
         Trans.localScale = Vector3.one * v.Scale;
