@@ -27,11 +27,11 @@ public class EntitySnowman : EntityCitizen, ITouristSpot
 	{
 		if (CurrentEntityState == EntityState.UPGRADE)
 		{
-			var s = Player.Entities.GetEntity<EntitySanta>();
-			if (s == null)
+			var santa = Player.Entities.GetEntity<EntitySanta>();
+			if (santa == null)
 				return true;
-			if (s.ViewObject != null)
-				s.GetData<ComponentMapObjectData>().OnObjectSelect();
+			if (santa.ViewObject != null)
+				santa.GetData<ComponentMapObjectData>().OnObjectSelect();
 			else
 			{
 				SoaringText.instance.Init(Language.Get("tut5SantaFirst"));
@@ -46,11 +46,11 @@ public class EntitySnowman : EntityCitizen, ITouristSpot
 			return true;
 		}
 
-		var g = Player.Entities.GetEntity<EntityGrot>();
-		if (g != null && g.Quest != null)
+		var grot = Player.Entities.GetEntity<EntityGrot>();
+		if (grot != null && grot.Quest != null)
 		{
-			GameCamera.instance.ShowObject(g.ViewObjectTransform, null, false, TargetCameraPositioning: true);
-			g.OnTap(true);
+			GameCamera.instance.ShowObject(grot.ViewObjectTransform, null, false, TargetCameraPositioning: true);
+			grot.OnTap(true);
 			return true;
 		}
 
