@@ -19,14 +19,14 @@ public class Castle : MonoBehaviour {
         if(!Player.Current.Quests.IsComplete(quests[quests.Length - 1]))
         {
             Vector3 position = new Vector3(1.8f, 0f, 4.1f);
-            EntityBase ent = EntityBase.Create(sleepingPrincess, position);
-            ent.ViewObjectCreate();
-            ent.StateChange(EntityState.Wait);
+            EntityBase princess = EntityBase.Create(sleepingPrincess, position);
+            princess.ViewObjectCreate();
+            princess.StateChange(EntityState.Wait);
             if (Player.Current.level >= Level && !Player.Current.Quests.IsComplete(quests[0]))  {
                 position = new Vector3(0.7f, 0f, 8.5f);
-                EntityBase ent2 = EntityBase.Create(princeData, position);
-                ent2.ViewObjectCreate();
-                ent2.StateChange(EntityState.Cutscene);
+                EntityBase prince = EntityBase.Create(princeData, position);
+                prince.ViewObjectCreate();
+                prince.StateChange(EntityState.Cutscene);
             }
         }
         for (int i = quests.Length - 2; i >= 0; i--) {
