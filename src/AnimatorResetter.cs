@@ -139,21 +139,21 @@ public class AnimatorResetter : MonoBehaviour
 
         if ((this.Animator != null) && (this.m_Parameters != null))
         {
-            foreach (KeyValuePair<int, AnimatorResetter.AnimatorParameterValue> current in this.m_Parameters)
+            foreach (KeyValuePair<int, AnimatorResetter.AnimatorParameterValue> parameter in this.m_Parameters)
             {
-                int key = current.Key;
-                switch (current.Value.m_Type)
+                int key = parameter.Key;
+                switch (parameter.Value.m_Type)
                 {
                     case AnimatorControllerParameterType.Bool:
-                        this.Animator.SetBool(key, current.Value.m_Bool);
+                        this.Animator.SetBool(key, parameter.Value.m_Bool);
                         break;
 
                     case AnimatorControllerParameterType.Float:
-                        this.Animator.SetFloat(key, current.Value.m_Float);
+                        this.Animator.SetFloat(key, parameter.Value.m_Float);
                         break;
 
                     case AnimatorControllerParameterType.Int:
-                        this.Animator.SetInteger(key, current.Value.m_Int);
+                        this.Animator.SetInteger(key, parameter.Value.m_Int);
                         break;
                 }
             }
@@ -179,20 +179,20 @@ public class AnimatorResetter : MonoBehaviour
         }
         if ((this.Animator != null) && (this.m_Parameters != null))
         {
-            foreach (KeyValuePair<int, AnimatorResetter.AnimatorParameterValue> current in this.m_Parameters)
+            foreach (KeyValuePair<int, AnimatorResetter.AnimatorParameterValue> parameter in this.m_Parameters)
             {
-                switch (current.Value.m_Type)
+                switch (parameter.Value.m_Type)
                 {
                     case AnimatorControllerParameterType.Bool:
-                        current.Value.m_Bool = this.Animator.GetBool(current.Key);
+                        parameter.Value.m_Bool = this.Animator.GetBool(parameter.Key);
                         break;
 
                     case AnimatorControllerParameterType.Float:
-                        current.Value.m_Float = this.Animator.GetFloat(current.Key);
+                        parameter.Value.m_Float = this.Animator.GetFloat(parameter.Key);
                         break;
 
                     case AnimatorControllerParameterType.Int:
-                        current.Value.m_Int = this.Animator.GetInteger(current.Key);
+                        parameter.Value.m_Int = this.Animator.GetInteger(parameter.Key);
                         break;
                 }
             }
