@@ -203,9 +203,9 @@ public class FarmBarnAnimatorsController : MonoBehaviour {
             anim.StartAnimation(FarmBarmAnimState.ready, 1);
     }
     
-    void OnProduceUpdate(ComponentJobQueueData jobData, EntityJob arg2)
+    void OnProduceUpdate(ComponentJobQueueData jobData, EntityJob job)
     {
-        int state = 3 - (int)(3f * (jobData.GetCurrentJob().endingTime - Clocks.time - 1) / arg2.Recipe.Time);
+        int state = 3 - (int)(3f * (jobData.GetCurrentJob().endingTime - Clocks.time - 1) / job.Recipe.Time);
         foreach (var anim in animators)
             anim.TryStartAnimation(state);
     }
@@ -263,16 +263,16 @@ public class FarmBarnAnimatorsController : MonoBehaviour {
         {
             var bounds = PathData.Path.GetRandom().Point;
             point = bounds.GetRandomPoint(true, true, View.gameObject.transform);
-            bool CheckPos = false;
+            bool occupied = false;
             foreach (var anim in animators)
             {
                 if (_except == anim) continue;
                 if ((anim.transform.localPosition - point).sqrMagnitude < .8f)
                 {
-                    CheckPos = true; break;
+                    occupied = true; break;
                 }
             }            
-            if (!CheckPos) break;
+            if (!occupied) break;
         }
         return point;
     }
