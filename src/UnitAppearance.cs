@@ -243,9 +243,9 @@ public abstract class UnitAppearance : MonoBehaviour, ISerializationCallbackRece
 		if (_unit == null || _unit.IdleAnimationStates.Count == 0) {
 			return;
 		}
-		Animator an = _unit.Animator;
-		if (an != null) {
-			_owner.StartCoroutine(UpdateAnimation(an, _unit.IdleAnimationStates, _firstAnimation), ref _routine);
+		Animator animator = _unit.Animator;
+		if (animator != null) {
+			_owner.StartCoroutine(UpdateAnimation(animator, _unit.IdleAnimationStates, _firstAnimation), ref _routine);
 		} else {
 			SkeletonAnimation spine = _unit.GetComponent<SkeletonAnimation>();
 			if (spine != null) {
