@@ -13,9 +13,9 @@ public class UnitAppearance2D : UnitAppearance
         get { return this.trans.localScale.x < 0f; }
         set
         {
-            Vector3 sc = this.trans.localScale;
-            sc.x = Mathf.Abs(sc.x) * (value ? -1f : 1f);
-            this.trans.localScale = sc;
+            Vector3 scale = this.trans.localScale;
+            scale.x = Mathf.Abs(scale.x) * (value ? -1f : 1f);
+            this.trans.localScale = scale;
         }
     }
     public override void TurnToward(Vector3 _position)
