@@ -65,8 +65,8 @@ public class Snowcar : FlyingShip
     protected override IEnumerator StartPathPrepareRoutine(Transform[] path)
     {
         yield return null;
-        AnimatorStateInfo st = Anims.GetCurrentAnimatorStateInfo(0);
-        yield return new WaitForSeconds((1 - st.normalizedTime) * st.length);
+        AnimatorStateInfo state = Anims.GetCurrentAnimatorStateInfo(0);
+        yield return new WaitForSeconds((1 - state.normalizedTime) * state.length);
         lookVector = transform.forward;
         speedVector = lookVector * 0.1f;
         foreach (var ps in WheelParticles)
