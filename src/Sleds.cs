@@ -99,13 +99,13 @@ public class Sleds : Vehicle, IClickable {
             if (owner.Rewards.Count > 0) RewardEffect.Play();
         }
 
-        foreach (var ru in Reindeers) {
-            ru.IsMoving = false;
+        foreach (var reindeer in Reindeers) {
+            reindeer.IsMoving = false;
 
-            ru.StartRandomUpdater();
-            if (ru.IsAnimatorReady) {
-                ru.Animator.speed = Random.Range(0.97f, 1.03f);
-                ru.Animator.CrossFade(ru.IdleAnimationStates.GetRandom().Hash, 0.2f, 0, Random.value);
+            reindeer.StartRandomUpdater();
+            if (reindeer.IsAnimatorReady) {
+                reindeer.Animator.speed = Random.Range(0.97f, 1.03f);
+                reindeer.Animator.CrossFade(reindeer.IdleAnimationStates.GetRandom().Hash, 0.2f, 0, Random.value);
             }
         }
     }
@@ -143,9 +143,9 @@ public class Sleds : Vehicle, IClickable {
         base.OnMove(_trans, _positionPrevious, _positionCurrent, _nodeRotation);
 
         for (int i = Shadows.Length - 1; i >= 0; i--) {
-            float f = Mathf.Clamp01((_positionCurrent.y - shadowGroundY[i]) * 0.25f);
+            float fade = Mathf.Clamp01((_positionCurrent.y - shadowGroundY[i]) * 0.25f);
             shadowTran[i].position = shadowTran[i].position.SetY(shadowGroundY[i]);
-            Shadows[i].color = new Color(1, 1, 1, 1 - f);
+            Shadows[i].color = new Color(1, 1, 1, 1 - fade);
         }
 
         // animation
@@ -186,8 +186,8 @@ public class Sleds : Vehicle, IClickable {
         } else {
             Anim.Play("run_back");
 
-            foreach (var ru in Reindeers) {
-                ru.TriggerState("go_2");
+            foreach (var reindeer in Reindeers) {
+                reindeer.TriggerState("go_2");
             }
 
             yield return null;
