@@ -98,7 +98,7 @@ public class ChristmasTreeView : MonoBehaviour, IEntityView
 		}
 	}
 
-	private void PrepareToCollect (Item[] _tiems, int _rewardLevel) {
+	private void PrepareToCollect (Item[] _items, int _rewardLevel) {
 		Tree.Player.Items.EffectDelayBegin ();
 	}
 
