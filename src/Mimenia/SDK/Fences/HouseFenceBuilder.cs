@@ -754,29 +754,29 @@ namespace Mimenia.SDK.Fences
             {
                 case Direction.DOWN:
                     {
-                        var N = fence.Node.GetNeighboor(Direction.DOWN);
-                        if (fence.Node.Tag == 3u && N.Tag == 3u)
+                        var neighbour = fence.Node.GetNeighboor(Direction.DOWN);
+                        if (fence.Node.Tag == 3u && neighbour.Tag == 3u)
                             return true;
                         break;
                     }
                 case Direction.RIGHT:
                     {
-                        var N = fence.Node.GetNeighboor(Direction.RIGHT);
-                        if (fence.Node.Tag == 3u && N.Tag == 3u)
+                        var neighbour = fence.Node.GetNeighboor(Direction.RIGHT);
+                        if (fence.Node.Tag == 3u && neighbour.Tag == 3u)
                             return true;
                         break;
                     }
                 case Direction.UP:
                     {
-                        var N = fence.Node.GetNeighboor(Direction.UP);
-                        if (fence.Node.Tag == 3u && N.Tag == 3u)
+                        var neighbour = fence.Node.GetNeighboor(Direction.UP);
+                        if (fence.Node.Tag == 3u && neighbour.Tag == 3u)
                             return true;
                         break;
                     }
                 case Direction.LEFT:
                     {
-                        var N = fence.Node.GetNeighboor(Direction.LEFT);
-                        if (fence.Node.Tag == 3u && N.Tag == 3u)
+                        var neighbour = fence.Node.GetNeighboor(Direction.LEFT);
+                        if (fence.Node.Tag == 3u && neighbour.Tag == 3u)
                             return true;
                         break;
                     }
