@@ -50,7 +50,7 @@ public class EntityRepairableBusiness : EntityBusiness, TentGenerator.ITent, Ent
 
         if (!_forced && !Player.Items.RemoveItems(RepairInfo.Components, ViewGameObject, StatisticTag.REPAIR))
         {
-            Payment.Pay(RepairInfo.Components, StatisticTag.REPAIR, (Payment.EventHandler) (() => TryRepair(true)),
+            Payment.Pay(RepairInfo.Components, StatisticTag.REPAIR, () => TryRepair(true),
                 ViewGameObject: ViewGameObject);
             return false;
         }
