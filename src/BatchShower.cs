@@ -22,8 +22,8 @@ public class BatchShower : BatchAnimatorBase
 
     void OnEnable()
     {
-        foreach (var obj in Targets)
-            obj.SetActive(false);
+        foreach (var target in Targets)
+            target.SetActive(false);
     }
     IEnumerator Shower()
     {
