@@ -273,9 +273,9 @@ public class EntityBigfoot : EntityNPC {
 	}
 
 	protected override GameObject ViewObjectInstantiate (EntityData _entity) {
-		GameObject obj = base.ViewObjectInstantiate (_entity);
+		GameObject view = base.ViewObjectInstantiate (_entity);
 		ApplyOnStop ();
-		return obj;
+		return view;
 	}
 
 	public override void Destroy(bool _isClearing = false, bool _removeViewObject = true) {
