@@ -157,9 +157,9 @@ public class EntitySnowman : EntityCitizen, ITouristSpot
 		base.Deserialize(_data);
 		ItemsAcquired.Clear();
 
-		var array = _data.Get<JsonArray>("i");
-		if (array != null)
-			foreach (var entry in array)
+		var items = _data.Get<JsonArray>("i");
+		if (items != null)
+			foreach (var entry in items)
 			{
 				ItemsAcquired.Add(entry.Cast(-1));
 			}
