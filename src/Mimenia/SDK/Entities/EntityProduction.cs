@@ -33,15 +33,15 @@ namespace Mimenia.SDK.Entities
 
         public virtual JsonObject Serialize()
         {
-            JsonObject obj = new JsonObject();
+            JsonObject json = new JsonObject();
 
-            obj.Add("i", ID);
+            json.Add("i", ID);
             if (Count > 0)
             {
-                obj.Add("c", Count);
+                json.Add("c", Count);
             }
 
-            return obj;
+            return json;
         }
 
         public virtual void Deserialize(JsonObject _data)
