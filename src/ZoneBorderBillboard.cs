@@ -40,8 +40,8 @@ public class ZoneBorderBillboard : ZoneBorderElement
     {
         if (chanceRoutine == null || variantChances.Length != Variants.Length)
         {
-            GameObject obj = new GameObject();
-            chanceRoutine = obj.AddComponent<MonoBase>().StartCoroutine(RChanceRoutine(obj, Variants.Length));
+            GameObject tempOwner = new GameObject();
+            chanceRoutine = tempOwner.AddComponent<MonoBase>().StartCoroutine(RChanceRoutine(tempOwner, Variants.Length));
         }
         
 
