@@ -13,8 +13,8 @@ public class ZoneBorderPlaneScaled : ZoneBorderPlane
         
         RectTransform tr = (RectTransform)transform;
         tr.position = _min;
-        Vector3 s = _max - _min;
+        Vector3 size = _max - _min;
        
-        tr.sizeDelta = new Vector2(s.x / tr.localScale.x, s.z / tr.localScale.y);
+        tr.sizeDelta = new Vector2(size.x / tr.localScale.x, size.z / tr.localScale.y);
     }
 }
