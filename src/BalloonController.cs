@@ -9,8 +9,8 @@ public class BalloonController : MonoBehaviour, TentGenerator.ITentPart {
         StartCoroutine(DestroyRoutine(_owner));
     }
     private IEnumerator DestroyRoutine(TentGenerator _owner) {
-        ObjectParticle p = gameObject.AddComponent<ObjectParticle>();
-        p.Life = Random.Range(3.5f, 6);
+        ObjectParticle particle = gameObject.AddComponent<ObjectParticle>();
+        particle.Life = Random.Range(3.5f, 6);
 
         Rigidbody body = GetComponent<Rigidbody>();
         body.AddExplosionForce(1, _owner.transform.position, _owner.Size.magnitude * 3, 2, ForceMode.Impulse);

@@ -5,8 +5,8 @@ public class BallooonsController : MonoBehaviour, TentGenerator.ITentPart {
     public BalloonController[] Balloons;
 
     public void PlayDestroy(TentGenerator _owner) {
-        ObjectParticle p = gameObject.AddComponent<ObjectParticle>();
-        p.Life = 3;
+        ObjectParticle particle = gameObject.AddComponent<ObjectParticle>();
+        particle.Life = 3;
 
         foreach (var balloon in Balloons) {
             balloon.transform.SetParent(null, true);
