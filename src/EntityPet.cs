@@ -22,10 +22,10 @@ public class EntityPet : EntityRepairable
             {
                 if (ViewObject != null)
                 {
-                    TentGenerator ccc = ViewObject.GetComponent<TentGenerator>();
-                    if (ccc != null)
+                    TentGenerator tent = ViewObject.GetComponent<TentGenerator>();
+                    if (tent != null)
                     {
-                        ccc.RibbonVisible = true;
+                        tent.RibbonVisible = true;
                     }
                 }
                 IsRepaired = true;
@@ -64,7 +64,7 @@ public class EntityPet : EntityRepairable
                 {
                     return false;
                 }
-                int require_level = Mathf.Max((int)Area.Level, RepairInfo.Level);
+                int require_level = Mathf.Max(Area.Level, RepairInfo.Level);
                 if (!Area.Unlocked)
                 {
                     if (Area.IsClickable)

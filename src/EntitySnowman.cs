@@ -27,11 +27,11 @@ public class EntitySnowman : EntityCitizen, ITouristSpot
 	{
 		if (CurrentEntityState == EntityState.UPGRADE)
 		{
-			var s = Player.Entities.GetEntity<EntitySanta>();
-			if (s == null)
+			var santa = Player.Entities.GetEntity<EntitySanta>();
+			if (santa == null)
 				return true;
-			if (s.ViewObject != null)
-				s.GetData<ComponentMapObjectData>().OnObjectSelect();
+			if (santa.ViewObject != null)
+				santa.GetData<ComponentMapObjectData>().OnObjectSelect();
 			else
 			{
 				SoaringText.instance.Init(Language.Get("tut5SantaFirst"));
@@ -46,11 +46,11 @@ public class EntitySnowman : EntityCitizen, ITouristSpot
 			return true;
 		}
 
-		var g = Player.Entities.GetEntity<EntityGrot>();
-		if (g != null && g.Quest != null)
+		var grot = Player.Entities.GetEntity<EntityGrot>();
+		if (grot != null && grot.Quest != null)
 		{
-			GameCamera.instance.ShowObject(g.ViewObjectTransform, null, false, TargetCameraPositioning: true);
-			g.OnTap(true);
+			GameCamera.instance.ShowObject(grot.ViewObjectTransform, null, false, TargetCameraPositioning: true);
+			grot.OnTap(true);
 			return true;
 		}
 
@@ -157,9 +157,9 @@ public class EntitySnowman : EntityCitizen, ITouristSpot
 		base.Deserialize(_data);
 		ItemsAcquired.Clear();
 
-		var array = _data.Get<JsonArray>("i");
-		if (array != null)
-			foreach (var entry in array)
+		var items = _data.Get<JsonArray>("i");
+		if (items != null)
+			foreach (var entry in items)
 			{
 				ItemsAcquired.Add(entry.Cast(-1));
 			}
