@@ -56,7 +56,7 @@ namespace Mimenia.SDK
         {
             var _json = base.Serialize();
             var _rewards = new JsonArray();
-            _rewards.AddRange(Rewards.ConvertAll(r => (object)r.Serialize()));
+            _rewards.AddRange(Rewards.ConvertAll(r => r.Serialize()));
             _json.Add("r", _rewards);
             return _json;
         }

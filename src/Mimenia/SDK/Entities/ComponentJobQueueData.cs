@@ -202,9 +202,9 @@ namespace Mimenia.SDK.Entities
                 return null;
             }
             var _jobs = new JsonArray();
-            _jobs.AddRange(jobs.ConvertAll(j => (object)j.Serialize()));
+            _jobs.AddRange(jobs.ConvertAll(j => j.Serialize()));
             var _drops = new JsonArray();
-            _drops.AddRange(drops.ConvertAll(d => (object)d.Serialize()));
+            _drops.AddRange(drops.ConvertAll(d => d.Serialize()));
             var _json = new JsonObject();
             _json.Add("j", _jobs);
             _json.Add("d", _drops);
