@@ -30,17 +30,17 @@ public class TutorialConditionPortQuestDone : Mimenia.SDK.Tutorial.TutorialCondi
 			return;
 		}
 		if (ContinueIfAlreadyDone)
-			Check(0, 0, Mimenia.SDK.Plugins.StatisticTag.NONE);
+			Check(0, 0, StatisticTag.NONE);
 	}
 
 	void Check(QuestInfo q)
 	{
-		Check(0, 0, Mimenia.SDK.Plugins.StatisticTag.NONE);
+		Check(0, 0, StatisticTag.NONE);
 	}
 
 	void Check()
 	{
-		Check(0, 0, Mimenia.SDK.Plugins.StatisticTag.NONE);
+		Check(0, 0, StatisticTag.NONE);
 	}
 
 	void Check(int _pId, int _pCount, Mimenia.SDK.Plugins.StatisticTag pStatisticTag)
@@ -69,7 +69,7 @@ public class TutorialConditionPortQuestDone : Mimenia.SDK.Tutorial.TutorialCondi
 			reqItems = Player.Current.Items.NotEnought(reqItems);
 			Player.Current.Items.AddItems(reqItems, statisticTag:Mimenia.SDK.Plugins.StatisticTag.TUTORIAL);
 			addLacking = false;
-			Check(0, 0, Mimenia.SDK.Plugins.StatisticTag.NONE);
+			Check(0, 0, StatisticTag.NONE);
 		}
 
 	}
