@@ -24,8 +24,6 @@ public class TutorialActionShowQuestITem : TutorialAction
 
 		UiActiveQuestButton button = null;
 
-		int i = 0;
-
 		List<QuestActionsOrder> aOrder = new List<QuestActionsOrder>();
 
 		CBQuestManager.QuestList[] lists = Mimenia.SDK.Player.Current.Quests.AllQuests;
@@ -36,7 +34,7 @@ public class TutorialActionShowQuestITem : TutorialAction
             aOrder.AddRange(orders);
 		}
 		
-		for (i = 0; i < aOrder.Count; i++)
+		for (int i = 0; i < aOrder.Count; i++)
 		{
 			UiActiveQuestButton b = (UiActiveQuestButton)questList.QuestGuiList.getElement(i, true);
 
@@ -45,13 +43,11 @@ public class TutorialActionShowQuestITem : TutorialAction
 				button = b;
 			}
 		}
-		i--;
 
 		if (button == null)
 		{
 			button = (UiActiveQuestButton)questList.QuestGuiList.getElement(0, true);
 			button.Init((this.Root as QuestActions).Orders, false);
-			i = 0;
 		}
 		Owner.UITargets.Add(button.gameObject);
 
