@@ -39,8 +39,6 @@ public class TutorialActionSpawn : TutorialAction
 
     protected override void Begin()
     {
-        Vector3 position = Position;
-
         if (SetTarget)
         {
             Owner.Targets.Clear();
@@ -54,7 +52,7 @@ public class TutorialActionSpawn : TutorialAction
                 var entityBases = Mimenia.SDK.Player.Current.Entities.GetEntities(Entity);
                 for (int i = Count - 1; i >= entityBases.Count; i--)
                 {
-                    EntityBase ent = EntityBase.Create(Entity, position);
+                    EntityBase ent = EntityBase.Create(Entity, Position);
                     if (SetTarget)
                     {
                         Owner.Targets.Add(ent);
@@ -64,7 +62,7 @@ public class TutorialActionSpawn : TutorialAction
 
                 foreach (var entityBase in entityBases)
                 {
-                    entityBase.ViewObjectCreate(position);
+                    entityBase.ViewObjectCreate(Position);
                     if (SetTarget)
                     {
                         Owner.Targets.Add(entityBase);
@@ -81,7 +79,7 @@ public class TutorialActionSpawn : TutorialAction
                 for (int i = Count - 1; i >= 0; i--)
                 {
                     GameObject gameObject = Instantiate(Object);
-                    gameObject.transform.position = position;
+                    gameObject.transform.position = Position;
                     pool.Add(gameObject);
 
                     if (SetTarget)
