@@ -98,9 +98,9 @@ public class FestivalManager : MonoBehaviour {
     }
 
     private int GetWaitTimeForReward(int cost) {
-        var price = (int)WaitTime.Evaluate(new Expression.Arg("p", cost),
-                                           new Expression.Arg("l", Mimenia.SDK.Player.Current.level));
-        return Mathf.Max(1, price);
+        var seconds = (int)WaitTime.Evaluate(new Expression.Arg("p", cost),
+                                             new Expression.Arg("l", Mimenia.SDK.Player.Current.level));
+        return Mathf.Max(1, seconds);
     }
 
     public bool IsPendingReward {
@@ -262,8 +262,8 @@ public class FestivalManager : MonoBehaviour {
     }
 
     public bool GetReward() {
-        var price = new Item(Mimenia.SDK.Player.Current.Items.Coins.id, RewardCount);
-        if (!Mimenia.SDK.Player.Current.Items.AddItem(price, Festival.Instance.MapObject, ProcessMethod.Replace)) {
+        var reward = new Item(Mimenia.SDK.Player.Current.Items.Coins.id, RewardCount);
+        if (!Mimenia.SDK.Player.Current.Items.AddItem(reward, Festival.Instance.MapObject, ProcessMethod.Replace)) {
             return false;
         }
 
