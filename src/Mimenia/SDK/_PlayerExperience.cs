@@ -43,8 +43,8 @@ namespace Mimenia.SDK
         
 	    public static int LevelQuater(this Player _player) //0..3
         {
-            int maxExp = PlayerExperience.instance.levels[_player.level - 1].experience >> 2;
-            int k = ((int) _player.Items.Experience.Count) / maxExp;
+            int quarterExp = PlayerExperience.instance.levels[_player.level - 1].experience >> 2;
+            int k = ((int) _player.Items.Experience.Count) / quarterExp;
             if (k <= 0) return 0;
             if (k >= 3) return 3;
             return k;
