@@ -22,30 +22,30 @@ public class AreaSavedata : PlayerStored
             area.Set(area.UnlockedByDefault, false);
         }
 
-        var JsonArr = JSONHelper.Get<JsonArray>(_data, "o", null);
-        if (JsonArr == null) return;
+        var unlockedAreas = JSONHelper.Get<JsonArray>(_data, "o", null);
+        if (unlockedAreas == null) return;
 
-        for (int i = JsonArr.Count - 1; i >= 0; i--)
+        for (int i = unlockedAreas.Count - 1; i >= 0; i--)
         {
-            int key = JsonArr[i].Cast<int>();
+            int key = unlockedAreas[i].Cast<int>();
             AreaManager.instance[key].Set(true, false);
         }
     }
 
     public override JsonObject Serialize()
     {
-        JsonArray JsonArr = new JsonArray();
+        JsonArray unlockedAreas = new JsonArray();
         foreach (var area in AreaManager.instance.Areas)
         {
             if (area.Unlocked == true && area.UnlockedByDefault == false)
-                JsonArr.Add(area.Index);
+                unlockedAreas.Add(area.Index);
         }
 
-        if (JsonArr.Count == 0)
+        if (unlockedAreas.Count == 0)
             return null;
 
         JsonObject result = new JsonObject();
-        result["o"] = JsonArr;
+        result["o"] = unlockedAreas;
 
         return result;
     }
