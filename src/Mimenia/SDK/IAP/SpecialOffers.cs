@@ -17,7 +17,7 @@ namespace Mimenia.SDK.IAP
         public int minPays;
         public int maxPays;
         public int offerTime = 3600; //длительность предложения
-        public long Cooldown = (long) 3600 * 12;
+        public long Cooldown = 3600 * 12;
 		
         public VirtualGood myGood
         {

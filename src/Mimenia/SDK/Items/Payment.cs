@@ -60,7 +60,7 @@ namespace Mimenia.SDK.Items
                 return 0;
             }
             long _gemWorth = Math.Max(1, ItemDatabase.instance[ItemDatabase.instance.bankCurrencyId].BasicPrice);
-            long _worth = (long)_item.Data.BasicPrice * _item.Count;
+            long _worth = _item.Data.BasicPrice * _item.Count;
             return (int)Math.Max(1, (_worth + _gemWorth - 1) / _gemWorth);
         }
 
