@@ -39,8 +39,8 @@ public class EntityPet : EntityRepairable
         {
             Map.IsDraggable = false;
             Map.IsClickableSet(this);
-            Map.OnSelectFirst += (_b) => {
-                if (!_b || RepairInfo == null) return true;
+            Map.OnSelectFirst += (_selected) => {
+                if (!_selected || RepairInfo == null) return true;
 
                 if (IsRepairing || Job.GotDrop())
                 {

@@ -96,9 +96,9 @@ public class EntityRepairableBusiness : EntityBusiness, TentGenerator.ITent, Ent
         {
             UseTent = Map.Settings.TentHeight > 0.01f;
             Map.IsClickableSet(this, true, 2);
-            Map.OnSelectFirst += _b =>
+            Map.OnSelectFirst += _selected =>
             {
-                if (_b && RepairInfo != null)
+                if (_selected && RepairInfo != null)
                 {
                     if (IsRepairing)
                     {

@@ -18,7 +18,7 @@ namespace Mimenia.SDK.Entities
                 ComponentMapObjectData mapData = GetData<ComponentMapObjectData>();
                 if(mapData != null)
                 {
-                    mapData.OnSelectFirst += (bool _b) => OnClick(jQData, _b);
+                    mapData.OnSelectFirst += (bool _selected) => OnClick(jQData, _selected);
                 }
 
                 ComponentAnimatorData animData = GetData<ComponentAnimatorData>();

@@ -73,7 +73,7 @@ namespace Mimenia.SDK.Entities
             RepairInfo = Job.Settings.GetRecipe(ItemDatabase.instance.expId) ?? Job.Settings.RecipeList.First();
             Map = GetData<ComponentMapObjectData>();
             useTent = Map.Settings.TentHeight > 0.01f;
-            Map.OnSelectFirst += _b => !_b || RepairInfo == null || OnTap();
+            Map.OnSelectFirst += _selected => !_selected || RepairInfo == null || OnTap();
         }
 
         /// <summary>The tap: claims a finished repair or shows its progress, offers a locked area, tells the level it needs or
