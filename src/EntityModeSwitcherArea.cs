@@ -22,9 +22,9 @@ public class EntityModeSwitcherArea : MonoBehaviour
         }
     }
 
-    private void OnUnlock(bool _b)
+    private void OnUnlock(bool _unlocked)
     {
-        Switcher.Mode = _b ? 1 : 0;
+        Switcher.Mode = _unlocked ? 1 : 0;
     }
 
 }

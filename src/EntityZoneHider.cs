@@ -14,9 +14,9 @@ public class EntityZoneHider : EntityBase
         (Owner = AreaManager.FindArea(ViewObjectPosition)).OnUnlocked += Suicide;
     }
 
-    void Suicide(bool _b)
+    void Suicide(bool _unlocked)
     {
-        if(!_b) return;
+        if(!_unlocked) return;
         Owner.OnUnlocked -= Suicide;
         Destroy(false, true);
     }
