@@ -316,14 +316,6 @@ namespace Mimenia.SDK.Fences
 
         private void BuildFence(ref HouseFence houseFence)
         {
-            var fencesCounts = new Dictionary<Direction, int>
-            {
-                { Direction.UP, 0 },
-                { Direction.LEFT, 0 },
-                { Direction.DOWN, 0 },
-                { Direction.RIGHT, 0 }
-            };
-
             GridGraph gg = AstarPath.active.astarData.gridGraph;
 
             EntityBase houseEntity = Player.Current.Entities.GetEntityByID(houseFence.HouseId);
@@ -562,7 +554,6 @@ namespace Mimenia.SDK.Fences
                             }
                             fencePosition = (Vector3)fenceTile.Node.position + new Vector3(0, 0, -0.5f);
                             fenceRotation = new Vector3(0, 180, 0);
-                            fencesCounts[Direction.UP]++;
                             break;
                         }
                     case Direction.LEFT:
@@ -573,7 +564,6 @@ namespace Mimenia.SDK.Fences
                             }
                             fencePosition = (Vector3)fenceTile.Node.position + new Vector3(0.5f, 0, 0);
                             fenceRotation = new Vector3(0, 90, 0);
-                            fencesCounts[Direction.LEFT]++;
                             break;
                         }
                     case Direction.DOWN:
@@ -584,7 +574,6 @@ namespace Mimenia.SDK.Fences
                             }
                             fencePosition = (Vector3)fenceTile.Node.position + new Vector3(0, 0, 0.5f);
                             fenceRotation = new Vector3(0, 180, 0);
-                            fencesCounts[Direction.DOWN]++;
                             break;
                         }
                     case Direction.RIGHT:
@@ -595,7 +584,6 @@ namespace Mimenia.SDK.Fences
                             }
                             fencePosition = (Vector3)fenceTile.Node.position + new Vector3(-0.5f, 0, 0);
                             fenceRotation = new Vector3(0, 90, 0);
-                            fencesCounts[Direction.RIGHT]++;
                             break;
                         }
                 }
