@@ -170,8 +170,8 @@ namespace Mimenia.SDK.Fences
 
             foreach (var node in nodes)
             {
-                var obj = node.GetMapObjectBySafetyNode();
-                if (CheckNodeHasFence(node, ref houseId) || (obj != null && obj.data.Entity.ID == houseId))
+                var owner = node.GetMapObjectBySafetyNode();
+                if (CheckNodeHasFence(node, ref houseId) || (owner != null && owner.data.Entity.ID == houseId))
                 {
                     count++;
                 }
@@ -900,10 +900,10 @@ namespace Mimenia.SDK.Fences
             }
         }
 
-        public HouseFence GetHouseFenceByTile(FenceView go)
+        public HouseFence GetHouseFenceByTile(FenceView view)
         {
-            if (go != null && go.Tile != null)
-                return go.Tile.Fence;
+            if (view != null && view.Tile != null)
+                return view.Tile.Fence;
 
             return null;
         }
