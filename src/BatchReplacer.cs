@@ -102,37 +102,37 @@ public class BatchReplacer : BatchAnimatorBase
         if (Source == null || Target == null)
             return;
 
-        var t1 = new List<Transform>(Source.transform.childCount);
+        var sources = new List<Transform>(Source.transform.childCount);
         foreach (Transform t in Source.transform)
-            t1.Add(t);
+            sources.Add(t);
 
-        var t2 = new List<Transform>(Target.transform.childCount);
+        var targets = new List<Transform>(Target.transform.childCount);
         foreach (Transform t in Target.transform)
-            t2.Add(t);
+            targets.Add(t);
 
-        foreach (var _t1 in t1)
+        foreach (var source in sources)
         {
             var step = new Step();
             Steps.Add(step);
 
-            var pos = _t1.position;
-            var t = t2.Find(_t => (_t.position - pos).sqrMagnitude <= 0.02f);
-            if (t == null)
+            var pos = source.position;
+            var match = targets.Find(_t => (_t.position - pos).sqrMagnitude <= 0.02f);
+            if (match == null)
             {
                 step.Kind = StepKind.Disable;
-                step.TargetA = _t1;
+                step.TargetA = source;
             }
             else
             {
                 step.Kind = StepKind.Replace;
-                step.TargetA = _t1;
-                step.TargetB = t;
-                t2.Remove(t);
+                step.TargetA = source;
+                step.TargetB = match;
+                targets.Remove(match);
             }
         }
 
-        foreach (var _t2 in t2)
-            Steps.Add(new Step() { Kind = StepKind.Enable, TargetA = _t2 });
+        foreach (var target in targets)
+            Steps.Add(new Step() { Kind = StepKind.Enable, TargetA = target });
     
     }
 
