@@ -33,8 +33,8 @@ public class FarmBarnAnimatorsController : MonoBehaviour {
          
         View.Entity.OnThisEntityVisibility += EntityOnOnThisEntityVisibility;
 
-        var bounds = View.Entity.GetData<ComponentMapObjectData>();
-        YardSize = new Vector2(bounds.MapSize.x, bounds.MapSize.z);
+        var mapData = View.Entity.GetData<ComponentMapObjectData>();
+        YardSize = new Vector2(mapData.MapSize.x, mapData.MapSize.z);
     }
      
     private void EntityOnOnThisEntityVisibility(EntityView entityView, bool create) 
@@ -131,14 +131,14 @@ public class FarmBarnAnimatorsController : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         foreach (var nb in neighborsByDistance)
         {
-            bool check = false;
+            bool started = false;
             foreach (var nbAnim in nb)
             {
                 inProcess = true;
                 if (nbAnim.TryStartAnimation(state, 1))
-                    check = true;
+                    started = true;
             }
-            if (check)
+            if (started)
                 yield return new WaitForSeconds(0.35f);
             else
                 yield return null;
