@@ -21,37 +21,37 @@ public class AnimJumping:PopOnEnable
         TransformTarget.localPosition = basePosition;
     }
 
-    public static IEnumerator JumpAnimation(Transform _obj, float _height, bool _isLooped=true)
+    public static IEnumerator JumpAnimation(Transform _target, float _height, bool _isLooped=true)
     {
-        return JumpAnimation(_obj, Vector3.up * _height, _isLooped);
+        return JumpAnimation(_target, Vector3.up * _height, _isLooped);
     }
-    public static IEnumerator JumpAnimation(Transform _obj, Vector3 _jumpOffset, bool _isLooped=true)
+    public static IEnumerator JumpAnimation(Transform _target, Vector3 _jumpOffset, bool _isLooped=true)
     {
         yield return new WaitForSeconds(Random.Range(0.1f, 2));
-        Vector3 baseScale = _obj.localScale;
+        Vector3 baseScale = _target.localScale;
         while (true)
         {
             //SQUASH
-            var twn = TweenScaleMulti.Begin(_obj.gameObject, 0.15f, baseScale, new[] { Vector3.one, new Vector3(1.05f, 0.95f, 1.05f) });
+            var twn = TweenScaleMulti.Begin(_target.gameObject, 0.15f, baseScale, new[] { Vector3.one, new Vector3(1.05f, 0.95f, 1.05f) });
             while (twn.enabled)
                 yield return null;
 
             //STRETCH
-            TweenScaleMulti.Begin(_obj.gameObject, 0.3f, baseScale, new[] { new Vector3(1.05f, 0.95f, 1.05f), new Vector3(0.9f, 1.15f, 0.9f), new Vector3(0.95f, 1.1f, 0.95f) });
+            TweenScaleMulti.Begin(_target.gameObject, 0.3f, baseScale, new[] { new Vector3(1.05f, 0.95f, 1.05f), new Vector3(0.9f, 1.15f, 0.9f), new Vector3(0.95f, 1.1f, 0.95f) });
 
             //JUMP
             float time = 0;
-            Vector3 pos = _obj.localPosition;
+            Vector3 pos = _target.localPosition;
             while (time <= 1)
             {
-                _obj.localPosition = pos + (_jumpOffset * Mathf.Sin(time * Mathf.PI));
+                _target.localPosition = pos + (_jumpOffset * Mathf.Sin(time * Mathf.PI));
                 time += Time.deltaTime * 1.5f;
                 yield return null;
             }
-            _obj.localPosition = pos;
+            _target.localPosition = pos;
 
             //SQUASH BACK
-            twn = TweenScaleMulti.Begin(_obj.gameObject, 0.6f, baseScale,
+            twn = TweenScaleMulti.Begin(_target.gameObject, 0.6f, baseScale,
                 new[] { new Vector3(1.05f, 0.95f, 1.05f), new Vector3(1.09f, 0.88f, 1.09f), new Vector3(0.98f, 1.05f, 0.98f), Vector3.one });
             while (twn.enabled)
                 yield return null;
