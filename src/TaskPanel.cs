@@ -226,7 +226,7 @@ public class TaskPanel : MonoBehaviour
         else
         {
             SpeedupPriceIcon.gameObject.SetActive(false);
-            boostPrice.text = Language.Get("free", new string[0]);
+            boostPrice.text = Language.Get("free");
         }
     }
 

@@ -51,7 +51,7 @@ public class UIOrderDetailPanel : MonoBehaviour
         }
         else
         {
-            SoaringText.instance.Init(Language.Get("questCantSkip", new string[0]));
+            SoaringText.instance.Init(Language.Get("questCantSkip"));
         }
     }
 
@@ -59,7 +59,7 @@ public class UIOrderDetailPanel : MonoBehaviour
     {
         if (!questManager.IsAvailable)
         {
-            SoaringText.instance.Init(Language.Get("flyingship_busy", new string[0]));
+            SoaringText.instance.Init(Language.Get("flyingship_busy"));
             return;
         }
 
