@@ -202,8 +202,8 @@ public class UIActiveQuest : MonoBehaviour
         instance.Reset();
     }
 
-    public void RemoveFromNew(QuestData order)
+    public void RemoveFromNew(QuestData quest)
     {
-        _newtList.Remove(order);
+        _newtList.Remove(quest);
     }
 }
