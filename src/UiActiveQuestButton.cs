@@ -112,10 +112,10 @@ public class UiActiveQuestButton : GUIItem
 
     private bool IsComplete()
     {
-        List<QuestActions> quests = _questActionsOrder.Acts;
-        foreach (QuestActions quest in quests)
+        List<QuestActions> stages = _questActionsOrder.Acts;
+        foreach (QuestActions stage in stages)
         {
-            List<QuestActions.Objective> objectives = quest.GetObjectives();
+            List<QuestActions.Objective> objectives = stage.GetObjectives();
             foreach (QuestActions.Objective objective in objectives)
             {
                 if (!objective.IsComplete)
