@@ -90,16 +90,16 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
         List<QuestActions.Objective> skipList = new List<QuestActions.Objective>();
         foreach (var stage in stages)
         {
-            List<QuestActions.Objective> objective = stage.GetObjectives();
-            foreach (var obj in objective)
+            List<QuestActions.Objective> objectives = stage.GetObjectives();
+            foreach (var objective in objectives)
             {
-                (questItem.getElement(itmCount++, true) as QuestLine).Init(obj);
-                if (obj.IsComplete == false)
+                (questItem.getElement(itmCount++, true) as QuestLine).Init(objective);
+                if (objective.IsComplete == false)
                 {
                     allDone = false;
 
-                    skipList.Add(obj);
-                    skipPrice += obj.ScalePrice(3);
+                    skipList.Add(objective);
+                    skipPrice += objective.ScalePrice(3);
                 }
                 yield return null;
             }
