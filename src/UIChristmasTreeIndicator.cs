@@ -43,9 +43,9 @@ public class UIChristmasTreeIndicator : WindowBase
     }
     
 
-    void FindTree(EntityView _entityView, bool _b)
+    void FindTree(EntityView _entityView, bool _visible)
     {
-        if (!_b)
+        if (!_visible)
             return;
 
         if (_entityView == null || _entityView.Entity == null)
