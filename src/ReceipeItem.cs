@@ -47,10 +47,10 @@ public class ReceipeItem : DragItemPrefab {
             sowItemDragAnim.speed = 1;
     }
 
-    protected override void Discolor(bool key)
+    protected override void Discolor(bool _colored)
     {
-        lockImage.enabled = !key;
-        base.Discolor(key);
+        lockImage.enabled = !_colored;
+        base.Discolor(_colored);
     }
 
     protected override void SetStartPosition()
