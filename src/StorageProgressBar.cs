@@ -27,11 +27,11 @@ public class StorageProgressBar : MonoBehaviour
     public IEnumerator CalcCorotuineProgress(int current, int capacity)
     {
         if (count != null) count.text = current + "/" + capacity;
-        float max = Mathf.Clamp((float)current / capacity, 0, 1);
+        float target = Mathf.Clamp((float)current / capacity, 0, 1);
         float step = 1f / (10 * capacity);
-        if (progress > max)
+        if (progress > target)
         {
-            while(progress > max)
+            while(progress > target)
             {
                 progress -= step;
                 yield return new WaitForSeconds(0.01f);
@@ -40,7 +40,7 @@ public class StorageProgressBar : MonoBehaviour
         }
         else
         {
-            while(progress < max)
+            while(progress < target)
             {
                 progress += step;
                 yield return new WaitForSeconds(0.01f);
