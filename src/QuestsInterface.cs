@@ -160,14 +160,14 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
     /// <summary>
     /// Show mob
     /// </summary>
-    public void ShowMob(GameObject entityCustomer)
+    public void ShowMob(GameObject prefab)
     {
 
-        if (entityCustomer == null)
+        if (prefab == null)
         {
-            entityCustomer = defaultMob;
+            prefab = defaultMob;
         }
-        ShowMobsPrefab(entityCustomer);
+        ShowMobsPrefab(prefab);
     }
 
     private void HideMobsPrefabs()
