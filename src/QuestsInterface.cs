@@ -231,11 +231,11 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
 
         speakerMob.transform.SetParent(mobParent.transform);
 
-        var renderers = speakerMob.GetComponentsInChildren<Transform>(true);
+        var children = speakerMob.GetComponentsInChildren<Transform>(true);
         speakerMob.layer = 5;
-        foreach (var render in renderers)
+        foreach (var child in children)
         {
-            render.gameObject.layer = 5;
+            child.gameObject.layer = 5;
         }
 
         speakerMob.SetActive(false);
