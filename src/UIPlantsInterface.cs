@@ -71,11 +71,11 @@ public class UIPlantsInterface : UIFeedBase {
 
 	protected override void InitReciept(List<ItemCraftData> _reciept) {
 		int index = -1;
-		foreach (ItemCraftData item in _reciept) {
+		foreach (ItemCraftData recipe in _reciept) {
 			ReceipeItem receipeItem = RecieptItems.getElement(++index, true).GetComponent<ReceipeItem>();
 			Sprite sprite = GetSawingIcon(target);
-			Sprite icon = ((item.Components.Count <= 0) ? item.Item.Data.icon : item.Components[0].Data.icon);
-			int itemId = ((item.Components.Count <= 0) ? item.Item.id : item.Components[0].id);
+			Sprite icon = ((recipe.Components.Count <= 0) ? recipe.Item.Data.icon : recipe.Components[0].Data.icon);
+			int itemId = ((recipe.Components.Count <= 0) ? recipe.Item.id : recipe.Components[0].id);
 			receipeItem.ActiveBG(true);
 			receipeItem.Init(sprite ?? icon, target, null, true, itemId);
 		}
