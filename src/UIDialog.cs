@@ -204,9 +204,9 @@ public class UIDialog : WindowBase
 
 	private void PushEverything()
 	{
-		foreach (TypeLink item in existing)
+		foreach (TypeLink typeLink in existing)
 		{
-			item.Prefab.gameObject.SetActive(value: false);
+			typeLink.Prefab.gameObject.SetActive(value: false);
 		}
 		pool.AddRange(existing);
 		existing.Clear();
