@@ -21,7 +21,7 @@ public class UIActiveQuest : MonoBehaviour
         instance = this;
         Player.OnBeforeLoad += PlayerOnOnBeforeLoad;
         Player.OnAfterLoaded += Player_OnAfterLoaded;
-        Player.OnActiveChanged += PlayerOnOnAfterLoaded;
+        Player.OnActiveChanged += PlayerOnOnActiveChanged;
         GUIManager.OnWindowOpened += GUIManager_OnWindowOpened;
         GUIManager.OnWindowClosed += GUIManager_OnWindowClosed;
         CBQuestManager.OnQuestPending += CBQuestManager_OnQuestPending;
@@ -34,7 +34,7 @@ public class UIActiveQuest : MonoBehaviour
     {
         Player.OnBeforeLoad -= PlayerOnOnBeforeLoad;
         Player.OnAfterLoaded -= Player_OnAfterLoaded;
-        Player.OnActiveChanged -= PlayerOnOnAfterLoaded;
+        Player.OnActiveChanged -= PlayerOnOnActiveChanged;
         GUIManager.OnWindowOpened -= GUIManager_OnWindowOpened;
         GUIManager.OnWindowClosed -= GUIManager_OnWindowClosed;
         CBQuestManager.OnQuestPending -= CBQuestManager_OnQuestPending;
@@ -75,7 +75,7 @@ public class UIActiveQuest : MonoBehaviour
         questGuiList.gameObject.SetActive(false);
     }
 
-    private void PlayerOnOnAfterLoaded(Player player)
+    private void PlayerOnOnActiveChanged(Player player)
     {
         if (player.IsCurrent())
         {
