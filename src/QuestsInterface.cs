@@ -90,16 +90,16 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
         List<QuestActions.Objective> skipList = new List<QuestActions.Objective>();
         foreach (var stage in stages)
         {
-            List<QuestActions.Objective> objective = stage.GetObjectives();
-            foreach (var obj in objective)
+            List<QuestActions.Objective> objectives = stage.GetObjectives();
+            foreach (var objective in objectives)
             {
-                (questItem.getElement(itmCount++, true) as QuestLine).Init(obj);
-                if (obj.IsComplete == false)
+                (questItem.getElement(itmCount++, true) as QuestLine).Init(objective);
+                if (objective.IsComplete == false)
                 {
                     allDone = false;
 
-                    skipList.Add(obj);
-                    skipPrice += obj.ScalePrice(3);
+                    skipList.Add(objective);
+                    skipPrice += objective.ScalePrice(3);
                 }
                 yield return null;
             }
@@ -160,14 +160,14 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
     /// <summary>
     /// Show mob
     /// </summary>
-    public void ShowMob(GameObject entityCustomer)
+    public void ShowMob(GameObject prefab)
     {
 
-        if (entityCustomer == null)
+        if (prefab == null)
         {
-            entityCustomer = defaultMob;
+            prefab = defaultMob;
         }
-        ShowMobsPrefab(entityCustomer);
+        ShowMobsPrefab(prefab);
     }
 
     private void HideMobsPrefabs()
@@ -231,11 +231,11 @@ public class QuestsInterface : Mimenia.SDK.GUI.WindowBase
 
         speakerMob.transform.SetParent(mobParent.transform);
 
-        var renderers = speakerMob.GetComponentsInChildren<Transform>(true);
+        var children = speakerMob.GetComponentsInChildren<Transform>(true);
         speakerMob.layer = 5;
-        foreach (var render in renderers)
+        foreach (var child in children)
         {
-            render.gameObject.layer = 5;
+            child.gameObject.layer = 5;
         }
 
         speakerMob.SetActive(false);
